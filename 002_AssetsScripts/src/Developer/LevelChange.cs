@@ -1,0 +1,29 @@
+using Dorlezo.Management;
+using Dorlezo.Managers;
+using UnityEngine;
+
+namespace Assets.Scripts.Developer
+{
+    public class LevelChange : MonoBehaviour
+    {
+        private LevelManager manager;
+
+        private void Awake()
+        {
+            // The manager exists only after game start; calling ChangeLevel before then throws on
+            // null.
+            GameManager.OnGameStart += () =>
+            {
+                manager = ManagerPack.GetManager<LevelManager>();
+            };
+        }
+
+        public void ChangeLevel(int delta)
+        {
+            var num = manager.CurrentLevel.LevelNumber + delta;
+            // Clamped so stepping back from level 0 stays at 0.
+            num = Mathf.Max(num, 0);
+            manager.DebugChangeLevel(num);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using Assets.Scripts.Items;
+using Dorlezo.Items;
+using Dorlezo.Rewards;
+using Dorlezo.Rewards.Types;
+using UnityEngine;
+
+namespace Assets.Scripts.Rewards.Types {
+    [CreateAssetMenu(menuName = "Data/Reward Types/Premium")]
+    public class PremiumRewardType : RewardTypeDefinition {}
+
+    /// <summary>
+    /// Builds a PremiumReward from the fixed inspector amount and rarity.
+    /// </summary>
+    [Serializable]
+    public class PremiumRewardData : RewardTypeData {
+        #region Inspector
+
+        [SerializeField]
+        private int value;
+
+        [SerializeField]
+        private RarityDefinition rarity;
+
+        #endregion
+
+        public override Reward CreateReward(RewardData data) {
+            return new PremiumReward(data, value, rarity);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using Assets.Scripts.Utilities.Properties;
+
+namespace Assets.Scripts.Sets
+{
+    [Serializable]
+    public class LevelSetResource : ResourceReference<LevelSet>
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using NordeVex.InAppPurchase;
+using NordeVex.Promotions.Promotions;
+using UnityEngine;
+using Assets.Scripts.Utilities;
+
+namespace Assets.Scripts.Shop
+{
+    /// <summary>
+    /// A concrete subclass, so Unity can serialize the generic list.
+    /// </summary>
+    [Serializable]
+    public class ReorderableList_ShopItem : ReorderableList<ShopItemDefinition>
+    { }
+}
