@@ -1,0 +1,10 @@
+namespace Dorlezo.GameMath
+{
+    public static class ExtraMath
+    {
+        public static int Min(int a, int b)
+        {
+            return a < b ? a : b;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dorlezo.Util
+{
+    public enum DamageSource
+    {
+        HERO,
+        PLAYER_SWIPE,
+        CLONE
+    }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Dorlezo.GameMath;
+using Dorlezo.Management;
+using Dorlezo.Statistics;
+using Dorlezo.Timing;
+using Dorlezo.Util.LitJson;
+using NordeVex.Encryption;
+using UnityEngine;
+using Xunit;
+
+namespace Dorlezo.Tests
+{
+    /// <summary>
+    /// Every test here shares the static PlayerPrefs, Time and ManagerPack, so they run one at a time.
+    /// </summary>
+    [CollectionDefinition("foundation", DisableParallelization = true)]
+    public class FoundationCollection { }
+
+    public class Settings : IManagerData
+    {
+        public bool Update { get { return true; } }
+        public float UpdateInterval { get { return 0; } }
+    }
+
+    [Collection("foundation")]
+    public class FoundationTests : IDisposable
+    {
+        private readonly string prefs = Path.Combine(Path.GetTempPath(), "dorlezo-tests-" + Guid.NewGuid() + ".json");
+
+        public FoundationTests()
+        {
+            Environment.SetEnvironmentVariable("DORLEZO_PLAYERPREFS", prefs);
+            PlayerPrefs.DeleteAll();
+            Encryption.SetToken("test-token");
+        }
+
+        public void Dispose()
+        {
+            File.Delete(prefs);
+        }
+
+        [Fact]
+        public void BigIntegerTruncatesComparesAndReads()
+        {
+            BigInteger gold = new BigInteger(22.9);
+            Assert.Equal(22, gold.Value);
+            Assert.True(gold + 3 > 24 && gold - 2 <= 20 && gold * 2 >= 44);
+            Assert.Equal(2500, (BigInteger.MultiplyFloating(1000, 2.5) + 0).Value);
+            BigInteger quotient, remainder;
+            BigInteger.Divide(10, 3, out quotient, out remainder);
+            Assert.Equal(new[] { 3d, 1d }, new[] { quotient.Value, remainder.Value });
+            Assert.False(default(BigInteger).Initialized);
+            Assert.True(double.IsPositiveInfinity(new BigInteger(double.PositiveInfinity).Value));
+
+            Assert.Equal("999", new BigInteger(999).ToReadable());
+            Assert.Equal("1.23M", new BigInteger(1234567).ToReadable(4, 2));
+            Assert.Equal("12.3K", new BigInteger(12345).ToReadable(3, 1));
+            Assert.Equal("1.5 aa", new BigInteger(1.5e15).ToReadable(4, 2, string.Empty, true));
+        }
+
+        class Animal : Constructible
+        {
+            [SerializeField]
+            internal int Legs { get; private set; }
+            [DontSerialize]
+            public string Nickname;
+            public Dictionary<int, Animal> Friends = new Dictionary<int, Animal>();
+            public bool Constructed;
+            internal Animal(int legs) { Legs = legs; }
+            public void Construct() { Constructed = true; }
+        }
+
+        class Dog : Animal
+        {
+            [SerializeField]
+            private DateTime born;
+            public Dog() : base(4) { }
+            public DateTime Born { get { return born; } set { born = value; } }
+        }
+
+        [Fact]
+        public void JsonMapperKeepsMarkedMembersSubclassesAndConstructs()
+        {
+            var cat = new Animal(3) { Nickname = "Tom" };
+            cat.Friends[7] = new Dog { Born = DateTime.MaxValue };
+            var copy = JsonMapper.ToObject<Animal>(JsonMapper.ToJson(cat));
+
+            Assert.Equal(3, copy.Legs);
+            Assert.Null(copy.Nickname);
+            var dog = Assert.IsType<Dog>(copy.Friends[7]);
+            Assert.Equal(DateTime.MaxValue, dog.Born);
+            Assert.True(copy.Constructed && dog.Constructed);
+        }
+
+        [Fact]
+        public void EncryptionHidesAndRestoresValues()
+        {
+            Encryption.WriteEncrypted("Paying", true.ToString());
+            Assert.DoesNotContain("True", PlayerPrefs.GetString("Paying"));
+            Assert.True(Encryption.ReadEncrypted("Paying", false));
+            Assert.Null(Encryption.ReadEncrypted<string>("absent"));
+
+            Encryption.SetToken("another token");
+            Assert.ThrowsAny<Exception>(() => Encryption.ReadEncrypted<string>("Paying"));
+        }
+
+        [Fact]
+        public void StatisticsAreCountedAndKeptAcrossASave()
+        {
+            var pack = new ManagerPack();
+            pack.Add(new StatisticsManager(), new Settings());
+            pack.Start();
+            StatisticsManager.AddToStatistic(Statistic.QUESTS_FINISHED, 2);
+            BigInteger heard = 0;
+            StatisticsManager.RegisterListener(Statistic.QUESTS_FINISHED, (BigInteger v) => heard = v);
+            StatisticsManager.AddToStatistic(Statistic.QUESTS_FINISHED, 3);
+            Assert.Equal(5, heard.Value);
+            pack.Save();
+
+            var next = new ManagerPack();
+            next.Add(new StatisticsManager(), new Settings());
+            next.Start();
+            Assert.Equal(5, StatisticsManager.GetStatistic(Statistic.QUESTS_FINISHED).Value);
+            Assert.Equal(0, StatisticsManager.GetStatistic(Statistic.ChestsOpened).Value);
+            StatisticsManager.AddToStatistic(Statistic.QUESTS_FINISHED, 1);
+            Assert.Equal(6, StatisticsManager.GetStatistic(Statistic.QUESTS_FINISHED).Value);
+        }
+
+        [Fact]
+        public void AlarmClockFiresAnAlarmOnce()
+        {
+            var pack = new ManagerPack();
+            pack.Add(new AlarmClock(), new Settings());
+            pack.Start();
+            Time.Init(new DateTime(2020, 1, 1), 0);
+            int rung = 0;
+            AlarmClock.SetAlarm(TimeSpan.FromSeconds(10), () => rung++);
+
+            Time.Update(5, 5);
+            pack.Update(Time.DeltaTime);
+            Assert.Equal(0, rung);
+            Time.Update(6, 11);
+            pack.Update(Time.DeltaTime);
+            Time.Update(1, 12);
+            pack.Update(Time.DeltaTime);
+            Assert.Equal(1, rung);
+        }
+    }
+}
