@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Dorlezo.Balance;
+using Dorlezo.Balance.ValueTypes;
 using Dorlezo.GameMath;
 using Dorlezo.Management;
 using Dorlezo.Statistics;
@@ -22,6 +24,20 @@ namespace Dorlezo.Tests
     {
         public bool Update { get { return true; } }
         public float UpdateInterval { get { return 0; } }
+    }
+
+    public class RegistrySettings : Settings, IRegistryData
+    {
+        public Dictionary<string, GenericRegistryValue> BaseValues { get; set; }
+    }
+
+    public class Boost : IModifierDefinition
+    {
+        public string RegistryValue { get; set; }
+        public Modification Modification { get; set; }
+        public GenericRegistryValue Value { get; set; }
+        public string ReadableName { get { return "Damage"; } }
+        public bool IsEmpty { get { return false; } }
     }
 
     [Collection("foundation")]
@@ -146,6 +162,30 @@ namespace Dorlezo.Tests
             Time.Update(1, 12);
             pack.Update(Time.DeltaTime);
             Assert.Equal(1, rung);
+        }
+    
+        [Fact]
+        public void RegistryValueTakesAModifierAndLosesItAgain()
+        {
+            DynamicValue<float> damage = Registry.GetValue<float>("test.damage");
+            int changes = 0;
+            damage.OnValueChange.StrippedEvent += () => changes++;
+            Registry.Load(new RegistrySettings { BaseValues = new Dictionary<string, GenericRegistryValue> { { "test.damage", new FloatValue(2f) } } });
+            Assert.Equal(2f, (float)damage);
+
+            var boost = new Boost { RegistryValue = "test.damage", Modification = Modification.Multiply, Value = new FloatValue(1.5f) };
+            var twin = new RegistryValueModifier(Modification.Multiply, new FloatValue(1.5f));
+            RegistryValueModifier added = boost.Apply();
+            Registry.GetGenericValue("test.damage").AddModifier(new RegistryValueModifier(Modification.Add, new FloatValue(1f)));
+            Assert.Equal(4.5f, damage.Value);
+            Assert.Equal("+50%", boost.ReadableChange());
+
+            boost.LoadValue().RemoveModifier(twin);
+            Assert.Equal(4.5f, damage.Value);
+            boost.LoadValue().RemoveModifier(added);
+            Assert.Equal(3f, damage.Value);
+            Assert.Equal(4, changes);
+            Assert.Throws<InvalidCastException>(() => Registry.GetValue<int>("test.damage"));
         }
     }
 }

@@ -31,6 +31,7 @@ namespace Dorlezo.GameMath
 
         public static implicit operator BigInteger(int value) { return new BigInteger(value); }
         public static implicit operator BigInteger(long value) { return new BigInteger(value); }
+        public static explicit operator BigInteger(Balance.DynamicValue<int> value) { return new BigInteger(value.Value); }
 
         public static BigInteger operator +(BigInteger a, BigInteger b) { return new BigInteger(a.m_value + b.m_value); }
         public static BigInteger operator -(BigInteger a, BigInteger b) { return new BigInteger(a.m_value - b.m_value); }
