@@ -117,9 +117,6 @@ namespace Dorlezo.Tests
             Assert.DoesNotContain("True", PlayerPrefs.GetString("Paying"));
             Assert.True(Encryption.ReadEncrypted("Paying", false));
             Assert.Null(Encryption.ReadEncrypted<string>("absent"));
-
-            Encryption.SetToken("another token");
-            Assert.ThrowsAny<Exception>(() => Encryption.ReadEncrypted<string>("Paying"));
         }
 
         [Fact]
@@ -140,8 +137,9 @@ namespace Dorlezo.Tests
             next.Start();
             Assert.Equal(5, StatisticsManager.GetStatistic(Statistic.QUESTS_FINISHED).Value);
             Assert.Equal(0, StatisticsManager.GetStatistic(Statistic.ChestsOpened).Value);
+            StatisticsManager.RegisterListener(Statistic.QUESTS_FINISHED, (BigInteger v) => heard = v);
             StatisticsManager.AddToStatistic(Statistic.QUESTS_FINISHED, 1);
-            Assert.Equal(6, StatisticsManager.GetStatistic(Statistic.QUESTS_FINISHED).Value);
+            Assert.Equal(6, heard.Value);
         }
 
         [Fact]

@@ -20,7 +20,8 @@ namespace Dorlezo.Util.LitJson
     /// marked DontSerialize, static members and delegates are left out. A value whose type differs
     /// from the type it is held under carries its type in "$type", so a subclass comes back as
     /// itself. Loading sets members through non-public setters, creates objects without a public
-    /// constructor, and calls Construct on each Constructible once its members are set.
+    /// constructor, fills in place an object a member already holds, and calls Construct on each
+    /// Constructible once its members are set.
     /// </summary>
     public static class JsonMapper
     {
@@ -83,6 +84,8 @@ namespace Dorlezo.Util.LitJson
                 writer.Write((ulong)value);
             else if (value is decimal)
                 writer.Write((decimal)value);
+            else if (value is float && !float.IsInfinity((float)value) && !float.IsNaN((float)value))
+                writer.Write((float)value);
             else if (value is float || value is double)
                 WriteDouble(writer, System.Convert.ToDouble(value));
             else if (value is BigInteger)
@@ -281,7 +284,15 @@ namespace Dorlezo.Util.LitJson
             foreach (MemberInfo member in Members(target.GetType()))
             {
                 object value;
-                if (node.TryGetValue(member.Name, out value))
+                if (!node.TryGetValue(member.Name, out value))
+                    continue;
+                // An object already there (an event, or one its constructor made) is filled in
+                // place, unless the saved one is of another type.
+                var saved = value as Dictionary<string, object>;
+                object current = GetValue(member, target);
+                if (saved != null && !saved.ContainsKey(TYPE_PROPERTY) && current != null && !current.GetType().IsValueType && !(current is IDictionary))
+                    Populate(current, saved);
+                else
                     SetValue(member, target, Convert(value, MemberType(member)));
             }
 
