@@ -23,7 +23,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool m_Enabled = true;
+        [SerializeField] bool m_Enabled = true;
 
         public bool enabled
         {

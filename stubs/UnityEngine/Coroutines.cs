@@ -27,6 +27,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Waiting;
         internal float m_ResumeTime;
+        internal int m_YieldFrame;
         internal bool m_Done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)

@@ -87,10 +87,16 @@ namespace UnityEngine
                         AddComponent(required);
                 }
             }
-            var component = (Component)Activator.CreateInstance(componentType, true);
-            Attach(component);
+            var component = AttachNew(componentType);
             if (activeInHierarchy)
                 PlayerLoop.Activate(component);
+            return component;
+        }
+
+        internal Component AttachNew(Type componentType)
+        {
+            var component = (Component)Activator.CreateInstance(componentType, true);
+            Attach(component);
             return component;
         }
 

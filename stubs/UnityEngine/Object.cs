@@ -72,21 +72,23 @@ namespace UnityEngine
         }
 
         public override int GetHashCode() { return base.GetHashCode(); }
+
+        internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null);
+            return (T)Serialization.Clone(original, null, true, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, null, position, rotation);
+            return (T)Serialization.Clone(original, null, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            return (T)Cloner.Clone(original, parent, worldPositionStays);
+            return (T)Serialization.Clone(original, parent, worldPositionStays, null, null);
         }
 
         // As in Unity the object goes at the end of the frame (or of the driver's current step).
