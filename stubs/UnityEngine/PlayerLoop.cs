@@ -2,7 +2,9 @@
 // ones too, as Unity does), runs coroutines, destroys objects at the end of the frame and loads scenes.
 //
 // Driver API, for the console player and tests (everything else here is internal):
-//   FrameStep, DataFolder, DebugBuild, Version, EchoLog   settings (seconds a frame, data asset folder...)
+//   FrameStep, DataFolder, DebugBuild, Version, EchoLog, Seed(n)   settings (seconds a frame, data
+//                                 asset folder, Debug.isDebugBuild, Application.version, echo of the
+//                                 log on the console, seed of UnityEngine.Random)
 //   AddScene(name, build)         registers a scene; its build index is the order of registration.
 //                                 build() creates the scene's root objects in code.
 //   LoadScene(name or index)      unloads the scene's objects (not DontDestroyOnLoad ones) and builds
@@ -29,6 +31,7 @@ namespace UnityEngine
     {
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<KeyValuePair<float, Action>> s_Timers = new List<KeyValuePair<float, Action>>();
         static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly List<object> s_PendingActivation = new List<object>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
@@ -65,6 +68,9 @@ namespace UnityEngine
             get { return Application.s_Version; }
             set { Application.s_Version = value; }
         }
+
+        // Seeds UnityEngine.Random, so a run can be repeated.
+        public static void Seed(int seed) { Random.s_Random = new System.Random(seed); }
 
         public static void AddScene(string name, Action build)
         {
@@ -164,6 +170,7 @@ namespace UnityEngine
             }
             SendToStarted("Update");
             ResumeCoroutines(false);
+            RunTimers();
             SendToStarted("LateUpdate");
             ResumeCoroutines(true);
             FlushDestroy();
@@ -305,6 +312,7 @@ namespace UnityEngine
         {
             DestroyAll();
             s_Coroutines.Clear();
+            s_Timers.Clear();
             s_Log.Clear();
             s_PendingScene = -1;
             s_QuitRequested = false;
@@ -524,6 +532,42 @@ namespace UnityEngine
                 found = t.GetMethods(flags).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethodDefinition);
             s_Methods[key] = found;
             return found;
+        }
+
+        // Runs action in the first frame at least seconds (game time) from now.
+        internal static void After(float seconds, Action action)
+        {
+            s_Timers.Add(new KeyValuePair<float, Action>(Time.time + seconds, action));
+        }
+
+        static void RunTimers()
+        {
+            foreach (var timer in s_Timers.ToArray())
+            {
+                if (timer.Key > Time.time)
+                    continue;
+                s_Timers.Remove(timer);
+                try
+                {
+                    timer.Value();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
+        // Calls the method (any access, no parameter) on each script of the object, as an animation
+        // event does.
+        internal static void SendToObject(GameObject go, string methodName)
+        {
+            foreach (var behaviour in go.GetComponents<MonoBehaviour>())
+            {
+                var method = FindMethod(behaviour.GetType(), methodName, 0, false);
+                if (method != null)
+                    Call(behaviour, method, null);
+            }
         }
 
         // --- coroutines ---

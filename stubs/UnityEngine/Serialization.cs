@@ -2,7 +2,7 @@
 // [SerializeField], not static/readonly/[NonSerialized], of a serializable type. It does three jobs:
 // - Scenes are not written: before a script's first Awake, each serialized field left unset is filled
 //   as a scene would have it: a string with "", a list or array with an empty one, a [Serializable]
-//   class with a new instance, a GameObject with a new child named after the field, a component with
+//   class with a new instance (an AnimationCurve with a linear one from 0 to 1), a GameObject with a new child named after the field, a component with
 //   the same script on the object or an ancestor (game scripts only) else a new child named after the
 //   field carrying it, a data asset (ScriptableObject) with the asset of that type (see below), an art
 //   or sound asset with a blank placeholder.
@@ -175,6 +175,8 @@ namespace UnityEngine
                 return Activator.CreateInstance(type);
             if (typeof(Object).IsAssignableFrom(type))
                 return objects ? DefaultObject(type, name, owner) : null;
+            if (type == typeof(AnimationCurve))
+                return new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
             if (depth >= MaxDepth || type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
                 return null;
             var instance = Activator.CreateInstance(type, true);
