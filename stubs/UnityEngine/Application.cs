@@ -62,7 +62,7 @@ namespace UnityEngine
 
         internal static void Report(string condition, string stackTrace, LogType type)
         {
-            PlayerLoop.AddLog(type, condition);
+            PlayerLoop.AddLog(type, condition, stackTrace);
             var handler = logMessageReceived;
             if (handler != null)
                 handler(condition, stackTrace, type);

@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Camera and LayerMask (Unity engine). Nothing is drawn: the camera maps
 // screen pixels to world units one to one, centred on the camera's position.
+using System.Linq;
+
 namespace UnityEngine
 {
     public struct LayerMask
@@ -16,18 +18,10 @@ namespace UnityEngine
     {
         int m_CullingMask = -1;
 
-        // The first enabled camera in the scene (a camera is made if there is none).
+        // The first enabled camera in the scene (null when there is none, as in Unity).
         public static Camera main
         {
-            get
-            {
-                foreach (var camera in FindObjectsOfType<Camera>())
-                {
-                    if (camera.enabled)
-                        return camera;
-                }
-                return new GameObject("Main Camera").AddComponent<Camera>();
-            }
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled); }
         }
 
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }

@@ -265,17 +265,16 @@ namespace UnityEngine
             return lines;
         }
 
-        internal static void AddLog(LogType type, string message)
+        internal static void AddLog(LogType type, string message, string stackTrace)
         {
             var line = type == LogType.Log ? message : type + ": " + message;
             s_Log.Add(line);
-            if (EchoLog)
-            {
-                if (type == LogType.Log)
-                    Console.WriteLine(line);
-                else
-                    Console.Error.WriteLine(line);
-            }
+            if (!EchoLog)
+                return;
+            if (type == LogType.Log)
+                Console.WriteLine(line);
+            else
+                Console.Error.WriteLine(type == LogType.Exception ? line + "\n" + stackTrace : line);
         }
 
         public static void ReportText(Component source, string text)

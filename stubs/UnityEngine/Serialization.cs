@@ -2,10 +2,11 @@
 // [SerializeField], not static/readonly/[NonSerialized], of a serializable type. It does three jobs:
 // - Scenes are not written: before a script's first Awake, each serialized field left unset is filled
 //   as a scene would have it: a string with "", a list or array with an empty one, a [Serializable]
-//   class with a new instance (an AnimationCurve with a linear one from 0 to 1), a GameObject with a new child named after the field, a component with
-//   the same script on the object or an ancestor (game scripts only) else a new child named after the
-//   field carrying it, a data asset (ScriptableObject) with the asset of that type (see below), an art
-//   or sound asset with a blank placeholder.
+//   class with a new instance (an AnimationCurve with a linear one from 0 to 1), a GameObject with a
+//   new child named after the field, a component with the one on the object when the script requires
+//   it ([RequireComponent]), else with the same game script on the object or an ancestor, else with
+//   one on a new child named after the field, a data asset (ScriptableObject) with the asset of that
+//   type (see below), an art or sound asset with a blank placeholder.
 // - Data assets come from JSON files in PlayerLoop.DataFolder (default: the nearest
 //   002_AssetsScripts/Data above the working or program folder): <TypeName>.json for the asset of a
 //   type, <name>.json for an asset named by a string. Keys are the serialized field names (a key
@@ -197,6 +198,10 @@ namespace UnityEngine
             {
                 if (owner == null)
                     return GameObject.CreatePrefab(name).AddComponent(concrete);
+                var required = owner.GetType().GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>()
+                    .Any(r => r.m_Type0 == type || r.m_Type1 == type || r.m_Type2 == type);
+                if (required && owner.GetComponent(type) != null)
+                    return owner.GetComponent(type);
                 if (type.Assembly != typeof(Object).Assembly)
                 {
                     for (var t = owner.transform; !ReferenceEquals(t, null); t = t.parent)
