@@ -10,6 +10,7 @@ using Dorlezo.Timing;
 using Dorlezo.Util.LitJson;
 using NordeVex.Encryption;
 using UnityEngine;
+using SerializeField = Dorlezo.Util.LitJson.SerializeField;
 using Xunit;
 
 namespace Dorlezo.Tests
