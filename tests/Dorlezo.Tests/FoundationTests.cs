@@ -9,8 +9,7 @@ using Dorlezo.Statistics;
 using Dorlezo.Timing;
 using Dorlezo.Util.LitJson;
 using NordeVex.Encryption;
-using UnityEngine;
-using SerializeField = Dorlezo.Util.LitJson.SerializeField;
+using PlayerPrefs = UnityEngine.PlayerPrefs;
 using Xunit;
 
 namespace Dorlezo.Tests
