@@ -3,6 +3,7 @@ namespace Dorlezo.Util
     public enum DamageSource
     {
         HERO,
+        PLAYER_TAP,
         PLAYER_SWIPE,
         CLONE
     }

@@ -1,0 +1,7 @@
+namespace Dorlezo.Heros
+{
+    public interface IHeroBalanceData
+    {
+        double CostMultiplier { get; }
+    }
+}

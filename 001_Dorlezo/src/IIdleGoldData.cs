@@ -1,0 +1,10 @@
+using System;
+using Dorlezo.Management;
+
+namespace Dorlezo
+{
+    public interface IIdleGoldData : IManagerData
+    {
+        TimeSpan MaximumTime { get; }
+    }
+}
