@@ -67,7 +67,6 @@ namespace Dorlezo.Managers
                 m_player_damage.Fire(source);
             }
 
-            // A handler may already have replaced the enemy.
             if (enemy.IsDead && m_enemy == enemy)
             {
                 m_enemy = null;
@@ -92,7 +91,7 @@ namespace Dorlezo.Managers
             {
                 m_enemy = null;
                 m_enemy_timer_expired.Fire(boss);
-                ManagerPack.GetManager<LevelManager>().bossTimerExpired();
+                ManagerPack.GetManager<LevelManager>().bossTimerExpired(boss);
             }
         }
     }

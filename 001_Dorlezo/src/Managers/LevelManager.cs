@@ -29,6 +29,8 @@ namespace Dorlezo.Managers
         // The level being played: the saved normal level, or a dungeon played from it.
         private Level m_level;
         private Level m_max_level;
+        // The enemy this level spawned last; one that dies after the level moved on is ignored.
+        private Enemy m_enemy;
         private bool m_spawn_pending;
         private float m_spawn_timer;
         private float m_level_time;
@@ -95,11 +97,14 @@ namespace Dorlezo.Managers
         private void spawnEnemy()
         {
             m_spawn_pending = false;
-            EnemyManager.spawn(m_level.buildEnemy(m_level.State == LevelState.PROGRESSING), m_level.LevelNumber);
+            m_enemy = m_level.buildEnemy(m_level.State == LevelState.PROGRESSING);
+            EnemyManager.spawn(m_enemy, m_level.LevelNumber);
         }
 
         internal void enemyDied(IEnemy enemy)
         {
+            if (enemy != m_enemy)
+                return;
             if (m_level.State == LevelState.BOSS_TIME && m_level.IsLastStage)
             {
                 Analytics.Instance.LevelComplete(PrestigeCount, m_level.LevelNumber, (int)m_level_time);
@@ -127,6 +132,7 @@ namespace Dorlezo.Managers
 
         private void changeLevel(Level level)
         {
+            m_enemy = null;
             EnemyManager.clear();
             m_level = level;
             if (level.LevelType != LevelType.DUNGEON && level.LevelNumber > m_max_level.LevelNumber)
@@ -137,8 +143,10 @@ namespace Dorlezo.Managers
             startLevel(true);
         }
 
-        internal void bossTimerExpired()
+        internal void bossTimerExpired(IEnemy boss)
         {
+            if (boss != m_enemy)
+                return;
             if (m_level.CanGrind)
             {
                 Analytics.Instance.BossFailed(PrestigeCount, m_level.LevelNumber);
@@ -161,6 +169,7 @@ namespace Dorlezo.Managers
 
         private void grind(LevelState state)
         {
+            m_enemy = null;
             EnemyManager.clear();
             m_level.State = state;
             m_stage_changed.Fire(m_level);
