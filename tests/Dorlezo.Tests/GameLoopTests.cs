@@ -8,6 +8,7 @@ using Dorlezo.Levels;
 using Dorlezo.Management;
 using Dorlezo.Managers;
 using Dorlezo.Player;
+using DamageSource = Dorlezo.Util.DamageSource;
 using PrestigeRewards = Dorlezo.Util.PrestigeRewards;
 using NordeVex.Encryption;
 using UnityEngine;
@@ -60,10 +61,16 @@ namespace Dorlezo.Tests
             BigInteger dropped = 0;
             Action<BigInteger, Dorlezo.Enemies.EnemyType> drop = (gold, type) => { dropped += gold; Bank.Instance.addGold(gold); };
             EnemyManager.m_enemy_drop_gold.Event += drop;
+            BigInteger tapGold = 0;
+            Action<BigInteger> onTapGold = g => tapGold += g;
+            TapGoldManager.OnDropGold.Event += onTapGold;
             try
             {
-                for (int i = 0; i < 6; i++)
+                game.playerClicked(false);
+                ManagerPack.GetManager<TapGoldManager>().Enable(3);
+                for (int i = 0; i < 5; i++)
                     game.playerClicked(false);
+                Assert.InRange(tapGold.Value, 9, 15);
                 Assert.False(EnemyManager.EnemyExists);
                 Assert.Equal(1, dropped.Value);
                 Assert.Equal(1, Bank.Instance.Gold.Value);
@@ -71,7 +78,11 @@ namespace Dorlezo.Tests
                 Frames(6);
                 Assert.True(EnemyManager.EnemyExists);
             }
-            finally { EnemyManager.m_enemy_drop_gold.Event -= drop; }
+            finally
+            {
+                EnemyManager.m_enemy_drop_gold.Event -= drop;
+                TapGoldManager.OnDropGold.Event -= onTapGold;
+            }
         }
     
         private static void Kill(GameManager game)
@@ -177,6 +188,37 @@ namespace Dorlezo.Tests
                 Assert.Equal(2, game.LevelManager.CurrentLevel.CurrentStage);
             }
             finally { HeroManager.m_hero_attack.Event -= strike; }
+        }
+
+        [Fact]
+        public void TheCloneAttacksInSetsUntilDisabled()
+        {
+            new GameManager(new GameData(), false);
+            var clone = ManagerPack.GetManager<CloneManager>();
+            int attacks = 0, sets = 0, ends = 0;
+            Action<DamageSource> onDamage = d => { if (d == DamageSource.CLONE) attacks++; };
+            Action onSet = () => sets++, onEnd = () => ends++;
+            EnemyManager.m_player_damage.Event += onDamage;
+            CloneManager.OnSetStart.Event += onSet;
+            CloneManager.OnCloneEnd.Event += onEnd;
+            try
+            {
+                clone.Enable(1);
+                Frames(8);
+                Assert.Equal(0, sets);
+                Frames(24);
+                Assert.Equal(new[] { 3, 2, 0 }, new[] { attacks, sets, ends });
+                Assert.Equal(5, EnemyManager.Enemy.Health.Value);
+                clone.Disable();
+                Frames(30);
+                Assert.Equal(new[] { 3, 1 }, new[] { attacks, ends });
+            }
+            finally
+            {
+                EnemyManager.m_player_damage.Event -= onDamage;
+                CloneManager.OnSetStart.Event -= onSet;
+                CloneManager.OnCloneEnd.Event -= onEnd;
+            }
         }
 
         private static GameManager PlayToLevelTwo()
