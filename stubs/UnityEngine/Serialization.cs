@@ -11,8 +11,9 @@
 //   002_AssetsScripts/Data above the working or program folder): <TypeName>.json for the asset of a
 //   type, <name>.json for an asset named by a string. Keys are the serialized field names (a key
 //   without the "m_" prefix also matches); an asset, prefab or placeholder referred to stands inline as
-//   an object ("$type" names its class when not the field's) or by name as a string. A type without a
-//   file gets one blank asset.
+//   an object ("$type" names its class when not the field's; for a GameObject, the component the
+//   prefab carries) or by name as a string. A type without a file gets one blank asset. A data
+//   asset's unset references are filled the same way (prefabs instead of children; none to itself).
 // - Instantiate copies the serialized fields, references inside the copied hierarchy pointing at
 //   their copies.
 using System;
@@ -155,6 +156,8 @@ namespace UnityEngine
                 if (type.IsValueType)
                     continue;
                 var value = field.GetValue(target);
+                if (IsUnset(value) && owner == null && target is Object && type.IsInstanceOfType(target))
+                    continue;
                 if (IsUnset(value))
                 {
                     value = Default(type, field.Name, owner, objects, depth);
@@ -395,18 +398,18 @@ namespace UnityEngine
             var byName = json.ValueKind == JsonValueKind.String ? json.GetString() : null;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
                 return byName != null ? NamedAsset(byName, type) : ReadAsset(json, type, name, null);
-            var concrete = TypeOf(json, type);
-            if (concrete == null)
-                return null;
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(concrete))
+            var concrete = TypeOf(json, type == typeof(GameObject) ? typeof(Component) : type);
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var prefab = GameObject.CreatePrefab(byName ?? name);
-                if (type == typeof(GameObject))
+                if (type == typeof(GameObject) && (json.ValueKind != JsonValueKind.Object || !json.TryGetProperty("$type", out _)))
                     return prefab;
                 var component = prefab.AddComponent(concrete);
                 Populate(component, json);
-                return component;
+                return type == typeof(GameObject) ? (Object)prefab : component;
             }
+            if (concrete == null)
+                return null;
             var placeholder = Placeholder(concrete, byName ?? name);
             if (placeholder != null)
                 Populate(placeholder, json);
