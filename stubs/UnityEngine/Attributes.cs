@@ -1,5 +1,5 @@
 // Stand-in for Unity's script attributes (Unity engine). SerializeField marks a non-public field that
-// is serialized (the stand-in fills and loads such fields, see Serialization.cs) and RequireComponent
+// is serialized (the stand-in fills and loads such fields, see Serializer.cs) and RequireComponent
 // is honoured by AddComponent; the editor-only ones carry their values and do nothing.
 using System;
 

@@ -37,7 +37,7 @@ namespace UnityEngine
         {
             var instance = (ScriptableObject)Activator.CreateInstance(type, true);
             instance.name = "";
-            Serialization.FillUnset(instance, null, false, 0);
+            Serializer.FillUnset(instance, null, false, 0);
             PlayerLoop.AwakeAsset(instance);
             return instance;
         }

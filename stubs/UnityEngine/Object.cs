@@ -78,17 +78,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Serialization.Clone(original, null, true, null, null);
+            return (T)Serializer.Clone(original, null, true, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Serialization.Clone(original, null, true, position, rotation);
+            return (T)Serializer.Clone(original, null, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            return (T)Serialization.Clone(original, parent, worldPositionStays, null, null);
+            return (T)Serializer.Clone(original, parent, worldPositionStays, null, null);
         }
 
         // As in Unity the object goes at the end of the frame (or of the driver's current step).

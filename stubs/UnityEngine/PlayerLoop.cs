@@ -50,11 +50,11 @@ namespace UnityEngine
         public static bool HasQuit { get; private set; }
         public static int ActiveSceneIndex { get; private set; }
 
-        // The folder of data asset files (<TypeName>.json / <asset name>.json), see Serialization.cs.
+        // The folder of data asset files (<TypeName>.json / <asset name>.json), see Serializer.cs.
         public static string DataFolder
         {
-            get { return Serialization.s_DataFolder; }
-            set { Serialization.s_DataFolder = value; }
+            get { return Serializer.s_DataFolder; }
+            set { Serializer.s_DataFolder = value; }
         }
 
         public static bool DebugBuild
@@ -320,7 +320,7 @@ namespace UnityEngine
             Time.s_Time = Time.s_RealTime = Time.s_DeltaTime = Time.s_UnscaledDeltaTime = 0f;
             Time.s_FrameCount = 0;
             Time.timeScale = 1f;
-            Serialization.ClearAssets();
+            Serializer.ClearAssets();
         }
 
         static void DestroyAll()
@@ -369,7 +369,7 @@ namespace UnityEngine
             {
                 behaviour.m_Awoken = true;
                 s_Behaviours.Add(behaviour);
-                Serialization.FillUnset(behaviour);
+                Serializer.FillUnset(behaviour);
                 Send(behaviour, "Awake");
                 if (behaviour.m_Destroyed || !behaviour.gameObject.activeInHierarchy)
                     return;

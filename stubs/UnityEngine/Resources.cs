@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            return Serialization.LoadAll<T>(Path.Combine(Serialization.DataFolder, "Resources", path));
+            return Serializer.LoadAll<T>(Path.Combine(Serializer.DataFolder, "Resources", path));
         }
 
         // Nothing is held that is not in use.
@@ -38,7 +38,7 @@ namespace UnityEngine
                 using (var document = JsonDocument.Parse(json))
                 {
                     var instance = Activator.CreateInstance(typeof(T), true);
-                    Serialization.Populate(instance, document.RootElement);
+                    Serializer.Populate(instance, document.RootElement);
                     return (T)instance;
                 }
             }
@@ -96,7 +96,7 @@ namespace UnityEngine
             {
                 builder.Append('{');
                 var first = true;
-                foreach (var field in Serialization.SerializedFields(type))
+                foreach (var field in Serializer.SerializedFields(type))
                 {
                     var fieldValue = field.GetValue(value);
                     if (fieldValue == null && depth >= 7)

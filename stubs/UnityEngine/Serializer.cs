@@ -27,7 +27,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    static class Serialization
+    static class Serializer
     {
         const int MaxDepth = 7;
         internal static string s_DataFolder;
