@@ -9,6 +9,11 @@
 //                                 build() creates the scene's root objects in code.
 //   LoadScene(name or index)      unloads the scene's objects (not DontDestroyOnLoad ones) and builds
 //                                 the new one; Awake/OnEnable run once the whole scene exists.
+//   Deferred(build)               runs build the same way, outside a scene load.
+//                                 Unset serialized fields are filled before Awake (Serializer.cs), so
+//                                 fields set in a build are kept; elsewhere, to set one, create the
+//                                 object inactive, set the field, then activate it.
+//                                 Animator.AddEvent gives an animator the events its clips would call.
 //   RunFrame() / Run(seconds)     runs frames: Start, Update, coroutines, LateUpdate, end of frame.
 //   SendMessage(object, method, argument)  calls a public method on the named active object's scripts,
 //                                 as a UI button wired to it does; returns how many were called.
@@ -313,6 +318,9 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Timers.Clear();
             s_Log.Clear();
+            s_Texts.Clear();
+            s_ShownTexts.Clear();
+            s_TextOrder.Clear();
             s_PendingScene = -1;
             s_QuitRequested = false;
             HasQuit = false;
