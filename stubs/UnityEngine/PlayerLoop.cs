@@ -39,7 +39,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Action>> s_Timers = new List<KeyValuePair<float, Action>>();
         static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly List<object> s_PendingActivation = new List<object>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int, bool), MethodInfo> s_Methods = new Dictionary<(Type, string, int, bool), MethodInfo>();
         static readonly List<KeyValuePair<string, Action>> s_Scenes = new List<KeyValuePair<string, Action>>();
         static readonly List<string> s_Log = new List<string>();
         static readonly Dictionary<Component, string> s_Texts = new Dictionary<Component, string>();
@@ -530,7 +530,7 @@ namespace UnityEngine
         // (publicOnly) reaches only public ones.
         static MethodInfo FindMethod(Type type, string name, int parameterCount, bool publicOnly)
         {
-            var key = type.AssemblyQualifiedName + ":" + name + ":" + parameterCount + ":" + publicOnly;
+            var key = (type, name, parameterCount, publicOnly);
             MethodInfo found;
             if (s_Methods.TryGetValue(key, out found))
                 return found;
