@@ -4,7 +4,7 @@
 //   as a scene would have it: a string with "", a list or array with an empty one, a [Serializable]
 //   class with a new instance (an AnimationCurve with a linear one from 0 to 1), a GameObject with a
 //   new child named after the field, a component with the one on the object when the script requires
-//   it ([RequireComponent]), else with the same game script on the object or an ancestor, else with
+//   it ([RequireComponent]), else with another such game script on the object or an ancestor, else with
 //   one on a new child named after the field, a data asset (ScriptableObject) with the asset of that
 //   type (see below), an art or sound asset with a blank placeholder.
 // - Data assets come from JSON files in PlayerLoop.DataFolder (default: the nearest
@@ -209,7 +209,7 @@ namespace UnityEngine
                 {
                     for (var t = owner.transform; !ReferenceEquals(t, null); t = t.parent)
                     {
-                        var found = t.gameObject.GetComponent(type);
+                        var found = t.gameObject.GetComponents(type).FirstOrDefault(c => c != owner);
                         if (found != null)
                             return found;
                     }
