@@ -64,8 +64,16 @@ namespace UnityEngine
         {
             PlayerLoop.AddLog(type, condition, stackTrace);
             var handler = logMessageReceived;
-            if (handler != null)
+            if (handler == null)
+                return;
+            try
+            {
                 handler(condition, stackTrace, type);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("Exception in a log handler: " + e);
+            }
         }
     }
 
