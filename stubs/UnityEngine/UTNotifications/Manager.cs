@@ -62,7 +62,7 @@ namespace UTNotifications
                 profile = notificationProfile
             };
             m_Scheduled[id] = notification;
-            Debug.Log(string.Format("Notification {0} scheduled for {1:u}{2}: {3}: {4}", id, notification.triggerTime,
+            Debug.Log(string.Format("Notification {0} scheduled for {1:yyyy-MM-dd HH:mm:ss}{2}: {3}: {4}", id, notification.triggerTime,
                 intervalSeconds > 0 ? " every " + intervalSeconds + " s" : "", title, text));
         }
 
