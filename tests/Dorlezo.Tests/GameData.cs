@@ -6,9 +6,12 @@ using Dorlezo.Balance.ValueTypes;
 using Dorlezo.GameMath;
 using Dorlezo.Heros;
 using Dorlezo.Heros.Attributes;
+using Dorlezo.Items;
 using Dorlezo.Management;
 using Dorlezo.Managers;
 using Dorlezo.Player;
+using Dorlezo.PlayerAbilities;
+using Dorlezo.Rewards;
 
 namespace Dorlezo.Tests
 {
@@ -21,6 +24,9 @@ namespace Dorlezo.Tests
         public IManagerData Default { get; set; } = new Settings();
         public IRegistryData Registry { get; set; } = new RegistrySettings { BaseValues = Values() };
         public IHeroManagerData Heros { get; set; } = new HeroData();
+        public IAbilityManagerData Abilities { get; set; } = new AbilitySettings();
+        public IItemManagerData Items { get; set; } = new ItemSettings();
+        public IRewardManagerData Rewards { get; set; } = new RewardSettings();
         public LevelManager.ILevelManagerData Level { get; set; } = new LevelData();
         public ICloneManagerData Clone { get; set; } = new CloneData();
         public IIdleGoldData IdleGold { get; set; } = new IdleData();

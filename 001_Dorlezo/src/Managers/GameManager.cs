@@ -3,8 +3,12 @@ using System.Linq;
 using Dorlezo.Balance;
 using Dorlezo.GameMath;
 using Dorlezo.Heros;
+using Dorlezo.Items;
 using Dorlezo.Management;
 using Dorlezo.Player;
+using Dorlezo.PlayerAbilities;
+using Dorlezo.PlayerAbilities.Abilities.Activated;
+using Dorlezo.Rewards;
 using Dorlezo.Statistics;
 using Dorlezo.Timing;
 using Dorlezo.Util;
@@ -56,6 +60,9 @@ namespace Dorlezo.Managers
             m_managers.Add(new CloneManager(), data.Clone);
             PlayerManager = m_managers.Add(new PlayerManager(), data.Default);
             LevelManager = m_managers.Add(new LevelManager(), data.Level);
+            m_managers.Add(new ItemManager(), data.Items);
+            m_managers.Add(new AbilityManager(), data.Abilities);
+            m_managers.Add(new RewardManager(), data.Rewards);
             m_managers.Add(new DungeonManager(), data.Default);
             m_managers.Add(new IdleGold(), data.IdleGold);
 
@@ -91,6 +98,8 @@ namespace Dorlezo.Managers
                 damage = EnemyManager.Enemy.Health;
 
             ManagerPack.GetManager<TapGoldManager>().tap();
+            if (Rage != null)
+                Rage.Tap();
             EnemyManager.damageEnemy(damage, crit, DamageSource.PLAYER_TAP, 1f);
         }
 
@@ -99,7 +108,14 @@ namespace Dorlezo.Managers
         /// </summary>
         public void swipeRecognized(float x, float y)
         {
+            if (Rage == null)
+                return;
+            bool crit;
+            BigInteger damage = tapDamage(out crit);
+            Rage.Swipe(x, y, crit, damage);
         }
+
+        private Rage Rage { get { return ManagerPack.GetManager<AbilityManager>().GetAbility<Rage>(); } }
 
         private BigInteger tapDamage(out bool crit)
         {

@@ -1,7 +1,10 @@
 using Dorlezo.Balance;
 using Dorlezo.Heros;
+using Dorlezo.Items;
 using Dorlezo.Management;
 using Dorlezo.Player;
+using Dorlezo.PlayerAbilities;
+using Dorlezo.Rewards;
 
 namespace Dorlezo.Managers
 {
@@ -14,6 +17,9 @@ namespace Dorlezo.Managers
         IManagerData Default { get; }
         IRegistryData Registry { get; }
         IHeroManagerData Heros { get; }
+        IAbilityManagerData Abilities { get; }
+        IItemManagerData Items { get; }
+        IRewardManagerData Rewards { get; }
         LevelManager.ILevelManagerData Level { get; }
         ICloneManagerData Clone { get; }
         IIdleGoldData IdleGold { get; }
