@@ -9,6 +9,11 @@
 //                                 build() creates the scene's root objects in code.
 //   LoadScene(name or index)      unloads the scene's objects (not DontDestroyOnLoad ones) and builds
 //                                 the new one; Awake/OnEnable run once the whole scene exists.
+//   Deferred(build)               runs build the same way, outside a scene load.
+//                                 Unset serialized fields are filled before Awake (Serializer.cs), so
+//                                 fields set in a build are kept; elsewhere, to set one, create the
+//                                 object inactive, set the field, then activate it.
+//                                 Animator.AddEvent gives an animator the events its clips would call.
 //   RunFrame() / Run(seconds)     runs frames: Start, Update, coroutines, LateUpdate, end of frame.
 //   SendMessage(object, method, argument)  calls a public method on the named active object's scripts,
 //                                 as a UI button wired to it does; returns how many were called.
@@ -34,7 +39,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Action>> s_Timers = new List<KeyValuePair<float, Action>>();
         static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly List<object> s_PendingActivation = new List<object>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int, bool), MethodInfo> s_Methods = new Dictionary<(Type, string, int, bool), MethodInfo>();
         static readonly List<KeyValuePair<string, Action>> s_Scenes = new List<KeyValuePair<string, Action>>();
         static readonly List<string> s_Log = new List<string>();
         static readonly Dictionary<Component, string> s_Texts = new Dictionary<Component, string>();
@@ -50,11 +55,11 @@ namespace UnityEngine
         public static bool HasQuit { get; private set; }
         public static int ActiveSceneIndex { get; private set; }
 
-        // The folder of data asset files (<TypeName>.json / <asset name>.json), see Serialization.cs.
+        // The folder of data asset files (<TypeName>.json / <asset name>.json), see Serializer.cs.
         public static string DataFolder
         {
-            get { return Serialization.s_DataFolder; }
-            set { Serialization.s_DataFolder = value; }
+            get { return Serializer.s_DataFolder; }
+            set { Serializer.s_DataFolder = value; }
         }
 
         public static bool DebugBuild
@@ -313,6 +318,9 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Timers.Clear();
             s_Log.Clear();
+            s_Texts.Clear();
+            s_ShownTexts.Clear();
+            s_TextOrder.Clear();
             s_PendingScene = -1;
             s_QuitRequested = false;
             HasQuit = false;
@@ -320,7 +328,7 @@ namespace UnityEngine
             Time.s_Time = Time.s_RealTime = Time.s_DeltaTime = Time.s_UnscaledDeltaTime = 0f;
             Time.s_FrameCount = 0;
             Time.timeScale = 1f;
-            Serialization.ClearAssets();
+            Serializer.ClearAssets();
         }
 
         static void DestroyAll()
@@ -369,7 +377,7 @@ namespace UnityEngine
             {
                 behaviour.m_Awoken = true;
                 s_Behaviours.Add(behaviour);
-                Serialization.FillUnset(behaviour);
+                Serializer.FillUnset(behaviour);
                 Send(behaviour, "Awake");
                 if (behaviour.m_Destroyed || !behaviour.gameObject.activeInHierarchy)
                     return;
@@ -522,7 +530,7 @@ namespace UnityEngine
         // (publicOnly) reaches only public ones.
         static MethodInfo FindMethod(Type type, string name, int parameterCount, bool publicOnly)
         {
-            var key = type.AssemblyQualifiedName + ":" + name + ":" + parameterCount + ":" + publicOnly;
+            var key = (type, name, parameterCount, publicOnly);
             MethodInfo found;
             if (s_Methods.TryGetValue(key, out found))
                 return found;
