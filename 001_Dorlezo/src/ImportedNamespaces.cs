@@ -41,11 +41,6 @@ namespace Dorlezo.Optional
     static class NamespaceMarker { }
 }
 
-namespace Dorlezo.Quests
-{
-    static class NamespaceMarker { }
-}
-
 namespace Dorlezo.Sets
 {
     static class NamespaceMarker { }

@@ -1,0 +1,9 @@
+using Dorlezo.Rewards;
+
+namespace Dorlezo.DailyRewards
+{
+    public interface IDailyRewardDefinition
+    {
+        IRewardDefinition Reward { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using Dorlezo.Management;
+
+namespace Dorlezo.Tutorials
+{
+    public interface ITutorialTrackerData : IManagerData
+    {
+        ITutorialDefinition[] Tutorials { get; }
+    }
+}
