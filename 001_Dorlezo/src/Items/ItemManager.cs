@@ -56,7 +56,7 @@ namespace Dorlezo.Items
                 // Item states are grouped by category GUID and matched by item GUID; new items get
                 // a fresh state that is stored right away.
                 var item_states = State.Items[d.Category.GUID];
-                var item_state = item_states.FirstOrDefault(item => item.GUID == d.GUID);
+                var item_state = item_states.FirstOrDefault(s => s.GUID == d.GUID);
                 if (item_state == null)
                 {
                     item_state = new ItemState(d.GUID);
