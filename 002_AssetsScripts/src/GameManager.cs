@@ -136,7 +136,7 @@ namespace Assets.Scripts
         private PlayerShop m_player_shop;
 
         [SerializeField]
-        private DailyRewards m_daily_rewards;
+        private DailyRewards.DailyRewards m_daily_rewards;
 
         [SerializeField]
         private SwipeRecognizer m_swipe_recognizer;
@@ -367,7 +367,7 @@ namespace Assets.Scripts
                 yield return 0;
 
             if (state) {
-                ManagerPack.GetManager<IdleGold>().TryLoadIdleGold();
+                ManagerPack.GetManager<Dorlezo.IdleGold>().TryLoadIdleGold();
             } else if (!ResetQuitting) {
                 collectDrops();
                 Save();

@@ -7,6 +7,7 @@ using NordeVex.Promotions;
 using JetBrains.Annotations;
 using Dorlezo.Util.LitJson;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace Assets.Scripts {
     public class RemoteDataLoader : MonoBehaviour {

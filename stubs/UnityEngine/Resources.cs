@@ -10,7 +10,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static class Resources
+    public static partial class Resources
     {
         public static T[] LoadAll<T>(string path) where T : Object
         {

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public partial class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 
@@ -41,6 +41,7 @@ namespace UnityEngine
                 using (var response = await s_Client.SendAsync(request).ConfigureAwait(false))
                 {
                     m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    ReadHeaders(response);
                     if (!response.IsSuccessStatusCode)
                         m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }

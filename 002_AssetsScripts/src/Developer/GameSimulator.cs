@@ -50,7 +50,7 @@ namespace Assets.Scripts.Developer
         [SerializeField]
         private int grindEnemiesOnFail;
         
-        private GameManager game;
+        private Dorlezo.Managers.GameManager game;
 
         private HeroManager heros;
         private LevelManager levelManager;
@@ -61,7 +61,7 @@ namespace Assets.Scripts.Developer
             // Wipes all saved prefs so every run starts from a fresh game.
             PlayerPrefs.DeleteAll();
 
-            game = new GameManager(data, false);
+            game = new Dorlezo.Managers.GameManager(data, false);
 
             heros = ManagerPack.GetManager<HeroManager>();
             levelManager = ManagerPack.GetManager<LevelManager>();

@@ -160,7 +160,7 @@ namespace Assets.Scripts.Lightbox {
 
         //Shortcut method to free a solo lightbox and optionally close the active one
         //Callback will be called after the lightbox animates out
-        public void ClearSolo(bool close, Action callback = null)
+        public void ClearSolo(bool close = true, Action callback = null)
         {
             // Replaces any pending callback instead of chaining; null clears it.
             this.OnClosedCallback = callback;

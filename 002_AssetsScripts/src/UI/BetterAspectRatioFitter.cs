@@ -3,6 +3,7 @@ using Assets.Scripts.Utilities.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using AspectMode = UnityEngine.UI.AspectRatioFitter.AspectMode;
 
 namespace Assets.Scripts.UI {
 	[ExecuteInEditMode]

@@ -1,6 +1,7 @@
 using System;
 using Dorlezo.Util.LitJson;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace NordeVex.News
 {

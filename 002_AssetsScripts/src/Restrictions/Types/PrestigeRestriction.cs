@@ -11,8 +11,8 @@ namespace Assets.Scripts.Restrictions.Types {
         private PlayerManager player;
 
         public override event Action OnChange {
-            add    { GameManager.m_player_prestige.StrippedEvent += value; }
-            remove { GameManager.m_player_prestige.StrippedEvent -= value; }
+            add    { Dorlezo.Managers.GameManager.m_player_prestige.StrippedEvent += value; }
+            remove { Dorlezo.Managers.GameManager.m_player_prestige.StrippedEvent -= value; }
         }
 
         public override void Start() { player = Dorlezo.Management.ManagerPack.GetManager<PlayerManager>(); }

@@ -16,7 +16,7 @@ namespace Assets.Scripts.UI.Bubbles
     public class PromoBubble : Bubble
     {
 
-        [SerializeField] private UI.Text m_text;
+        [SerializeField] private UnityEngine.UI.Text m_text;
 
         private Promotion promotion;
 

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.Utilities.Properties
+{
+    [Serializable]
+    public class AudioResource : ResourceReference<AudioClip>
+    {
+    }
+}
