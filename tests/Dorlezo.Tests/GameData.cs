@@ -11,6 +11,10 @@ using Dorlezo.Management;
 using Dorlezo.Managers;
 using Dorlezo.Player;
 using Dorlezo.PlayerAbilities;
+using Dorlezo.Chests;
+using Dorlezo.Quests;
+using Dorlezo.Quests.Daily;
+using Dorlezo.Tutorials;
 using Dorlezo.Rewards;
 
 namespace Dorlezo.Tests
@@ -30,6 +34,10 @@ namespace Dorlezo.Tests
         public LevelManager.ILevelManagerData Level { get; set; } = new LevelData();
         public ICloneManagerData Clone { get; set; } = new CloneData();
         public IIdleGoldData IdleGold { get; set; } = new IdleData();
+        public IQuestManagerData Quests { get; set; } = new QuestSettings();
+        public IDailyQuestData DailyQuests { get; set; } = new DailyQuestSettings();
+        public ITutorialTrackerData TutorialTracker { get; set; } = new TutorialSettings();
+        public IChestManagerData Chest { get; set; } = new ChestSettings();
 
         static Dictionary<string, GenericRegistryValue> Values()
         {

@@ -35,9 +35,9 @@ namespace Dorlezo.Chests
             while (State.Slots.Count < Data.ChestSlots)
                 State.Slots.Add(new SlotState());
             var chests = Data.Chests.Concat(new[] { Data.TutorialChest }).Where(c => c != null).ToArray();
+            foreach (var state in State.Slots.Where(s => s.Full))
+                state.ChestDefinition = chests.First(c => c.GUID == state.ChestGUID);
             Slots = State.Slots.Take(Data.ChestSlots).Select(s => new ChestSlot(s, Data.ChestData)).ToArray();
-            foreach (var slot in Slots.Where(s => s.State.Full))
-                slot.State.ChestDefinition = chests.First(c => c.GUID == slot.State.ChestGUID);
 
             LevelManager.m_level_completed.Event += LevelCompleted;
         }

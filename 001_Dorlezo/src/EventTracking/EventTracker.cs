@@ -27,6 +27,14 @@ namespace Dorlezo.EventTracking
             trackers[key] = new Tracker(data, onTrigger, onConclude, triggered);
         }
 
+        /// <summary>
+        /// A new game starts with no trigger followed.
+        /// </summary>
+        internal static void Reset()
+        {
+            trackers.Clear();
+        }
+
         public static void Unsubscribe(string key)
         {
             trackers.Remove(key);

@@ -1,14 +1,15 @@
 using System;
 using Dorlezo.Levels.Dungeons;
 using Dorlezo.Management;
+using Dorlezo.Rewards;
 using Dorlezo.Util;
 using Time = Dorlezo.Timing.Time;
 
 namespace Dorlezo.Managers
 {
     /// <summary>
-    /// Offers one dungeon a day from the dungeons it is given, until the server day ends;
-    /// LevelManager.enterDungeon plays it.
+    /// Offers one dungeon a day from the dungeons it is given, until the server day ends or it is
+    /// completed; LevelManager.enterDungeon plays it, and completing it pays its rewards.
     /// </summary>
     public class DungeonManager : Manager<DungeonManagerState, IManagerData>
     {
@@ -20,7 +21,7 @@ namespace Dorlezo.Managers
 
         public bool HasDungeon { get { return m_dungeons != null && m_dungeons.Length > 0; } }
 
-        public bool DungeonAvailable { get { return HasDungeon; } }
+        public bool DungeonAvailable { get { return HasDungeon && State.CompletedDay != Time.ServerNow.Date; } }
 
         public TimeSpan TimeRemaining { get { return Time.ServerNow.Date.AddDays(1) - Time.ServerNow; } }
 
@@ -39,11 +40,25 @@ namespace Dorlezo.Managers
                 m_dungeon_available.Fire(Dungeon);
         }
 
+        /// <summary>
+        /// Collects each of today's dungeon rewards and closes the dungeon until the next day.
+        /// </summary>
+        internal void completeDungeon()
+        {
+            IDungeonData dungeon = Dungeon;
+            State.CompletedDay = Time.ServerNow.Date;
+            foreach (IRewardDefinition reward in dungeon.Rewards)
+                RewardManager.CollectReward(RewardManager.RegisterReward(reward, new RewardData(1f)), "dungeon");
+            m_dungeon_completed.Fire(dungeon);
+        }
+
         internal override string Key { get { return "Dungeons"; } }
     }
 
     public class DungeonManagerState : ManagerState
     {
+        public DateTime CompletedDay { get; set; }
+
         internal override void InitialSetup() { }
     }
 }

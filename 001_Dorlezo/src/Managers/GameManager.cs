@@ -1,16 +1,24 @@
 using System;
 using System.Linq;
+using Dorlezo.Achievements;
 using Dorlezo.Balance;
+using Dorlezo.Chests;
+using Dorlezo.DailyRewards;
+using Dorlezo.EventTracking;
 using Dorlezo.GameMath;
 using Dorlezo.Heros;
 using Dorlezo.Items;
 using Dorlezo.Management;
 using Dorlezo.Player;
+using Dorlezo.PlayerCards;
 using Dorlezo.PlayerAbilities;
 using Dorlezo.PlayerAbilities.Abilities.Activated;
+using Dorlezo.Quests;
+using Dorlezo.Quests.Daily;
 using Dorlezo.Rewards;
 using Dorlezo.Statistics;
 using Dorlezo.Timing;
+using Dorlezo.Tutorials;
 using Dorlezo.Util;
 using Time = Dorlezo.Timing.Time;
 
@@ -48,6 +56,7 @@ namespace Dorlezo.Managers
             IsDebug = debug;
 
             Registry.Load(data.Registry);
+            EventTracker.Reset();
 
             // Every manager of the game, in the order they start. A manager's constructor and
             // Start may look up any manager added here, so all are added before any starts.
@@ -65,6 +74,13 @@ namespace Dorlezo.Managers
             m_managers.Add(new RewardManager(), data.Rewards);
             m_managers.Add(new DungeonManager(), data.Default);
             m_managers.Add(new IdleGold(), data.IdleGold);
+            m_managers.Add(new QuestManager(), data.Quests);
+            m_managers.Add(new DailyQuestManager(), data.DailyQuests);
+            m_managers.Add(new TutorialTracker(), data.TutorialTracker);
+            m_managers.Add(new ChestManager(), data.Chest);
+            m_managers.Add(new AchievementManager(), data.Default);
+            m_managers.Add(new CardManager(), data.Default);
+            m_managers.Add(new DailyRewardsManager(), data.Default);
 
             m_managers.Start();
             m_managers.PostLoad();
@@ -81,6 +97,7 @@ namespace Dorlezo.Managers
         public void update()
         {
             m_managers.Update(Time.DeltaTime);
+            EventTracker.Update(Time.DeltaTime);
         }
 
         /// <summary>

@@ -1,10 +1,14 @@
 using Dorlezo.Balance;
+using Dorlezo.Chests;
 using Dorlezo.Heros;
 using Dorlezo.Items;
 using Dorlezo.Management;
 using Dorlezo.Player;
 using Dorlezo.PlayerAbilities;
+using Dorlezo.Quests;
+using Dorlezo.Quests.Daily;
 using Dorlezo.Rewards;
+using Dorlezo.Tutorials;
 
 namespace Dorlezo.Managers
 {
@@ -23,5 +27,9 @@ namespace Dorlezo.Managers
         LevelManager.ILevelManagerData Level { get; }
         ICloneManagerData Clone { get; }
         IIdleGoldData IdleGold { get; }
+        IQuestManagerData Quests { get; }
+        IDailyQuestData DailyQuests { get; }
+        ITutorialTrackerData TutorialTracker { get; }
+        IChestManagerData Chest { get; }
     }
 }

@@ -107,8 +107,16 @@ namespace Dorlezo.Managers
                 return;
             if (m_level.State == LevelState.BOSS_TIME && m_level.IsLastStage)
             {
-                Analytics.Instance.LevelComplete(PrestigeCount, m_level.LevelNumber, (int)m_level_time);
-                m_level_completed.Fire(m_level);
+                if (m_level.LevelType == LevelType.DUNGEON)
+                {
+                    Analytics.Instance.DungeonComplete(PrestigeCount, m_level.LevelNumber);
+                    ManagerPack.GetManager<DungeonManager>().completeDungeon();
+                }
+                else
+                {
+                    Analytics.Instance.LevelComplete(PrestigeCount, m_level.LevelNumber, (int)m_level_time);
+                    m_level_completed.Fire(m_level);
+                }
                 StartNextLevel();
                 return;
             }
@@ -193,11 +201,11 @@ namespace Dorlezo.Managers
 
         public void enterDungeon()
         {
-            var dungeon = ManagerPack.GetManager<DungeonManager>().Dungeon;
-            if (dungeon == null || m_level.LevelType == LevelType.DUNGEON)
+            var dungeons = ManagerPack.GetManager<DungeonManager>();
+            if (!dungeons.DungeonAvailable || m_level.LevelType == LevelType.DUNGEON)
                 return;
             Analytics.Instance.DungeonStart(PrestigeCount, m_max_level.LevelNumber);
-            changeLevel(dungeon.createDungeon(m_max_level.LevelNumber));
+            changeLevel(dungeons.Dungeon.createDungeon(m_max_level.LevelNumber));
         }
 
         public void quitDungeon()
