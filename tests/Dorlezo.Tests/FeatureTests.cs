@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dorlezo.Achievements;
+using Dorlezo.Analysis;
 using Dorlezo.Balance;
 using Dorlezo.Balance.ValueTypes;
 using Dorlezo.Chests;
@@ -58,8 +60,8 @@ namespace Dorlezo.Tests
         public string SerializationKey { get { return "trigger"; } }
         public float PollingPeriod { get { return 0; } }
         public int MaximumTriggers { get; set; } = 1;
-        public bool DifficultyAffectsTriggerCount { get { return false; } }
-        public bool MaxLevelRequired { get { return false; } }
+        public bool DifficultyAffectsTriggerCount { get; set; }
+        public bool MaxLevelRequired { get; set; }
         public float Difficulty { get; set; }
         public bool IsAvailable() { return true; }
     }
@@ -73,6 +75,15 @@ namespace Dorlezo.Tests
     public class LevelTrigger : Trigger, ILevelBeatenData
     {
         public int LevelCount { get { return 1; } }
+    }
+
+    public class BossTrigger : Trigger, IBossKilledData { }
+
+    public class CleanBossTrigger : Trigger, IConditionalBossKilledData
+    {
+        public bool WithoutAbilities { get { return false; } }
+        public bool WithoutPlayerAttack { get { return true; } }
+        public bool WithoutHeros { get { return false; } }
     }
 
     public class TutorialSettings : Settings, ITutorialTrackerData
@@ -528,6 +539,33 @@ namespace Dorlezo.Tests
             Assert.False(dungeons.DungeonAvailable);
             game.LevelManager.enterDungeon();
             Assert.NotEqual(LevelType.DUNGEON, game.LevelManager.CurrentLevel.LevelType);
+            Assert.Contains(Analyzer.GetTables(), t => t.Key == "enemy health" && t.Value.Data.Any());
+        }
+
+        [Fact]
+        public void TriggersCountOnlyWhileTheirConditionsHoldAndConcludeAfterTheirScaledMaximum()
+        {
+            var game = Game();
+            var fired = new Dictionary<string, int>();
+            var concluded = new List<string>();
+            Action<string, IEventTriggerData> follow = (key, data) =>
+            {
+                fired[key] = 0;
+                EventTracker.Subscribe(key, data, () => fired[key]++, () => concluded.Add(key));
+            };
+            follow("boss", new BossTrigger { MaximumTriggers = 5 });
+            follow("clean", new CleanBossTrigger());
+            follow("half", new KillTrigger { EnemyCount = 1, MaximumTriggers = 4, DifficultyAffectsTriggerCount = true, Difficulty = 0.5f });
+            CompleteLevel(game);
+            CompleteLevel(game);
+            Assert.Equal(new[] { 2, 0, 2 }, new[] { fired["boss"], fired["clean"], fired["half"] });
+            Assert.Equal(new[] { "half" }, concluded);
+
+            // Below the highest level reached a trigger that requires it does not count.
+            follow("top", new KillTrigger { EnemyCount = 1, MaxLevelRequired = true });
+            game.LevelManager.DebugChangeLevel(1);
+            Kill(game, 2);
+            Assert.Equal(0, fired["top"]);
         }
     }
 }

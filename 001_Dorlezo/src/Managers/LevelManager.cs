@@ -1,4 +1,5 @@
 using System;
+using Dorlezo.Analysis;
 using Dorlezo.Enemies;
 using Dorlezo.Levels;
 using Dorlezo.Management;
@@ -42,8 +43,13 @@ namespace Dorlezo.Managers
         /// </summary>
         public ILevel MaxLevel { get { return m_max_level; } }
 
+        /// <summary>
+        /// Prints the value in a debug game; every value also goes into the analyzer table named
+        /// after its label, by the time since start, for the simulator's graphs.
+        /// </summary>
         public static void Log(string label, object value)
         {
+            Analyzer.Record(label, Time.SecondsSinceStart, label, value);
             if (GameManager.Instance != null && GameManager.Instance.IsDebug)
                 Console.WriteLine("(OX) {0}: {1}", label, value);
         }
