@@ -4,12 +4,11 @@ namespace Dorlezo.Levels.Dungeons
 {
     /// <summary>
     /// A dungeon the DungeonManager can offer; createDungeon builds its level for the player's
-    /// level number, and completing it pays each of its Rewards.
+    /// level number, and completing it grants Rewards.
     /// </summary>
     public interface IDungeonData
     {
         Level createDungeon(int level_number);
-
         IRewardDefinition[] Rewards { get; }
     }
 }
