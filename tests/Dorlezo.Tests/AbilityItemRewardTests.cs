@@ -75,10 +75,15 @@ namespace Dorlezo.Tests
         public float DamageDelay { get { return 0.5f; } }
     }
 
+    /// <summary>
+    /// An asset as the game's serializable objects are: a copy loaded from a save is equal to it.
+    /// </summary>
     public class Named
     {
         public string GUID { get; set; }
         public string Name { get { return GUID; } }
+        public override bool Equals(object obj) { return obj is Named && ((Named)obj).GUID == GUID; }
+        public override int GetHashCode() { return GUID.GetHashCode(); }
     }
 
     public class Category : Named, ICategoryDefinition { }
@@ -335,5 +340,194 @@ namespace Dorlezo.Tests
                 game.playerClicked(false);
             Assert.True(rage.IsReady && !rage.IsOnCooldown);
         }
-    }
+    
+        private static RegistryAbilityDef Power(string name = "power")
+        {
+            return new RegistryAbilityDef { GUID = name, Create = (d, a) => new RegistryAbility((RegistryAbilityDef)d, a) };
+        }
+
+        [Fact]
+        public void CooldownIsClearedForPremiumAndBlockedAbilitiesWaitForTheBlocker()
+        {
+            var power = Power();
+            var blocker = new Ability { GUID = "blocker", BlockWhileActive = new IAbilityDefinition[] { power }, Create = (d, a) => new TapGoldAbility(d, a) };
+            Game(power, blocker);
+            Abilities.UnlockAbility(power);
+            Abilities.UnlockAbility(blocker);
+            Abilities.useAbility(blocker);
+            Abilities.useAbility(power);
+            Assert.False(Abilities.GetAbility(power).IsActive);
+
+            Frames(2.2f);
+            Abilities.useAbility(power);
+            Frames(2.2f);
+            var ability = Abilities.GetAbility(power);
+            Assert.True(ability.IsOnCooldown);
+            Bank.Instance.addPremium(7, "test", "test");
+            Abilities.useAbility(power);
+            Assert.True(ability.IsReady);
+            Assert.Equal(2, (int)Bank.Instance.Premium);
+            Abilities.useAbility(power);
+            Assert.True(ability.IsActive);
+        }
+
+        [Fact]
+        public void TransientCopyRunsItsEffectWhileTheAbilityWaits()
+        {
+            var power = Power();
+            Game(power);
+            Abilities.UnlockAbility(power);
+            Abilities.UseTransientAbility(power, 1);
+            Assert.Equal(20, Value("test.ability"));
+            Assert.True(Abilities.GetAbility(power).Data.Disabled);
+            Frames(1.2f);
+            Assert.Equal(10, Value("test.ability"));
+            Assert.False(Abilities.GetAbility(power).Data.Disabled);
+        }
+
+        [Fact]
+        public void AbilitiesKeepTheirStateAcrossSavesAndResetOnPrestigeUnlessTheyPersist()
+        {
+            var power = Power();
+            var kept = Power("kept");
+            kept.PersistThroughPrestige = true;
+            var rage = new Ability { GUID = "rage", Create = (d, a) => new Rage(d, a as RageData ?? new RageData(a)), Default = () => new RageData(DateTime.MaxValue, 1, AbilityState.Available) };
+            var game = Game(power, kept);
+            foreach (var def in new[] { power, kept })
+            {
+                Abilities.UnlockAbility(def);
+                Abilities.levelAbility(def, 2);
+            }
+            Abilities.useAbility(power);
+            game.saveData(Time.ServerNow);
+
+            game = Game(power, kept, rage);
+            Assert.True(Abilities.GetAbility(power).IsActive);
+            Assert.Equal(40, Value("test.ability"));
+            Assert.Equal(3, Abilities.GetAbility(kept).Data.Level);
+            for (int i = 0; i < 3; i++)
+                game.playerClicked(false);
+            game.saveData(Time.ServerNow);
+
+            game = Game(power, kept, rage);
+            Assert.Equal(2f, ((RageData)Abilities.GetAbility(rage).Data).Rage);
+            game.prestige();
+            Assert.Equal(10, Value("test.ability"));
+            Assert.False(Abilities.GetAbility(power).IsUnlocked);
+            Assert.Equal(1, Abilities.GetAbility(power).Data.Level);
+            Assert.Equal(3, Abilities.GetAbility(kept).Data.Level);
+            Assert.Equal(0f, ((RageData)Abilities.GetAbility(rage).Data).Rage);
+        }
+
+        [Fact]
+        public void EquippedItemAppliesItsModifierAndUnequippingRemovesIt()
+        {
+            Game();
+            var items = ManagerPack.GetManager<ItemManager>();
+            Assert.Equal(20, Value("test.item"));
+            Item hatItem = items.GetLoadedItem(crown);
+            items.Purchase(hatItem);
+            items.EquipItem(hatItem);
+            Assert.Equal(30, Value("test.item"));
+            Assert.False(items.GetLoadedItem(cap).State.Equiped);
+            Assert.Same(crown.Modifier, items.GetModifiers().Single());
+            items.EquipItem(items.GetLoadedItem(cap));
+            Assert.Equal(20, Value("test.item"));
+        }
+
+        [Fact]
+        public void EquippedItemsComeBackWithTheirModifiersAndOnlyBoughtOnesEquip()
+        {
+            var game = Game();
+            var items = ManagerPack.GetManager<ItemManager>();
+            items.Purchase(items.GetLoadedItem(crown));
+            items.EquipItem(items.GetLoadedItem(crown));
+            game.saveData(Time.ServerNow);
+
+            Game();
+            items = ManagerPack.GetManager<ItemManager>();
+            Assert.Equal(30, Value("test.item"));
+            Assert.True(items.GetLoadedItem(crown).State.Equiped);
+            Assert.True(items.GetLoadedItem(cap).State.Purchased);
+            Assert.Throws<Exception>(() => items.EquipItem(items.GetLoadedItem(feather)));
+        }
+
+        private static int Register(Func<RewardData, Reward> create, RewardData data = null)
+        {
+            return RewardManager.RegisterReward(new RewardDef { Type = goldType, Create = create }, data ?? new RewardData(false));
+        }
+
+        [Fact]
+        public void EachRewardTypeCreditsWhatItNames()
+        {
+            var game = Game();
+            var items = ManagerPack.GetManager<ItemManager>();
+            BigInteger relative = BigInteger.MultiplyFloating(game.LevelManager.MaxLevel.GoldValue, 10);
+            Func<RewardData, Reward>[] rewards =
+            {
+                d => new GoldReward(d, 7, common),
+                d => new RelativeGoldReward(d, 10, common),
+                d => new PremiumReward(d, 3, common),
+                d => new AlternateReward(d, 4, common),
+                d => new PurchaseItemReward(d, feather),
+                d => new RandomItemReward(d, hat, 2),
+            };
+            foreach (var create in rewards)
+                RewardManager.CollectReward(Register(create), "test", true, CollectionType.INSTANT);
+
+            Assert.Equal((7 + relative).Value, Bank.Instance.Gold.Value);
+            Assert.Equal(3, (int)Bank.Instance.Premium);
+            Assert.Equal(4, Bank.Instance.Alternate.Value);
+            Assert.True(items.GetLoadedItem(feather).State.Purchased);
+            Assert.True(items.GetLoadedItem(crown).State.Purchased);
+            Assert.False(RandomItemReward.HasItems(hat, 2));
+        }
+
+        [Fact]
+        public void RewardsScaleCollectOnceAndDropUnlessInstant()
+        {
+            Game();
+            var gold = new Dropper<BigInteger>();
+            var premium = new Dropper<ProtectedInt>();
+            RewardManager.SetDroppers(gold, premium, new Dropper<BigInteger>());
+            int id = Register(d => new GoldReward(d, 7, common), new RewardData(2f));
+            RewardManager.CollectReward(id, "test", false, CollectionType.LERP);
+            Assert.Equal(Tuple.Create(14.0, true), Tuple.Create(gold.Drops[0].Item1.Value, gold.Drops[0].Item2));
+            Assert.Throws<Exception>(() => RewardManager.CollectReward(id, "test"));
+
+            int multi = Register(d => new PremiumReward(d, 3, common), new RewardData(0.5f, true));
+            RewardManager.CollectReward(multi, "test", false);
+            RewardManager.CollectReward(multi, "test");
+            Assert.Equal(new[] { 2, 2 }, premium.Drops.Select(p => (int)p.Item1));
+            Assert.False(premium.Drops[0].Item2);
+            Assert.Null(RewardManager.GetReward(multi));
+            Assert.Equal(0, Bank.Instance.Gold.Value);
+        }
+
+        [Fact]
+        public void RewardsSurviveSavesAndRelativeGoldFollowsTheLevelUntilFrozen()
+        {
+            var game = Game();
+            int gold = Register(d => new GoldReward(d, 7, common));
+            int relative = Register(d => new RelativeGoldReward(d, 10, common));
+            int frozen = Register(d => new RelativeGoldReward(d, 10, common));
+            int item = Register(d => new RandomItemReward(d, hat, 2));
+            RewardManager.FreezeReward(frozen);
+            string before = RewardManager.GetReward(frozen).Value;
+            game.saveData(Time.ServerNow);
+
+            game = Game();
+            Assert.Same(goldType, RewardManager.GetReward(gold).Data.Definition.Type);
+            Assert.True(Register(d => new GoldReward(d, 1, common)) > item);
+            game.LevelManager.DebugChangeLevel(20);
+            BigInteger expected = BigInteger.MultiplyFloating(game.LevelManager.MaxLevel.GoldValue, 10);
+            Assert.Equal(expected.ToReadable(4), RewardManager.GetReward(relative).Value);
+            Assert.Equal(before, RewardManager.GetReward(frozen).Value);
+            RewardManager.CollectReward(gold, "test", true, CollectionType.INSTANT);
+            RewardManager.CollectReward(relative, "test", true, CollectionType.INSTANT);
+            Assert.Equal((7 + expected).Value, Bank.Instance.Gold.Value);
+            RewardManager.CollectReward(item, "test");
+            Assert.True(ManagerPack.GetManager<ItemManager>().GetLoadedItem(crown).State.Purchased);
+        }
+}
 }

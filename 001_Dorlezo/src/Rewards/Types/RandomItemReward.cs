@@ -21,15 +21,13 @@ namespace Dorlezo.Rewards.Types
         [SerializeField] int minimumRarity;
 
         /// <summary>
-        /// Not a serialized field, so after deserialization this is only set if the constructor
-        /// ran.
+        /// Looked up on each use, so a reward loaded from a save reaches the running game's items.
         /// </summary>
-        private ItemManager itemManager;
+        private ItemManager itemManager { get { return ManagerPack.GetManager<ItemManager>(); } }
 
         public RandomItemReward(RewardData data, ICategoryDefinition category, int minimumRarity) : base(data)
         {
 
-            itemManager = ManagerPack.GetManager<ItemManager>();
             this.category = category;
             this.minimumRarity = minimumRarity;
 
