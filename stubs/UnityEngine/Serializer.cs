@@ -4,15 +4,16 @@
 //   as a scene would have it: a string with "", a list or array with an empty one, a [Serializable]
 //   class with a new instance (an AnimationCurve with a linear one from 0 to 1), a GameObject with a
 //   new child named after the field, a component with the one on the object when the script requires
-//   it ([RequireComponent]), else with the same game script on the object or an ancestor, else with
+//   it ([RequireComponent]), else with another such game script on the object or an ancestor, else with
 //   one on a new child named after the field, a data asset (ScriptableObject) with the asset of that
 //   type (see below), an art or sound asset with a blank placeholder.
 // - Data assets come from JSON files in PlayerLoop.DataFolder (default: the nearest
 //   002_AssetsScripts/Data above the working or program folder): <TypeName>.json for the asset of a
 //   type, <name>.json for an asset named by a string. Keys are the serialized field names (a key
 //   without the "m_" prefix also matches); an asset, prefab or placeholder referred to stands inline as
-//   an object ("$type" names its class when not the field's) or by name as a string. A type without a
-//   file gets one blank asset.
+//   an object ("$type" names its class when not the field's; for a GameObject, the component the
+//   prefab carries) or by name as a string. A type without a file gets one blank asset. A data
+//   asset's unset references are filled the same way (prefabs instead of children; none to itself).
 // - Instantiate copies the serialized fields, references inside the copied hierarchy pointing at
 //   their copies.
 using System;
@@ -26,7 +27,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    static class Serialization
+    static class Serializer
     {
         const int MaxDepth = 7;
         internal static string s_DataFolder;
@@ -155,6 +156,8 @@ namespace UnityEngine
                 if (type.IsValueType)
                     continue;
                 var value = field.GetValue(target);
+                if (IsUnset(value) && owner == null && target is Object && type.IsInstanceOfType(target))
+                    continue;
                 if (IsUnset(value))
                 {
                     value = Default(type, field.Name, owner, objects, depth);
@@ -206,7 +209,7 @@ namespace UnityEngine
                 {
                     for (var t = owner.transform; !ReferenceEquals(t, null); t = t.parent)
                     {
-                        var found = t.gameObject.GetComponent(type);
+                        var found = t.gameObject.GetComponents(type).FirstOrDefault(c => c != owner);
                         if (found != null)
                             return found;
                     }
@@ -395,18 +398,18 @@ namespace UnityEngine
             var byName = json.ValueKind == JsonValueKind.String ? json.GetString() : null;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
                 return byName != null ? NamedAsset(byName, type) : ReadAsset(json, type, name, null);
-            var concrete = TypeOf(json, type);
-            if (concrete == null)
-                return null;
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(concrete))
+            var concrete = TypeOf(json, type == typeof(GameObject) ? typeof(Component) : type);
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var prefab = GameObject.CreatePrefab(byName ?? name);
-                if (type == typeof(GameObject))
+                if (type == typeof(GameObject) && (json.ValueKind != JsonValueKind.Object || !json.TryGetProperty("$type", out _)))
                     return prefab;
                 var component = prefab.AddComponent(concrete);
                 Populate(component, json);
-                return component;
+                return type == typeof(GameObject) ? (Object)prefab : component;
             }
+            if (concrete == null)
+                return null;
             var placeholder = Placeholder(concrete, byName ?? name);
             if (placeholder != null)
                 Populate(placeholder, json);
