@@ -237,7 +237,7 @@ namespace Dorlezo.Tests
         [Fact]
         public void RegistryAbilityChangesItsValueOnlyWhileActive()
         {
-            var def = new RegistryAbilityDef { GUID = "power", Create = (d, a) => new RegistryAbility((RegistryAbilityDef)d, a) };
+            var def = Power();
             Game(def);
             Cycle(def, () => Assert.Equal(30, Value("test.ability")), () => Assert.Equal(10, Value("test.ability")));
         }
@@ -309,7 +309,7 @@ namespace Dorlezo.Tests
         [Fact]
         public void RageFillsByTapsAndMultipliesSwipesUntilItBurnsOut()
         {
-            var def = new Ability { GUID = "rage", Create = (d, a) => new Rage(d, a as RageData ?? new RageData(a)), Default = () => new RageData(DateTime.MaxValue, 1, AbilityState.Available) };
+            var def = RageDef();
             var game = Game(def);
             var rage = Abilities.GetAbility(def);
             Assert.True(rage.IsUnlocked);
@@ -341,6 +341,11 @@ namespace Dorlezo.Tests
             Assert.True(rage.IsReady && !rage.IsOnCooldown);
         }
     
+        private static Ability RageDef()
+        {
+            return new Ability { GUID = "rage", Create = (d, a) => new Rage(d, a as RageData ?? new RageData(a)), Default = () => new RageData(DateTime.MaxValue, 1, AbilityState.Available) };
+        }
+
         private static RegistryAbilityDef Power(string name = "power")
         {
             return new RegistryAbilityDef { GUID = name, Create = (d, a) => new RegistryAbility((RegistryAbilityDef)d, a) };
@@ -391,7 +396,7 @@ namespace Dorlezo.Tests
             var power = Power();
             var kept = Power("kept");
             kept.PersistThroughPrestige = true;
-            var rage = new Ability { GUID = "rage", Create = (d, a) => new Rage(d, a as RageData ?? new RageData(a)), Default = () => new RageData(DateTime.MaxValue, 1, AbilityState.Available) };
+            var rage = RageDef();
             var game = Game(power, kept);
             foreach (var def in new[] { power, kept })
             {
