@@ -256,16 +256,23 @@ namespace Dorlezo.Tests
         public void ADailyQuestIsAcceptedProgressedByItsTriggerAndTurnedInForItsReward()
         {
             var slayer = new QuestDef { SerializationKey = "slayer", Group = daily, Trigger = new KillTrigger { EnemyCount = 2, MaximumTriggers = 2 }, Reward = Premium(5) };
-            var game = Game(d => d.DailyQuests = new DailyQuestSettings { Group = daily, Quests = new IQuestDefinition[] { slayer } });
+            Func<GameManager> game = () => Game(d => d.DailyQuests = new DailyQuestSettings { Group = daily, Quests = new IQuestDefinition[] { slayer } });
+            var g = game();
             var quests = ManagerPack.GetManager<QuestManager>();
             var quest = quests.Quests.Single();
             Assert.Equal(QuestState.PENDING_ACCEPTANCE, quest.Data.State);
 
             quests.AcceptQuest(slayer);
-            Kill(game, 3);
+            Kill(g, 3);
             Assert.Equal(1, quest.Data.Progress);
             Assert.Equal(QuestState.ACCEPTED, quest.Data.State);
-            Kill(game, 1);
+
+            // A saved quest carries on from the steps it made.
+            g.saveData(Time.ServerNow);
+            g = game();
+            quests = ManagerPack.GetManager<QuestManager>();
+            quest = quests.Quests.Single();
+            Kill(g, 2);
             Assert.Equal(QuestState.COMPLETE, quest.Data.State);
 
             quests.TurnInQuest(slayer);
@@ -279,7 +286,7 @@ namespace Dorlezo.Tests
         {
             Func<string, QuestDef> quest = key => new QuestDef { SerializationKey = key, Group = daily, Trigger = new KillTrigger { EnemyCount = 100 }, Reward = Premium(1) };
             QuestDef first = quest("first"), second = quest("second");
-            Game(d => d.DailyQuests = new DailyQuestSettings { Group = daily, Quests = new IQuestDefinition[] { first } });
+            var game = Game(d => d.DailyQuests = new DailyQuestSettings { Group = daily, Quests = new IQuestDefinition[] { first } });
             var quests = ManagerPack.GetManager<QuestManager>();
             quests.AddQuest(second);
             Assert.Throws<Exception>(() => quests.AddQuest(second));
@@ -297,6 +304,11 @@ namespace Dorlezo.Tests
 
             Frames(24 * 3600, 3600);
             Assert.Equal("first", quests.Quests.Single().Data.Definition.SerializationKey);
+            Assert.Equal(QuestState.PENDING_ACCEPTANCE, quests.Quests.Single().Data.State);
+
+            // Prestige takes the accepted quest away and hands the day's quests out again.
+            quests.AcceptQuest(first);
+            game.prestige();
             Assert.Equal(QuestState.PENDING_ACCEPTANCE, quests.Quests.Single().Data.State);
         }
 

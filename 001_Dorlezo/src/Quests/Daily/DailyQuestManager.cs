@@ -30,6 +30,15 @@ namespace Dorlezo.Quests.Daily
                 quests.AddQuest(definition);
         }
 
+        /// <summary>
+        /// Prestige removes every quest, so the day's quests are handed out anew.
+        /// </summary>
+        internal override void Prestige()
+        {
+            State.LastHandout = DateTime.MinValue;
+            Update();
+        }
+
         internal override string Key { get { return "daily-quests"; } }
     }
 
