@@ -102,6 +102,7 @@ namespace Dorlezo.Tests
         public IModifierDefinition Modifier { get; set; }
         public bool Available { get { return true; } }
         public bool Rewardable { get; set; } = true;
+        public ShopCost Cost { get { return null; } }
     }
 
     public class RewardType : Named, IRewardTypeDefinition { }

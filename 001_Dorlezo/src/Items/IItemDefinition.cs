@@ -1,4 +1,5 @@
 using Dorlezo.Balance;
+using Dorlezo.Util;
 
 namespace Dorlezo.Items
 {
@@ -23,5 +24,10 @@ namespace Dorlezo.Items
         /// Whether random item rewards may give it.
         /// </summary>
         bool Rewardable { get; }
+
+        /// <summary>
+        /// The shop price; null when it has none.
+        /// </summary>
+        ShopCost Cost { get; }
     }
 }
