@@ -1,4 +1,5 @@
 using System;
+using Dorlezo.Analysis;
 using Dorlezo.Enemies;
 using Dorlezo.Levels;
 using Dorlezo.Management;
@@ -42,8 +43,13 @@ namespace Dorlezo.Managers
         /// </summary>
         public ILevel MaxLevel { get { return m_max_level; } }
 
+        /// <summary>
+        /// Prints the value in a debug game; every value also goes into the analyzer table named
+        /// after its label, by the time since start, for the simulator's graphs.
+        /// </summary>
         public static void Log(string label, object value)
         {
+            Analyzer.Record(label, Time.SecondsSinceStart, label, value);
             if (GameManager.Instance != null && GameManager.Instance.IsDebug)
                 Console.WriteLine("(OX) {0}: {1}", label, value);
         }
@@ -107,8 +113,16 @@ namespace Dorlezo.Managers
                 return;
             if (m_level.State == LevelState.BOSS_TIME && m_level.IsLastStage)
             {
-                Analytics.Instance.LevelComplete(PrestigeCount, m_level.LevelNumber, (int)m_level_time);
-                m_level_completed.Fire(m_level);
+                if (m_level.LevelType == LevelType.DUNGEON)
+                {
+                    Analytics.Instance.DungeonComplete(PrestigeCount, m_level.LevelNumber);
+                    ManagerPack.GetManager<DungeonManager>().completeDungeon();
+                }
+                else
+                {
+                    Analytics.Instance.LevelComplete(PrestigeCount, m_level.LevelNumber, (int)m_level_time);
+                    m_level_completed.Fire(m_level);
+                }
                 StartNextLevel();
                 return;
             }
@@ -193,11 +207,11 @@ namespace Dorlezo.Managers
 
         public void enterDungeon()
         {
-            var dungeon = ManagerPack.GetManager<DungeonManager>().Dungeon;
-            if (dungeon == null || m_level.LevelType == LevelType.DUNGEON)
+            var dungeons = ManagerPack.GetManager<DungeonManager>();
+            if (!dungeons.DungeonAvailable || m_level.LevelType == LevelType.DUNGEON)
                 return;
             Analytics.Instance.DungeonStart(PrestigeCount, m_max_level.LevelNumber);
-            changeLevel(dungeon.createDungeon(m_max_level.LevelNumber));
+            changeLevel(dungeons.Dungeon.createDungeon(m_max_level.LevelNumber));
         }
 
         public void quitDungeon()
