@@ -26,5 +26,17 @@ namespace Assets.Scripts
                 animation.skeleton = new Skeleton(animation.skeletonDataAsset.GetSkeletonData(false));
             }
         }
+
+        /// <summary>
+        /// Puts on the named skin's attachments over what the skeleton shows, leaving the slots that
+        /// skin does not cover as they are, so several partial skins can be worn together.
+        /// </summary>
+        public static void PseudoSetSkin(this Skeleton skeleton, string skinName)
+        {
+            foreach (var attachment in skeleton.Data.FindSkin(skinName).Attachments)
+            {
+                skeleton.SetAttachment(attachment.Key, attachment.Value);
+            }
+        }
     }
 }

@@ -49,3 +49,46 @@ namespace UnityEngine
         }
     }
 }
+
+// Spine skins as far as the game's own PseudoSetSkin uses them: a skin names the attachment each slot
+// shows under it, and a skeleton keeps the attachment set on each slot.
+namespace Spine
+{
+    public class Skin
+    {
+        public Skin(string name)
+        {
+            Name = name;
+            Attachments = new Dictionary<string, string>();
+        }
+
+        public string Name { get; private set; }
+
+        // Slot name to attachment name.
+        public Dictionary<string, string> Attachments { get; private set; }
+    }
+
+    public partial class SkeletonData
+    {
+        readonly Dictionary<string, Skin> m_Skins = new Dictionary<string, Skin>();
+
+        // A skin the data lacks is an empty one, as an animation it lacks plays one second.
+        public Skin FindSkin(string skinName)
+        {
+            Skin skin;
+            if (!m_Skins.TryGetValue(skinName, out skin))
+                m_Skins[skinName] = skin = new Skin(skinName);
+            return skin;
+        }
+    }
+
+    public partial class Skeleton
+    {
+        readonly Dictionary<string, string> m_Attachments = new Dictionary<string, string>();
+
+        public void SetAttachment(string slotName, string attachmentName)
+        {
+            m_Attachments[slotName] = attachmentName;
+        }
+    }
+}

@@ -61,7 +61,7 @@ namespace Spine
         public float WorldRotation { get; private set; }
     }
 
-    public class SkeletonData
+    public partial class SkeletonData
     {
         internal readonly List<Bone> m_Bones = new List<Bone>();
 
@@ -90,7 +90,7 @@ namespace Spine
         public SkeletonData SkeletonData { get; private set; }
     }
 
-    public class Skeleton
+    public partial class Skeleton
     {
         private readonly List<Bone> m_Bones;
         private string m_Skin;

@@ -144,7 +144,7 @@ namespace Assets.Scripts.UI.PlayerShop
             if (this.definition.Cost.CanAfford) {
                 String dialogMessage = string.Format("Please confirm that you want to spend {0} {1} on the item '{2}'", Definition.Cost.Readable, Definition.Cost.CurrencyName, Definition.DisplayName);
                 ConfirmationDialog.ShowDialog(dialogMessage, () => {
-                    item.Definition.Cost.Consume(() => {
+                    Definition.Cost.Consume(() => {
                         manager.Purchase(item);
                     });
                 }, null);
@@ -190,8 +190,8 @@ namespace Assets.Scripts.UI.PlayerShop
                     status.text = "Purchased";
 
             } else {
-                cost.text = item.Definition.Cost.Readable;
-                Sprite icon = ShopCostMetaData.GetData(item.Definition.Cost).Sprite;
+                cost.text = Definition.Cost.Readable;
+                Sprite icon = ShopCostMetaData.GetData(Definition.Cost).Sprite;
                 costIcon.enabled = icon != null;
                 costIcon.sprite = icon;
                 status.text = string.Empty;
