@@ -1,5 +1,6 @@
 using Assets.Scripts.Balance;
 using Assets.Scripts.Utilities;
+using Dorlezo.Balance;
 using Dorlezo.GameMath;
 using Dorlezo.PlayerCards;
 using UnityEngine;

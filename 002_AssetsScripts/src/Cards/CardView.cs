@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Dorlezo.PlayerCards;
 using Dorlezo.Util.Tree;
-using Dorlezo.Util.Tree.CardTree;
+using static Dorlezo.Util.Tree.CardTree;
 
 using UnityEngine;
 using UnityEngine.UI;

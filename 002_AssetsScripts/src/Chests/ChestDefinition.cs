@@ -5,6 +5,7 @@ using Dorlezo.Util.LitJson;
 using Assets.Scripts.Utilities.Properties;
 using System;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 using Assets.Scripts.Utilities;
 
 namespace Assets.Scripts.Chests

@@ -4,6 +4,7 @@ using Dorlezo.Items;
 using Dorlezo.Util;
 using Dorlezo.Util.LitJson;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace Assets.Scripts.Items
 {

@@ -3,10 +3,12 @@ using Assets.Scripts.Restrictions;
 using Assets.Scripts.Shop;
 using Assets.Scripts.Shop.ShopCosts;
 using Assets.Scripts.Utilities;
+using Dorlezo.Balance;
 using Dorlezo.Items;
 using Dorlezo.Util;
 using Dorlezo.Util.LitJson;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace Assets.Scripts.Items
 {

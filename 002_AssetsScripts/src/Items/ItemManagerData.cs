@@ -10,6 +10,7 @@ using Dorlezo.Util;
 using Dorlezo.Util.LitJson;
 using System.Collections.Generic;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace Assets.Scripts.Items
 {

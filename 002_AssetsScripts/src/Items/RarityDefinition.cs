@@ -2,6 +2,7 @@ using Dorlezo.Items;
 using Dorlezo.Util.LitJson;
 using Assets.Scripts.Utilities;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace Assets.Scripts.Items
 {

@@ -13,7 +13,7 @@ using Dorlezo.Balance;
 using Dorlezo.Chests;
 using Dorlezo.Heros;
 using Dorlezo.Items;
-using Dorlezo.Managers.LevelManager;
+using static Dorlezo.Managers.LevelManager;
 using Dorlezo.Management;
 using Dorlezo.Player;
 using Dorlezo.PlayerAbilities;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace PrefabEvolution
 {

@@ -2,6 +2,7 @@ using System;
 using JetBrains.Annotations;
 using Dorlezo.Rewards;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 using Assets.Scripts.Items;
 using Assets.Scripts.Rewards.Types;
 using Dorlezo.Util.LitJson;

@@ -5,6 +5,7 @@ using Dorlezo.Management;
 using Dorlezo.Rewards;
 using Dorlezo.Util.LitJson;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace Assets.Scripts.Rewards {
     /// <summary>

@@ -1,5 +1,5 @@
 using NordeVex.InAppPurchase;
-using NordeVex.Promotions.Promotions;
+using static NordeVex.Promotions.Promotions;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

@@ -1,6 +1,6 @@
 using System;
 using NordeVex.InAppPurchase;
-using NordeVex.Promotions.Promotions;
+using static NordeVex.Promotions.Promotions;
 using UnityEngine;
 using Assets.Scripts.Utilities;
 

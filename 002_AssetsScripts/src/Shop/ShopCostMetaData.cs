@@ -1,7 +1,7 @@
 using System.Linq;
 using Assets.Scripts.UI.ColorTools;
 using NordeVex.InAppPurchase;
-using NordeVex.Promotions.Promotions;
+using static NordeVex.Promotions.Promotions;
 using Dorlezo.Util;
 using UnityEngine;
 

@@ -9,6 +9,7 @@ using Dorlezo.Util.LitJson;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using SerializeField = UnityEngine.SerializeField;
 
 namespace Assets.Scripts.DorlezoPurchasing.PurchaseHandlers
 {

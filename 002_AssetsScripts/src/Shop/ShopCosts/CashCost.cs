@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.DorlezoPurchasing;
 using NordeVex.InAppPurchase;
-using NordeVex.Promotions.Promotions;
+using static NordeVex.Promotions.Promotions;
 using Dorlezo.Util;
 using UnityEngine;
 using UnityEngine.Purchasing;

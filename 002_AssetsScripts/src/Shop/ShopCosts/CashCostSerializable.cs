@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.DorlezoPurchasing;
-using NordeVex.Promotions.Promotions;
+using static NordeVex.Promotions.Promotions;
 using Dorlezo.Util;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using Assets.Scripts.DorlezoPurchasing;
-using NordeVex.Promotions.Promotions;
+using static NordeVex.Promotions.Promotions;
 using UnityEngine;
 
 namespace Assets.Scripts.Shop.Items.IAPItems

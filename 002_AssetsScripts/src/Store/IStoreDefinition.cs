@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Store
+{
+    /// <summary>
+    /// A definition the store shows with its icon.
+    /// </summary>
+    public interface IStoreDefinition
+    {
+        Sprite StoreIcon { get; }
+    }
+}

@@ -1,0 +1,19 @@
+using Assets.Scripts.Restrictions;
+using UnityEngine;
+
+namespace Assets.Scripts.Utilities
+{
+    /// <summary>
+    /// A component holding an inspector-configured restriction, checked on demand.
+    /// </summary>
+    public class RestrictionTrigger : MonoBehaviour
+    {
+        [SerializeField]
+        private RestrictionCheck restriction;
+
+        public bool Check()
+        {
+            return restriction.Passed;
+        }
+    }
+}
