@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Assets.Scripts.Shop
 {
     /// <summary>
-    /// A component on a shop that adds items of its own after the shop's listed ones.
+    /// A component on the shop that adds items of its own to the listed definitions.
     /// </summary>
     public interface ShopInventory
     {

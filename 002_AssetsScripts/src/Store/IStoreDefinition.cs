@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Assets.Scripts.Store
 {
     /// <summary>
-    /// A definition the store shows with its icon.
+    /// A definition the store shows with an icon.
     /// </summary>
     public interface IStoreDefinition
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Assets.Scripts.Utilities
 {
     /// <summary>
-    /// A component holding an inspector-configured restriction, checked on demand.
+    /// A restriction set up in the inspector, checked on demand.
     /// </summary>
     public class RestrictionTrigger : MonoBehaviour
     {

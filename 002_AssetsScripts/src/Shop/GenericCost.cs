@@ -1,4 +1,4 @@
-namespace Assets.Scripts.Shop.Items
+namespace Assets.Scripts.Shop
 {
     /// <summary>
     /// The currency a generic shop item costs.
