@@ -1,0 +1,189 @@
+// Stand-in for the Unity player (the built game's executable): opens the game's scenes, runs frames
+// and hands typed input to the scene, one command a line:
+//   <object> <method> [argument]   sends that message to the named active object's scripts, as a UI
+//                                  button wired to that method does
+//   <object> click [times]         taps the named object (pointer down, up and click), as a finger
+//                                  does, a frame apart
+//   wait <seconds>                 runs the frames of that many seconds
+//   quit                           quits as the app does (OnApplicationQuit, so the game saves)
+// After each command it runs a frame and prints the log and the texts on screen that changed.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+    public class PlayerSettings
+    {
+        /// <summary>The PlayerPrefs file (DORLEZO_PLAYERPREFS), or null for the stand-in's own.</summary>
+        public string PrefsFile;
+
+        /// <summary>The folder of the game data, or null for 002_AssetsScripts/Data.</summary>
+        public string DataFolder;
+
+        /// <summary>The port of the game server stand-in started with the game; 0 starts none.</summary>
+        public int ServerPort;
+
+        public int? Seed;
+        public bool DebugBuild;
+
+        /// <summary>Whether each command read is printed before its output (for piped input).</summary>
+        public bool Echo;
+    }
+
+    public sealed class UnityPlayer
+    {
+        readonly TextReader m_Input;
+        readonly TextWriter m_Output;
+        readonly PlayerSettings m_Settings;
+        GameServer.Server m_Server;
+
+        public UnityPlayer(TextReader input, TextWriter output, PlayerSettings settings)
+        {
+            m_Input = input;
+            m_Output = output;
+            m_Settings = settings ?? new PlayerSettings();
+        }
+
+        /// <summary>Starts the game, then plays the commands read until quit or the input ends.</summary>
+        public void Run()
+        {
+            Start();
+            try
+            {
+                string line;
+                while (!PlayerLoop.HasQuit && (line = m_Input.ReadLine()) != null)
+                    Execute(line);
+                if (!PlayerLoop.HasQuit)
+                    Execute("quit");
+            }
+            finally
+            {
+                Stop();
+            }
+        }
+
+        /// <summary>Opens the first scene as the player does on launch and prints what it shows.</summary>
+        public void Start()
+        {
+            if (m_Settings.PrefsFile != null)
+                Environment.SetEnvironmentVariable("DORLEZO_PLAYERPREFS", Path.GetFullPath(m_Settings.PrefsFile));
+            if (m_Settings.DataFolder != null)
+                PlayerLoop.DataFolder = Path.GetFullPath(m_Settings.DataFolder);
+            if (m_Settings.Seed.HasValue)
+                PlayerLoop.Seed(m_Settings.Seed.Value);
+            PlayerLoop.DebugBuild = m_Settings.DebugBuild;
+            PlayerLoop.EchoLog = false;
+            StartServer();
+
+            Scenes.Register();
+            m_Output.WriteLine("Commands: <object> <method> [argument], <object> click [times], wait <seconds>, quit");
+            Scenes.Open();
+            PlayerLoop.RunFrame();
+            Print();
+        }
+
+        /// <summary>Plays one command and prints what it changed; false once the game has quit.</summary>
+        public bool Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal))
+                return !PlayerLoop.HasQuit;
+            if (m_Settings.Echo)
+                m_Output.WriteLine("> " + line);
+            var words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            try
+            {
+                Play(words);
+            }
+            catch (Exception e)
+            {
+                m_Output.WriteLine("Error: " + e.Message);
+            }
+            Print();
+            return !PlayerLoop.HasQuit;
+        }
+
+        void Play(string[] words)
+        {
+            if (words[0] == "quit" && words.Length == 1)
+            {
+                PlayerLoop.ApplicationQuit();
+                return;
+            }
+            if (words[0] == "wait" && words.Length == 2)
+            {
+                PlayerLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                return;
+            }
+            if (words.Length < 2)
+                throw new ArgumentException("Type <object> <method> [argument], <object> click [times], wait <seconds> or quit.");
+            if (words[1] == "click")
+            {
+                var times = words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 1;
+                for (var i = 0; i < times && !PlayerLoop.HasQuit; i++)
+                {
+                    Click(Find(words[0]));
+                    PlayerLoop.RunFrame();
+                }
+                return;
+            }
+            if (PlayerLoop.SendMessage(words[0], words[1], words.Length > 2 ? words[2] : null) == 0)
+                throw new ArgumentException("No active object '" + words[0] + "' with a public method '" + words[1] + "'.");
+            PlayerLoop.RunFrame();
+        }
+
+        static GameObject Find(string name)
+        {
+            var found = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+                .FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+            if (found == null)
+                throw new ArgumentException("No active object '" + name + "'.");
+            return found;
+        }
+
+        static void Click(GameObject target)
+        {
+            if (EventSystem.current == null)
+                throw new InvalidOperationException("The scene has no EventSystem.");
+            EventSystem.Click(target);
+        }
+
+        void Print()
+        {
+            foreach (var line in PlayerLoop.TakeLog())
+                m_Output.WriteLine(line);
+            foreach (var text in PlayerLoop.TakeChangedTexts())
+                m_Output.WriteLine("  [" + text + "]");
+            m_Output.Flush();
+        }
+
+        void StartServer()
+        {
+            if (m_Settings.ServerPort == 0)
+                return;
+            try
+            {
+                m_Server = new GameServer.Server(GameServer.ServerData.Load(null));
+                m_Server.Start(m_Settings.ServerPort);
+            }
+            catch (Exception e)
+            {
+                m_Server = null;
+                m_Output.WriteLine("Game server stand-in not started on port " + m_Settings.ServerPort + ": " + e.Message);
+            }
+        }
+
+        /// <summary>Stops the game server stand-in started with the game.</summary>
+        public void Stop()
+        {
+            if (m_Server != null)
+                m_Server.Stop();
+            m_Server = null;
+        }
+    }
+}
