@@ -4,6 +4,8 @@
 //                                  button wired to that method does
 //   <object> click [times]         taps the named object (pointer down, up and click), as a finger
 //                                  does, a frame apart
+// <object> is an active object's name (a clone's "(Clone)" may be left out), or a path down from one:
+// Heroes/2/buyButton is the buyButton under the second active child of Heroes.
 //   wait <seconds>                 runs the frames of that many seconds
 //   quit                           quits as the app does (OnApplicationQuit, so the game saves)
 // After each command it runs a frame and prints the log and the texts on screen that changed.
@@ -132,18 +134,36 @@ namespace Player
                 }
                 return;
             }
-            if (PlayerLoop.SendMessage(words[0], words[1], words.Length > 2 ? words[2] : null) == 0)
-                throw new ArgumentException("No active object '" + words[0] + "' with a public method '" + words[1] + "'.");
+            var target = Find(words[0]);
+            if (PlayerLoop.SendMessage(target, words[1], words.Length > 2 ? words[2] : null) == 0)
+                throw new ArgumentException("'" + words[0] + "' has no script with a public method '" + words[1] + "'.");
             PlayerLoop.RunFrame();
         }
 
-        static GameObject Find(string name)
+        static GameObject Find(string path)
         {
-            var found = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-                .FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-            if (found == null)
-                throw new ArgumentException("No active object '" + name + "'.");
-            return found;
+            var names = path.Split('/');
+            var found = Object.FindObjectsOfType<Transform>().Where(t => Named(t, names[0])).ToList();
+            for (var i = 1; i < names.Length; i++)
+                found = found.SelectMany(t => Child(t, names[i])).ToList();
+            if (found.Count == 0)
+                throw new ArgumentException("No active object '" + path + "'.");
+            return found[0].gameObject;
+        }
+
+        static bool Named(Transform t, string name)
+        {
+            return t.name == name || t.name == name + "(Clone)";
+        }
+
+        // The children of t named name, or its n-th active child for a number n (from 1).
+        static Transform[] Child(Transform t, string name)
+        {
+            var children = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy).ToArray();
+            int index;
+            if (int.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out index))
+                return index >= 1 && index <= children.Length ? new[] { children[index - 1] } : new Transform[0];
+            return children.Where(c => Named(c, name)).ToArray();
         }
 
         static void Click(GameObject target)

@@ -15,8 +15,9 @@
 //                                 object inactive, set the field, then activate it.
 //                                 Animator.AddEvent gives an animator the events its clips would call.
 //   RunFrame() / Run(seconds)     runs frames: Start, Update, coroutines, LateUpdate, end of frame.
-//   SendMessage(object, method, argument)  calls a public method on the named active object's scripts,
-//                                 as a UI button wired to it does; returns how many were called.
+//   SendMessage(object, method, argument)  calls a public method on the named (or given) active
+//                                 object's scripts, as a UI button wired to it does; returns how
+//                                 many were called.
 //   PressKey(key) / Tap(position) input seen by the next frame.
 //   ApplicationPause(bool) / ApplicationFocus(bool) / ApplicationQuit()  the application messages;
 //                                 HasQuit tells that the app quit (also by Application.Quit()).
@@ -204,8 +205,12 @@ namespace UnityEngine
 
         public static int SendMessage(string objectName, string methodName, string argument)
         {
-            var go = GameObject.s_All.FirstOrDefault(g => g.name == objectName && g.activeInHierarchy);
-            if (go == null)
+            return SendMessage(GameObject.s_All.FirstOrDefault(g => g.name == objectName && g.activeInHierarchy), methodName, argument);
+        }
+
+        public static int SendMessage(GameObject go, string methodName, string argument)
+        {
+            if (go == null || !go.activeInHierarchy)
                 return 0;
             var called = 0;
             foreach (var behaviour in go.GetComponents<MonoBehaviour>())
