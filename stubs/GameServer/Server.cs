@@ -4,6 +4,7 @@
 //   /tournament  the GET queries of Tournaments, Leaderboard and TournamentNotifications, encoded
 //                as Craptography.Query does, chosen by their "key" argument: is-event-running,
 //                join-tournament, level-update, is-tournament-running, leaderboard-query, next-event.
+//   /            an empty reply, whose Date header gives the game its server time (ServerTimer).
 // Its answers come from the state it keeps: users registered, tournaments joined, levels reported,
 // and tournament events that start and end on its own clock (by the schedule in ServerData, or when
 // a test or the player calls StartEvent/EndEvent). Nothing is kept past Stop.
@@ -231,6 +232,8 @@ namespace GameServer
                 asked += " " + DataRequests[DataRequests.Count - 1];
                 return Json(new { version = Data.Version, news = Data.News, sales = Data.Sales });
             }
+            if (path == "")
+                return "{}";
             if (path != "/tournament")
             {
                 status = 404;
