@@ -2,7 +2,7 @@
 //   dotnet run --project stubs/Player [-- --prefs file] [--data folder] [--port n] [--seed n] [--debug]
 //   --prefs   the PlayerPrefs file (sets DORLEZO_PLAYERPREFS; default: the stand-in's own file)
 //   --data    the folder of the game data (default: 002_AssetsScripts/Data)
-//   --port    the port of the game server stand-in started with the game (default 5087, 0: none)
+//   --port    the port of the game server stand-in started with the game (default 5087, 0: a free one)
 //   --seed    seeds UnityEngine.Random, so a run can be repeated
 //   --debug   runs as a development build (Debug.isDebugBuild)
 // Commands are read from the console, one a line (see UnityPlayer).

@@ -24,11 +24,11 @@ namespace Player
             PlayerLoop.AddScene(Game, GameScene.Build);
         }
 
-        /// <summary>Opens the first scene as the player does on launch.</summary>
-        public static void Open()
+        /// <summary>Opens the first scene as the player does on launch; serverUrl is the game server's.</summary>
+        public static void Open(string serverUrl)
         {
             // Until the splash scene is built, the player does its start-up work and opens the game scene.
-            GameScene.SplashStartup();
+            GameScene.SplashStartup(serverUrl);
             PlayerLoop.LoadScene(Game);
         }
     }

@@ -27,7 +27,7 @@ namespace Player
         /// <summary>The folder of the game data, or null for 002_AssetsScripts/Data.</summary>
         public string DataFolder;
 
-        /// <summary>The port of the game server stand-in started with the game; 0 starts none.</summary>
+        /// <summary>The port of the game server stand-in started with the game (0: a free one).</summary>
         public int ServerPort;
 
         public int? Seed;
@@ -84,7 +84,7 @@ namespace Player
 
             Scenes.Register();
             m_Output.WriteLine("Commands: <object> <method> [argument], <object> click [times], wait <seconds>, quit");
-            Scenes.Open();
+            Scenes.Open(m_Server != null ? m_Server.Url : null);
             PlayerLoop.RunFrame();
             Print();
         }
@@ -184,8 +184,6 @@ namespace Player
 
         void StartServer()
         {
-            if (m_Settings.ServerPort == 0)
-                return;
             try
             {
                 m_Server = new GameServer.Server(GameServer.ServerData.Load(null));
