@@ -9,36 +9,30 @@ using UnityEngine;
 namespace Assets.Scripts.Quests
 {
     /// <summary>
-    /// A quest: the event it waits for and the reward it pays, saved under the asset's GUID.
+    /// A quest of a group: complete once its trigger has fired as often as it may, it pays its
+    /// reward when turned in. Saved under its serialization key, which must be unique.
     /// </summary>
     [CreateAssetMenu(menuName = "Data/Quests/Quest")]
     public class QuestDefinition : SerializableObject, IQuestDefinition
     {
         [SerializeField]
+        private string serializationKey;
+
+        [SerializeField]
         private QuestGroup group;
+
         [SerializeField]
         private EventTriggerData trigger;
+
         [SerializeField]
         private RewardDefinition reward;
 
-        public string SerializationKey
-        {
-            get { return GUID; }
-        }
+        public string SerializationKey { get { return serializationKey; } }
 
-        public IQuestGroup Group
-        {
-            get { return group; }
-        }
+        public IQuestGroup Group { get { return group; } }
 
-        public IEventTriggerData Trigger
-        {
-            get { return trigger; }
-        }
+        public IEventTriggerData Trigger { get { return trigger; } }
 
-        public IRewardDefinition Reward
-        {
-            get { return reward; }
-        }
+        public IRewardDefinition Reward { get { return reward; } }
     }
 }

@@ -1,18 +1,14 @@
-using Assets.Scripts.Utilities;
 using Dorlezo.Quests;
 using UnityEngine;
 
 namespace Assets.Scripts.Quests
 {
     /// <summary>
-    /// A set of quests replaced together, known by its asset's GUID.
+    /// A group of quests, abandoned or removed together; the asset name is its ID.
     /// </summary>
     [CreateAssetMenu(menuName = "Data/Quests/Group")]
-    public class QuestGroup : SerializableObject, IQuestGroup
+    public class QuestGroup : ScriptableObject, IQuestGroup
     {
-        public string ID
-        {
-            get { return GUID; }
-        }
+        public string ID { get { return name; } }
     }
 }

@@ -8,8 +8,8 @@ using UnityEngine;
 namespace Assets.Scripts.Quests
 {
     /// <summary>
-    /// Quest settings: the times of day at which quest points refill, which must be given sorted
-    /// ascending and at least one.
+    /// Inspector-set times of day at which the quest points refill, non-empty and sorted ascending,
+    /// held in wrappers because Unity does not serialize TimeSpan.
     /// </summary>
     public class QuestManagerData : ManagerData, IQuestManagerData
     {

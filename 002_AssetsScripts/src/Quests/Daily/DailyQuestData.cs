@@ -6,31 +6,24 @@ using UnityEngine;
 namespace Assets.Scripts.Quests.Daily
 {
     /// <summary>
-    /// Daily quest settings: each day questsPerDay of the quests replace the group's quests of the
-    /// day before.
+    /// The daily quests: each day questsPerDay of the quests, drawn at random, replace those of
+    /// the group from the day before.
     /// </summary>
     public class DailyQuestData : ManagerData, IDailyQuestData
     {
         [SerializeField]
         private QuestGroup group;
+
         [SerializeField]
         private QuestDefinition[] quests;
+
         [SerializeField]
-        private int questsPerDay = 1;
+        private int questsPerDay;
 
-        public IQuestGroup Group
-        {
-            get { return group; }
-        }
+        public IQuestGroup Group { get { return group; } }
 
-        public IQuestDefinition[] Quests
-        {
-            get { return quests; }
-        }
+        public IQuestDefinition[] Quests { get { return quests; } }
 
-        public int QuestsPerDay
-        {
-            get { return questsPerDay; }
-        }
+        public int QuestsPerDay { get { return questsPerDay; } }
     }
 }
