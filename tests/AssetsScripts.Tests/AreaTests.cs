@@ -1,0 +1,128 @@
+using System.Linq;
+using Assets.Scripts.EventTracking.Data;
+using Assets.Scripts.Push;
+using Assets.Scripts.Quests;
+using Assets.Scripts.Quests.Daily;
+using Assets.Scripts.Restrictions;
+using Assets.Scripts.Restrictions.Types;
+using Assets.Scripts.Rewards;
+using Assets.Scripts.Rewards.Types;
+using Assets.Scripts.Utilities.Properties;
+using Assets.Scripts.Shop.ShopCosts;
+using ShopCost = Dorlezo.Util.ShopCost;
+using Dorlezo.Items;
+using Dorlezo.Management;
+using Dorlezo.Managers;
+using Dorlezo.Quests;
+using UnityEngine;
+using Xunit;
+using Time = Dorlezo.Timing.Time;
+
+namespace AssetsScripts.Tests
+{
+    /// <summary>
+    /// The rules of the scripts in each area, run with the core game built from the data assets.
+    /// </summary>
+    [Collection("unity")]
+    public class AreaTests : UnityTest
+    {
+        private static QuestDefinition Quest(string key, QuestGroup group)
+        {
+            var gold = Plain<RewardDefinitionData>("Gold", Plain<GoldRewardData>("value", new UnityBigInteger("10")));
+            var reward = Plain<RewardDefinition>("type", Asset<GoldRewardType>("Gold"), "definitionData", gold);
+            return Asset<QuestDefinition>(key, "serializationKey", key, "group", group, "reward", reward,
+                "trigger", Asset<EnemiesKilledData>(key, "serializationKey", key, "enemyCount", 5));
+        }
+
+        [Fact]
+        public void TheDailyQuestAssetHandsTheCoreADrawOfItsQuestsEachDay()
+        {
+            var list = DataList();
+            var daily = Asset<QuestGroup>("daily");
+            var quests = new[] { Quest("slay", daily), Quest("hunt", daily), Quest("climb", daily) };
+            Set(list.DailyQuests, "group", daily);
+            Set(list.DailyQuests, "quests", quests);
+            Set(list.DailyQuests, "questsPerDay", 2);
+            new GameManager(list, false);
+
+            var manager = ManagerPack.GetManager<QuestManager>();
+            var first = manager.Quests.Select(q => q.Data.Definition).ToArray();
+            Assert.Equal(2, first.Length);
+            Assert.All(first, d => Assert.Contains(d, quests));
+            Assert.All(first, d => Assert.Equal("daily", d.Group.ID));
+
+            // The next server day the group's quests are replaced by a new draw.
+            Time.Init(Time.ServerNow.AddDays(1), 0);
+            GameManager.Instance.update();
+            Assert.Equal(2, manager.Quests.Length);
+        }
+
+        [Fact]
+        public void ALevelRestrictionPassesAtItsLevelAndReportsOnlyFlips()
+        {
+            new GameManager(DataList(), false);
+            var check = Plain<RestrictionCheck>("type", RestrictionType.Level, "Level", Plain<LevelRestriction>("value", new LevelSettings { level = 3 }));
+            int flips = 0;
+            check.OnChange += passed => flips++;
+
+            Assert.False(check.Passed);
+            Assert.Equal("Level 3", check.Reason);
+            var levels = ManagerPack.GetManager<LevelManager>();
+            levels.DebugChangeLevel(2);
+            Assert.Equal(0, flips);
+            levels.DebugChangeLevel(3);
+            Assert.True(check.Passed);
+            Assert.Equal(1, flips);
+            // The highest level reached counts, not the current one.
+            levels.DebugChangeLevel(1);
+            Assert.True(check.Passed);
+            Assert.Equal(1, flips);
+        }
+
+        [Fact]
+        public void AGoldCostIsPaidFromTheBankOnlyWhenAffordable()
+        {
+            new GameManager(DataList(), false);
+            Bank.Instance.addGold(30);
+            ShopCost cost = Asset<GoldCostSerializable>("Price", "gold", new Assets.Scripts.Utilities.Properties.UnityBigInteger("25")).GetCost("Upgrades", "Sword");
+
+            Assert.True(cost.CanAfford);
+            bool paid = false;
+            cost.Consume(() => paid = true);
+            Assert.True(paid);
+            Assert.Equal(new Dorlezo.GameMath.BigInteger(5), Bank.Instance.Gold);
+            Assert.False(cost.CanAfford);
+            Assert.Equal(1, cost.Compare(cost.Zero));
+        }
+
+        [Fact]
+        public void PushNotificationsAreScheduledWhenTheAppLeavesAndReplaceTheirSlot()
+        {
+            int saves = 0;
+            UTNotifications.Manager notifications = null;
+            System.Action save = () =>
+            {
+                saves++;
+                PushNotifications.Instance.Notify(7, new PushNotification("Gold", "waiting " + saves, System.TimeSpan.FromHours(9)));
+            };
+            PushNotifications.OnNotificationsSave += save;
+            try
+            {
+                PlayerLoop.Deferred(() => new GameObject("Push").AddComponent<PushNotifications>());
+                notifications = UTNotifications.Manager.Instance;
+                PlayerLoop.ApplicationPause(true);
+                PlayerLoop.ApplicationPause(false);
+                PlayerLoop.ApplicationQuit();
+            }
+            finally
+            {
+                PushNotifications.OnNotificationsSave -= save;
+            }
+
+            Assert.Equal(2, saves);
+            var scheduled = notifications.Scheduled.Where(n => n.id == 7).ToList();
+            Assert.Single(scheduled);
+            Assert.Equal("waiting 2", scheduled[0].text);
+        }
+    }
+}
