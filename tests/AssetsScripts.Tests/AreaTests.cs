@@ -1,5 +1,9 @@
 using System.Linq;
+using Assets.Scripts.Balance;
+using Assets.Scripts.Balance.EntryTypes;
 using Assets.Scripts.EventTracking.Data;
+using Assets.Scripts.Items;
+using Assets.Scripts.Shop;
 using Assets.Scripts.Push;
 using Assets.Scripts.Quests;
 using Assets.Scripts.Quests.Daily;
@@ -10,6 +14,7 @@ using Assets.Scripts.Rewards.Types;
 using Assets.Scripts.Utilities.Properties;
 using Assets.Scripts.Shop.ShopCosts;
 using ShopCost = Dorlezo.Util.ShopCost;
+using Dorlezo.Balance;
 using Dorlezo.Items;
 using Dorlezo.Management;
 using Dorlezo.Managers;
@@ -123,6 +128,30 @@ namespace AssetsScripts.Tests
             var scheduled = notifications.Scheduled.Where(n => n.id == 7).ToList();
             Assert.Single(scheduled);
             Assert.Equal("waiting 2", scheduled[0].text);
+        }
+
+        [Fact]
+        public void AnEquippedItemAppliesItsModificationAndCostsWhatItsCostAssetSays()
+        {
+            var entry = Asset<FloatEntry>("test.item", "value", 10f);
+            var hat = Asset<CategoryDefinition>("Hat");
+            var doubling = Plain<ModificationDefinition>("registryValue", entry, "modification", Modification.Multiply,
+                "modificationValueType", RegistryEntryType.Float, "value", Plain<ModificationValue>("Float", 2f));
+            var crown = Asset<ItemDefinition>("Crown", "category", hat, "modification", doubling, "restriction", Sword.Restriction,
+                "shopCost", Plain<ShopCostAsset>("asset", Asset<GoldCostSerializable>("Price", "gold", new UnityBigInteger("50"))));
+            var list = DataList(Registry(entry));
+            var items = (ItemManagerData)list.Items;
+            Get<ItemManagerData.ReorderableList_CategoryData>(items, "m_items").List.Add(Plain<ItemManagerData.CategoryData>(
+                "m_categoryDefinition", hat, "m_defaultItem", crown, "m_items", List<ItemManagerData.CategoryData.ReorderableList_ItemDefinition, ItemDefinition>(crown)));
+            new GameManager(list, false);
+
+            Assert.Equal(20f, Dorlezo.Balance.Registry.GetValue<float>("test.item").Value);
+            var equipped = ManagerPack.GetManager<ItemManager>().GetEquippedItems();
+            Assert.Same(crown, equipped[hat].Definition);
+            Assert.Same(Sword, equipped[Weapon].Definition);
+            Assert.Equal("50", crown.Cost.Readable);
+            Assert.True(crown.Rewardable);
+            Assert.Null(Sword.Cost);
         }
     }
 }
