@@ -31,6 +31,16 @@ namespace AssetsScripts.Tests
     [Collection("unity")]
     public class AreaTests : UnityTest
     {
+        private class Dropper : Dorlezo.Util.IDropper<Dorlezo.GameMath.BigInteger>
+        {
+            public Dorlezo.GameMath.BigInteger Amount;
+
+            public void DropMulti(Dorlezo.GameMath.BigInteger amount, bool instant, string itemID, string itemType, System.Action callback = null)
+            {
+                Amount = amount;
+            }
+        }
+
         private static QuestDefinition Quest(string key, QuestGroup group)
         {
             var gold = Plain<RewardDefinitionData>("Gold", Plain<GoldRewardData>("value", new UnityBigInteger("10")));
@@ -152,6 +162,40 @@ namespace AssetsScripts.Tests
             Assert.Equal("50", crown.Cost.Readable);
             Assert.True(crown.Rewardable);
             Assert.Null(Sword.Cost);
+        }
+
+        [Fact]
+        public void AnAcceptedQuestCompletesOnItsTriggerAssetsKillsAndPaysItsRewardAsset()
+        {
+            var list = DataList();
+            var daily = Asset<QuestGroup>("daily");
+            var quest = Quest("slay", daily);
+            Set(quest.Trigger, "enemyCount", 3);
+            Set(list.DailyQuests, "group", daily);
+            Set(list.DailyQuests, "quests", new[] { quest });
+            Set(list.DailyQuests, "questsPerDay", 1);
+            var game = new GameManager(list, false);
+            var quests = ManagerPack.GetManager<QuestManager>();
+            quests.AcceptQuest(quest);
+
+            float time = 0;
+            for (int kills = 0; kills < 3; kills++)
+            {
+                Assert.NotEqual(QuestState.COMPLETE, quests.Quests[0].Data.State);
+                game.playerClicked(true);
+                for (int i = 0; i < 20; i++)
+                {
+                    time += 0.1f;
+                    Time.Update(0.1f, time);
+                    game.update();
+                }
+            }
+            Assert.Equal(QuestState.COMPLETE, quests.Quests[0].Data.State);
+
+            var dropped = new Dropper();
+            Dorlezo.Rewards.RewardManager.SetDroppers(dropped, null, null);
+            quests.TurnInQuest(quest);
+            Assert.Equal(new Dorlezo.GameMath.BigInteger(10), dropped.Amount);
         }
     }
 }
