@@ -5,6 +5,7 @@
 //   --port    the port of the game server stand-in started with the game (default 5087, 0: a free one)
 //   --seed    seeds UnityEngine.Random, so a run can be repeated
 //   --debug   runs as a development build (Debug.isDebugBuild)
+//   --trace   also prints the log as it is written, with the stack traces of exceptions (to stderr)
 // Commands are read from the console, one a line (see UnityPlayer).
 using System;
 using System.Globalization;
@@ -39,6 +40,9 @@ namespace Player
                         break;
                     case "--debug":
                         settings.DebugBuild = true;
+                        break;
+                    case "--trace":
+                        settings.Trace = true;
                         break;
                     default:
                         Console.Error.WriteLine("Unknown option " + args[i]);

@@ -33,6 +33,9 @@ namespace Player
         public int? Seed;
         public bool DebugBuild;
 
+        /// <summary>Whether the log is also echoed as it is written, with stack traces.</summary>
+        public bool Trace;
+
         /// <summary>Whether each command read is printed before its output (for piped input).</summary>
         public bool Echo;
     }
@@ -79,7 +82,7 @@ namespace Player
             if (m_Settings.Seed.HasValue)
                 PlayerLoop.Seed(m_Settings.Seed.Value);
             PlayerLoop.DebugBuild = m_Settings.DebugBuild;
-            PlayerLoop.EchoLog = false;
+            PlayerLoop.EchoLog = m_Settings.Trace;
             StartServer();
 
             Scenes.Register();
@@ -104,7 +107,7 @@ namespace Player
             }
             catch (Exception e)
             {
-                m_Output.WriteLine("Error: " + e.Message);
+                m_Output.WriteLine("Error: " + (m_Settings.Trace ? e.ToString() : e.Message));
             }
             Print();
             return !PlayerLoop.HasQuit;

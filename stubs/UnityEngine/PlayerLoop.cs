@@ -16,8 +16,8 @@
 //                                 Animator.AddEvent gives an animator the events its clips would call.
 //   RunFrame() / Run(seconds)     runs frames: Start, Update, coroutines, LateUpdate, end of frame.
 //   SendMessage(object, method, argument)  calls a public method on the named (or given) active
-//                                 object's scripts, as a UI button wired to it does; returns how
-//                                 many were called.
+//                                 object's scripts, as a UI button wired to it does (an object
+//                                 argument names an object); returns how many were called.
 //   PressKey(key) / Tap(position) input seen by the next frame.
 //   ApplicationPause(bool) / ApplicationFocus(bool) / ApplicationQuit()  the application messages;
 //                                 HasQuit tells that the app quit (also by Application.Quit()).
@@ -237,6 +237,12 @@ namespace UnityEngine
                 return Enum.Parse(type, argument, true);
             if (type == typeof(string) || type == typeof(object))
                 return argument;
+            // An object argument, as a button's listener holds one: the object of that name.
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                var named = GameObject.s_All.Where(g => g.name == argument && !g.m_IsPrefab).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+                return named == null || type == typeof(GameObject) ? named : (object)named.GetComponent(type);
+            }
             return System.Convert.ChangeType(argument, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 

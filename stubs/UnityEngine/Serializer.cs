@@ -260,13 +260,15 @@ namespace UnityEngine
             return blank;
         }
 
-        // Every asset of the type in a folder (Resources.LoadAll).
+        // Every asset of the type in a folder (Resources.LoadAll); art (a sliced sprite sheet) gives a
+        // blank placeholder for each file.
         internal static T[] LoadAll<T>(string folder)
         {
             if (!Directory.Exists(folder))
                 return new T[0];
             return Directory.GetFiles(folder, "*.json").OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => NamedAsset(Path.GetFileNameWithoutExtension(f), typeof(T), f))
+                .Select(f => typeof(ScriptableObject).IsAssignableFrom(typeof(T)) ? NamedAsset(Path.GetFileNameWithoutExtension(f), typeof(T), f)
+                    : Placeholder(Concrete(typeof(T)), Path.GetFileNameWithoutExtension(f)))
                 .OfType<T>().ToArray();
         }
 
