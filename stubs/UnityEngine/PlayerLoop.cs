@@ -10,7 +10,8 @@
 //   LoadScene(name or index)      unloads the scene's objects (not DontDestroyOnLoad ones) and builds
 //                                 the new one; Awake/OnEnable run once the whole scene exists.
 //   Deferred(build)               runs build the same way, outside a scene load.
-//                                 Unset serialized fields are filled before Awake (Serializer.cs), so
+//                                 Unset serialized fields are filled before Awake (Serializer.cs),
+//                                 on objects left inactive once the build returns, so
 //                                 fields set in a build are kept; elsewhere, to set one, create the
 //                                 object inactive, set the field, then activate it.
 //                                 Animator.AddEvent gives an animator the events its clips would call.
@@ -23,7 +24,8 @@
 //                                 HasQuit tells that the app quit (also by Application.Quit()).
 //   TakeLog()                     log lines since last asked ("Error: ..." for errors).
 //   ReportText(source, text)      called by the UI text stand-in when a text is set;
-//   TakeChangedTexts()            texts shown (active) whose value changed since last asked.
+//   TakeChangedTexts()            texts shown (active) whose value changed since last asked
+//                                 ("parent/name: text").
 //   Reset()                       destroys every object and starts time again (for tests).
 using System;
 using System.Collections;
@@ -124,6 +126,15 @@ namespace UnityEngine
             }
             if (s_Deferring == 0)
             {
+                // A scene's inactive objects hold their references too, before they ever wake.
+                foreach (var go in GameObject.s_All.ToArray())
+                {
+                    foreach (var behaviour in go.GetComponents<MonoBehaviour>())
+                    {
+                        if (!behaviour.m_Awoken && !go.activeInHierarchy)
+                            Serializer.FillUnset(behaviour);
+                    }
+                }
                 while (s_PendingActivation.Count > 0)
                 {
                     var pending = s_PendingActivation.ToArray();
@@ -318,7 +329,8 @@ namespace UnityEngine
                 if (!source.gameObject.activeInHierarchy || (s_ShownTexts.TryGetValue(source, out shown) && shown == text))
                     continue;
                 s_ShownTexts[source] = text;
-                changed.Add(source.name + ": " + text);
+                var parent = source.transform.parent;
+                changed.Add((ReferenceEquals(parent, null) ? "" : parent.name + "/") + source.name + ": " + text);
             }
             return changed;
         }

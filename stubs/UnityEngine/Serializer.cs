@@ -15,7 +15,7 @@
 //   prefab carries) or by name as a string. A type without a file gets one blank asset. A data
 //   asset's unset references are filled the same way (prefabs instead of children; none to itself).
 // - Instantiate copies the serialized fields, references inside the copied hierarchy pointing at
-//   their copies.
+//   their copies; the copy's fields still unset are filled at once, as a prefab holds them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -435,6 +435,9 @@ namespace UnityEngine
                 if (pair.Key is Component && !(pair.Key is Transform))
                     CopyFields(pair.Key, pair.Value, map);
             }
+            // A copy's scripts come with their references, as a prefab's do, before it wakes.
+            foreach (var behaviour in map.Values.OfType<MonoBehaviour>().ToArray())
+                FillUnset(behaviour);
             var source = go.transform;
             var active = copy.m_ActiveSelf;
             copy.m_ActiveSelf = false;

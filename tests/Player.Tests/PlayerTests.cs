@@ -17,25 +17,33 @@ namespace Player.Tests
         }
 
         [Fact]
-        public void TheGameSceneStartsWithTheShippedDataAndATapHitsTheEnemy()
+        public void TapsKillTheEnemyAndItsGoldIsCollected()
         {
             var output = new StringWriter();
             var player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1 });
             try
             {
                 player.Start();
-                var shown = output.ToString();
-                Assert.Contains("[m_enemy_name: ", shown);
-                Assert.Contains("[m_text: 6 HP]", shown);
-                Assert.Contains("[stageDenominator: 10]", shown);
+                var shown = Take(output);
+                Assert.Contains("[EnemyHealth/m_text: 6 HP]", shown);
+                Assert.Contains("[Gold/m_text: 0]", shown);
 
-                player.Execute("AttackInput click");
-                Assert.Contains("[m_text: 4 HP]", output.ToString().Substring(shown.Length));
+                player.Execute("AttackInput click 3");
+                Assert.Contains("[EnemyHealth/m_text: 0 HP]", Take(output));
+                player.Execute("wait 3");
+                Assert.Contains("[Gold/m_text: 1]", Take(output));
             }
             finally
             {
                 player.Stop();
             }
+        }
+
+        private static string Take(StringWriter output)
+        {
+            var text = output.ToString();
+            output.GetStringBuilder().Clear();
+            return text;
         }
     }
 }
