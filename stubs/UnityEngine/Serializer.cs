@@ -12,8 +12,9 @@
 //   type, <name>.json for an asset named by a string. Keys are the serialized field names (a key
 //   without the "m_" prefix also matches); an asset, prefab or placeholder referred to stands inline as
 //   an object ("$type" names its class when not the field's; for a GameObject, the component the
-//   prefab carries) or by name as a string. A type without a file gets one blank asset. A data
-//   asset's unset references are filled the same way (prefabs instead of children; none to itself).
+//   prefab carries; "m_Name" names a prefab) or by name as a string; null leaves a reference unset. A
+//   type without a file gets one blank asset. A data asset's unset references are filled the same
+//   way (prefabs instead of children; none to itself).
 // - Instantiate copies the serialized fields, references inside the copied hierarchy pointing at
 //   their copies; the copy's fields still unset are filled at once, as a prefab holds them.
 using System;
@@ -34,6 +35,8 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
         static readonly Dictionary<Type, Type> s_Concrete = new Dictionary<Type, Type>();
+        // Fields a data file sets to null on purpose, left unfilled.
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>> s_Nulls = new System.Runtime.CompilerServices.ConditionalWeakTable<object, HashSet<string>>();
 
         internal static string DataFolder
         {
@@ -157,6 +160,9 @@ namespace UnityEngine
                     continue;
                 var value = field.GetValue(target);
                 if (IsUnset(value) && owner == null && target is Object && type.IsInstanceOfType(target))
+                    continue;
+                HashSet<string> nulls;
+                if (s_Nulls.TryGetValue(target, out nulls) && nulls.Contains(field.Name))
                     continue;
                 if (IsUnset(value))
                 {
@@ -338,6 +344,8 @@ namespace UnityEngine
                 if (found.Value.ValueKind == JsonValueKind.Undefined)
                     continue;
                 field.SetValue(target, Read(found.Value, field.FieldType, field.Name, 0));
+                if (found.Value.ValueKind == JsonValueKind.Null)
+                    s_Nulls.GetOrCreateValue(target).Add(field.Name);
             }
         }
 
@@ -403,7 +411,9 @@ namespace UnityEngine
             var concrete = TypeOf(json, type == typeof(GameObject) ? typeof(Component) : type);
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                var prefab = GameObject.CreatePrefab(byName ?? name);
+                JsonElement prefabName;
+                var named = json.ValueKind == JsonValueKind.Object && json.TryGetProperty("m_Name", out prefabName) ? prefabName.GetString() : null;
+                var prefab = GameObject.CreatePrefab(byName ?? named ?? name);
                 if (type == typeof(GameObject) && (json.ValueKind != JsonValueKind.Object || !json.TryGetProperty("$type", out _)))
                     return prefab;
                 var component = prefab.AddComponent(concrete);

@@ -17,7 +17,7 @@ namespace Player.Tests
         }
 
         [Fact]
-        public void TapsKillTheEnemyAndItsGoldIsCollected()
+        public void TapsKillEnemiesWhoseGoldIsCollectedAndBuysAHero()
         {
             var output = new StringWriter();
             var player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1 });
@@ -27,11 +27,26 @@ namespace Player.Tests
                 var shown = Take(output);
                 Assert.Contains("[EnemyHealth/m_text: 6 HP]", shown);
                 Assert.Contains("[Gold/m_text: 0]", shown);
+                Assert.Contains("[Hero(Clone)/nameText: Knight]", shown);
+                Assert.Contains("[Hero(Clone)/costText: 3]", shown);
 
                 player.Execute("AttackInput click 3");
                 Assert.Contains("[EnemyHealth/m_text: 0 HP]", Take(output));
-                player.Execute("wait 3");
-                Assert.Contains("[Gold/m_text: 1]", Take(output));
+                player.Execute("wait 2");
+                Assert.Matches(@"\[Gold/m_text: [1-9]", Take(output));
+                for (var i = 0; i < 2; i++)
+                {
+                    player.Execute("AttackInput click 3");
+                    player.Execute("wait 2");
+                }
+                Take(output);
+
+                player.Execute("Store openTab HeroesTab");
+                player.Execute("HeroShop/Hero EndQuickBuy");
+                shown = Take(output);
+                Assert.Contains("[Hero(Clone)/buyText: Upgrade]", shown);
+                Assert.Contains("[Hero(Clone)/level: 1]", shown);
+                Assert.DoesNotContain("Exception", shown);
             }
             finally
             {
