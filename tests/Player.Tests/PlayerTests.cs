@@ -17,25 +17,48 @@ namespace Player.Tests
         }
 
         [Fact]
-        public void TheGameSceneStartsWithTheShippedDataAndATapHitsTheEnemy()
+        public void TapsKillEnemiesWhoseGoldIsCollectedAndBuysAHero()
         {
             var output = new StringWriter();
             var player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1 });
             try
             {
                 player.Start();
-                var shown = output.ToString();
-                Assert.Contains("[m_enemy_name: ", shown);
-                Assert.Contains("[m_text: 6 HP]", shown);
-                Assert.Contains("[stageDenominator: 10]", shown);
+                var shown = Take(output);
+                Assert.Contains("[EnemyHealth/m_text: 6 HP]", shown);
+                Assert.Contains("[Gold/m_text: 0]", shown);
+                Assert.Contains("[Hero(Clone)/nameText: Knight]", shown);
+                Assert.Contains("[Hero(Clone)/costText: 3]", shown);
 
-                player.Execute("AttackInput click");
-                Assert.Contains("[m_text: 4 HP]", output.ToString().Substring(shown.Length));
+                player.Execute("AttackInput click 3");
+                Assert.Contains("[EnemyHealth/m_text: 0 HP]", Take(output));
+                player.Execute("wait 2");
+                Assert.Matches(@"\[Gold/m_text: [1-9]", Take(output));
+                for (var i = 0; i < 2; i++)
+                {
+                    player.Execute("AttackInput click 3");
+                    player.Execute("wait 2");
+                }
+                Take(output);
+
+                player.Execute("Store openTab HeroesTab");
+                player.Execute("HeroShop/Hero EndQuickBuy");
+                shown = Take(output);
+                Assert.Contains("[Hero(Clone)/buyText: Upgrade]", shown);
+                Assert.Contains("[Hero(Clone)/level: 1]", shown);
+                Assert.DoesNotContain("Exception", shown);
             }
             finally
             {
                 player.Stop();
             }
+        }
+
+        private static string Take(StringWriter output)
+        {
+            var text = output.ToString();
+            output.GetStringBuilder().Clear();
+            return text;
         }
     }
 }
