@@ -3,6 +3,7 @@
 //   --prefs   the PlayerPrefs file (sets DORLEZO_PLAYERPREFS; default: the stand-in's own file)
 //   --data    the folder of the game data (default: 002_AssetsScripts/Data)
 //   --port    the port of the game server stand-in started with the game (default 5087, 0: a free one)
+//   --server-data  the game server stand-in's settings file (default: its serverdata.json)
 //   --seed    seeds UnityEngine.Random, so a run can be repeated
 //   --debug   runs as a development build (Debug.isDebugBuild)
 //   --trace   also prints the log as it is written, with the stack traces of exceptions (to stderr)
@@ -28,6 +29,10 @@ namespace Player
                         break;
                     case "--data":
                         settings.DataFolder = value;
+                        i++;
+                        break;
+                    case "--server-data":
+                        settings.ServerData = value;
                         i++;
                         break;
                     case "--port":

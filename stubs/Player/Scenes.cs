@@ -17,19 +17,21 @@ namespace Player
             if (s_Registered)
                 return;
             s_Registered = true;
-            // The splash scene's root objects (SplashSceneManager and what it loads) come with a
-            // later issue; until then its place holds an empty scene so the game scene keeps the
-            // build index 1 that the splash scene loads.
-            PlayerLoop.AddScene(Splash, () => { });
-            PlayerLoop.AddScene(Game, GameScene.Build);
+            PlayerLoop.AddScene(Splash, SplashScene.Build);
+            PlayerLoop.AddScene(Game, () =>
+            {
+                GameScene.Build();
+                SplashScene.ServerParts();
+            });
         }
 
         /// <summary>Opens the first scene as the player does on launch; serverUrl is the game server's.</summary>
         public static void Open(string serverUrl)
         {
-            // Until the splash scene is built, the player does its start-up work and opens the game scene.
-            GameScene.SplashStartup(serverUrl);
-            PlayerLoop.LoadScene(Game);
+            // The splash scene sets up the game and, in its first frame, loads the game scene.
+            SplashScene.ServerUrl = serverUrl;
+            PlayerLoop.LoadScene(Splash);
+            PlayerLoop.RunFrame();
         }
     }
 }

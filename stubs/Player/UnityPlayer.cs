@@ -30,6 +30,9 @@ namespace Player
         /// <summary>The port of the game server stand-in started with the game (0: a free one).</summary>
         public int ServerPort;
 
+        /// <summary>The game server stand-in's settings file, or null for its serverdata.json.</summary>
+        public string ServerData;
+
         public int? Seed;
         public bool DebugBuild;
 
@@ -189,7 +192,10 @@ namespace Player
         {
             try
             {
-                m_Server = new GameServer.Server(GameServer.ServerData.Load(null));
+                m_Server = new GameServer.Server(GameServer.ServerData.Load(m_Settings.ServerData));
+                // The server's clock runs with the game's, so a wait lets a tournament run out.
+                var start = DateTime.UtcNow - TimeSpan.FromSeconds(Time.realtimeSinceStartup);
+                m_Server.Clock = () => start.AddSeconds(Time.realtimeSinceStartup);
                 m_Server.Start(m_Settings.ServerPort);
             }
             catch (Exception e)

@@ -1,0 +1,156 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Tournaments;
+using NordeVex.Promotions;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The engine stand-in is one per process: the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Player.Tests
+{
+    /// <summary>
+    /// The splash scene's remote data and the tournaments, through the scripts and the game server
+    /// stand-in on loopback, its clock running with the game's.
+    /// </summary>
+    public class ServerTests : IDisposable
+    {
+        private readonly string prefs = Path.Combine(Path.GetTempPath(), "dorlezo-server-" + Guid.NewGuid() + ".json");
+        private readonly GameServer.Server server = new GameServer.Server(GameServer.ServerData.Load(null));
+
+        public ServerTests()
+        {
+            Environment.SetEnvironmentVariable("DORLEZO_PLAYERPREFS", prefs);
+            PlayerPrefs.DeleteAll();
+            PlayerLoop.Reset();
+            PlayerLoop.EchoLog = false;
+            ForgetHandlers();
+            var start = DateTime.UtcNow;
+            server.Clock = () => start.AddSeconds(UnityEngine.Time.realtimeSinceStartup);
+        }
+
+        public void Dispose()
+        {
+            server.Stop();
+            PlayerLoop.Reset();
+            ForgetHandlers();
+            File.Delete(prefs);
+        }
+
+        // The game hooks its scene's objects to the core's static events, once per run of the app;
+        // each test's game starts with none.
+        private static void ForgetHandlers()
+        {
+            var flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (var type in new[] { typeof(Dorlezo.Util.DockyardEvent), typeof(Assets.Scripts.GameManager) }.SelectMany(t => t.Assembly.GetTypes()))
+            {
+                foreach (var field in type.GetFields(flags).Where(f => !f.IsLiteral && f.FieldType.Name.StartsWith("DockyardEvent")))
+                {
+                    var dockyard = field.GetValue(null);
+                    foreach (var handler in field.FieldType.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                        handler.SetValue(dockyard, null);
+                }
+            }
+        }
+
+        private void Launch()
+        {
+            server.Start();
+            Scenes.Register();
+            Scenes.Open(server.Url);
+            PlayerLoop.Run(3);
+        }
+
+        private static GameObject Find(string name)
+        {
+            return Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
+        }
+
+        private static string Shown(string name)
+        {
+            return Find(name).GetComponent<Text>().text;
+        }
+
+        private static void Click(string name)
+        {
+            EventSystem.Click(Find(name));
+            PlayerLoop.Run(1);
+        }
+
+        [Fact]
+        public void RemoteDataBringsTheNewsStoryTheSaleAndAnUpToDateVersion()
+        {
+            Launch();
+
+            Assert.Contains("\"os\":\"LinuxPlayer\"", server.DataRequests.Single());
+            Click("NewsBubble");
+            Assert.Equal("Welcome", Shown("Title"));
+            Assert.Equal("Dismiss", Shown("Label"));
+            Assert.False(Object.FindObjectsOfType<Transform>().Any(t => t.name == "OutdatedVersion"));
+
+            var sale = Promotions.GetPromotion(Promotions.IAP_TIER.TIER_1);
+            Assert.Equal("sale-1", sale.uuid);
+            Assert.Matches("^23:59:5[0-9]$", Shown("Timer"));
+        }
+
+        [Fact]
+        public void AnOutdatedVersionStopsSetupBehindTheBlocker()
+        {
+            server.Data.Version = "1.1";
+            Launch();
+
+            Assert.Equal("This version is outdated. Please update the game to play.", Shown("Message"));
+            Assert.Equal(0f, UnityEngine.Time.timeScale);
+            Assert.False(PlayerPrefs.HasKey("LatestNews"));
+        }
+
+        [Fact]
+        public void ATournamentIsEnteredScoredOnTheLeaderboardAndItsRewardCollectedOnce()
+        {
+            server.Data.EventLength = 120;
+            Launch();
+            var game = Assets.Scripts.GameManager.Instance;
+            game.prestige();
+            Click("TournamentBubble");
+            Object.FindObjectsOfType<InputField>().Single().text = "Tester";
+            Click("Join");
+            game.prestige();
+            PlayerLoop.Run(1);
+
+            // Entered at the prestige; a level passed is sent to the server.
+            var entrant = server.Tournaments.Single().Entrants.Single();
+            Assert.Equal("Tester", entrant.User.Name);
+            for (var i = 0; i < 200 && entrant.Level < 2; i++)
+            {
+                EventSystem.Click(Find("AttackInput"));
+                PlayerLoop.RunFrame();
+            }
+            PlayerLoop.Run(1);
+            Assert.Equal(2, entrant.Level);
+
+            Click("TournamentBubble");
+            PlayerLoop.Run(1);
+            Assert.Equal("Tester", Shown("PlayerName"));
+            Assert.Equal("1st", Shown("Rank"));
+
+            // Once the event is over the reward of the first rank is paid in shards, once.
+            PlayerLoop.Run(120);
+            Assert.Equal("Collect reward", Shown("Label"));
+            var bank = Dorlezo.Managers.Bank.Instance;
+            var shards = bank.Alternate;
+            var leaderboard = Object.FindObjectsOfType<Leaderboard>().Single();
+            Click("Leave");
+            PlayerLoop.Run(5);
+            Assert.Equal(shards + 100, bank.Alternate);
+            leaderboard.ClaimReward();
+            PlayerLoop.Run(5);
+            Assert.Equal(shards + 100, bank.Alternate);
+        }
+    }
+}
