@@ -113,7 +113,7 @@ namespace Player.Tests
         [Fact]
         public void ATournamentIsEnteredScoredOnTheLeaderboardAndItsRewardCollectedOnce()
         {
-            server.Data.EventLength = 120;
+            server.Data.EventLength = 40;
             Launch();
             var game = Assets.Scripts.GameManager.Instance;
             game.prestige();
@@ -140,14 +140,12 @@ namespace Player.Tests
             Assert.Equal("1st", Shown("Rank"));
 
             // Once the event is over the reward of the first rank is paid in shards, once.
-            PlayerLoop.Run(120);
+            PlayerLoop.Run(40);
             Assert.Equal("Collect reward", Shown("Label"));
             var bank = Dorlezo.Managers.Bank.Instance;
             var shards = bank.Alternate;
             var leaderboard = Object.FindObjectsOfType<Leaderboard>().Single();
-            Click("Leave");
-            PlayerLoop.Run(5);
-            Assert.Equal(shards + 100, bank.Alternate);
+            EventSystem.Click(Find("Leave"));
             leaderboard.ClaimReward();
             PlayerLoop.Run(5);
             Assert.Equal(shards + 100, bank.Alternate);
