@@ -1,10 +1,11 @@
 // Stand-in for the Unity player (the built game's executable): starts the game on the console.
-//   dotnet run --project stubs/Player [-- --prefs file] [--data folder] [--port n] [--seed n] [--debug]
+//   dotnet run --project stubs/Player [-- --prefs file] [--data folder] [--port n] [--seed n] [--debug] [simulator]
 //   --prefs   the PlayerPrefs file (sets DORLEZO_PLAYERPREFS; default: the stand-in's own file)
 //   --data    the folder of the game data (default: 002_AssetsScripts/Data)
 //   --port    the port of the game server stand-in started with the game (default 5087, 0: a free one)
 //   --seed    seeds UnityEngine.Random, so a run can be repeated
 //   --debug   runs as a development build (Debug.isDebugBuild)
+//   simulator opens the developer scene that runs the game simulator to its end (see SimulatorScene)
 // Commands are read from the console, one a line (see UnityPlayer).
 using System;
 using System.Globalization;
@@ -39,6 +40,9 @@ namespace Player
                         break;
                     case "--debug":
                         settings.DebugBuild = true;
+                        break;
+                    case "simulator":
+                        settings.Simulator = true;
                         break;
                     default:
                         Console.Error.WriteLine("Unknown option " + args[i]);

@@ -33,6 +33,9 @@ namespace Player
         public int? Seed;
         public bool DebugBuild;
 
+        /// <summary>Whether the simulator scene opens instead of the game, and runs to its end.</summary>
+        public bool Simulator;
+
         /// <summary>Whether each command read is printed before its output (for piped input).</summary>
         public bool Echo;
     }
@@ -84,9 +87,17 @@ namespace Player
 
             Scenes.Register();
             m_Output.WriteLine("Commands: <object> <method> [argument], <object> click [times], wait <seconds>, quit");
-            Scenes.Open(m_Server != null ? m_Server.Url : null);
+            if (m_Settings.Simulator)
+                SimulatorScene.Open();
+            else
+                Scenes.Open(m_Server != null ? m_Server.Url : null);
             PlayerLoop.RunFrame();
             Print();
+            while (m_Settings.Simulator && SimulatorScene.Running && !PlayerLoop.HasQuit)
+            {
+                PlayerLoop.RunFrame();
+                Print();
+            }
         }
 
         /// <summary>Plays one command and prints what it changed; false once the game has quit.</summary>

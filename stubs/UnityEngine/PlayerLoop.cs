@@ -2,9 +2,11 @@
 // ones too, as Unity does), runs coroutines, destroys objects at the end of the frame and loads scenes.
 //
 // Driver API, for the console player and tests (everything else here is internal):
-//   FrameStep, DataFolder, DebugBuild, Version, EchoLog, Seed(n)   settings (seconds a frame, data
-//                                 asset folder, Debug.isDebugBuild, Application.version, echo of the
-//                                 log on the console, seed of UnityEngine.Random)
+//   FrameStep, DataFolder, DataPath, DebugBuild, Version, EchoLog, Seed(n)   settings (seconds a
+//                                 frame, data asset folder, Application.dataPath, Debug.isDebugBuild,
+//                                 Application.version, echo of the log on the console, seed of
+//                                 UnityEngine.Random)
+//   CoroutineCount                coroutines not yet ended.
 //   AddScene(name, build)         registers a scene; its build index is the order of registration.
 //                                 build() creates the scene's root objects in code.
 //   LoadScene(name or index)      unloads the scene's objects (not DontDestroyOnLoad ones) and builds
@@ -59,7 +61,7 @@ namespace UnityEngine
         // The folder of data asset files (<TypeName>.json / <asset name>.json), see Serializer.cs.
         public static string DataFolder
         {
-            get { return Serializer.s_DataFolder; }
+            get { return Serializer.DataFolder; }
             set { Serializer.s_DataFolder = value; }
         }
 
@@ -74,6 +76,16 @@ namespace UnityEngine
             get { return Application.s_Version; }
             set { Application.s_Version = value; }
         }
+
+        // Application.dataPath (default: the data folder).
+        public static string DataPath
+        {
+            get { return Application.dataPath; }
+            set { Application.s_DataPath = value; }
+        }
+
+        // Coroutines not yet ended (a scene that runs its work in one has not finished it).
+        public static int CoroutineCount { get { return s_Coroutines.Count; } }
 
         // Seeds UnityEngine.Random, so a run can be repeated.
         public static void Seed(int seed) { Random.s_Random = new System.Random(seed); }

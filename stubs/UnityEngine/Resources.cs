@@ -48,6 +48,20 @@ namespace UnityEngine
             }
         }
 
+        // Sets the serialized fields the JSON names on an existing object (a script or asset too).
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            try
+            {
+                using (var document = JsonDocument.Parse(json))
+                    Serializer.Populate(objectToOverwrite, document.RootElement);
+            }
+            catch (JsonException e)
+            {
+                throw new ArgumentException("JSON parse error: " + e.Message, e);
+            }
+        }
+
         public static string ToJson(object obj)
         {
             if (obj == null)
