@@ -2,6 +2,9 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Developer;
+using Dorlezo.Managers;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +33,7 @@ namespace AssetsScripts.Tests
                 while (Player.SimulatorScene.Running && ++frames < 1000);
 
                 Assert.False(Player.SimulatorScene.Running, string.Join("\n", PlayerLoop.TakeLog()));
-                var level = Dorlezo.Managers.GameManager.Instance.LevelManager.CurrentLevel;
+                var level = GameManager.Instance.LevelManager.CurrentLevel;
                 var shown = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Single(t => t.name == "levelText").text;
                 Assert.Equal(level.LevelNumber + " / " + level.LevelNumber, shown);
 
@@ -47,7 +50,27 @@ namespace AssetsScripts.Tests
             {
                 PlayerLoop.Reset();
                 PlayerLoop.DataPath = null;
+                RemoveSimulatorHandlers();
                 Directory.Delete(folder, true);
+            }
+        }
+
+        // Unity reloads the scripts after a play, dropping the handlers the simulator put on the
+        // core's static events; a test process does not, so they go here before other games run.
+        static void RemoveSimulatorHandlers()
+        {
+            foreach (var dockyard in typeof(EnemyManager).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => f.GetValue(null)))
+            {
+                foreach (var field in dockyard.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                {
+                    var handlers = field.GetValue(dockyard) as Delegate;
+                    foreach (var handler in handlers == null ? new Delegate[0] : handlers.GetInvocationList())
+                    {
+                        var type = handler.Method.DeclaringType;
+                        if (type == typeof(GameSimulator) || type.DeclaringType == typeof(GameSimulator))
+                            field.SetValue(dockyard, Delegate.Remove((Delegate)field.GetValue(dockyard), handler));
+                    }
+                }
             }
         }
     }
