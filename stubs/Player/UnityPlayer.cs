@@ -36,6 +36,9 @@ namespace Player
         /// <summary>Whether the simulator scene opens instead of the game, and runs to its end.</summary>
         public bool Simulator;
 
+        /// <summary>Whether the log is also echoed as it is written, with stack traces.</summary>
+        public bool Trace;
+
         /// <summary>Whether each command read is printed before its output (for piped input).</summary>
         public bool Echo;
     }
@@ -82,7 +85,7 @@ namespace Player
             if (m_Settings.Seed.HasValue)
                 PlayerLoop.Seed(m_Settings.Seed.Value);
             PlayerLoop.DebugBuild = m_Settings.DebugBuild;
-            PlayerLoop.EchoLog = false;
+            PlayerLoop.EchoLog = m_Settings.Trace;
             StartServer();
 
             Scenes.Register();
@@ -115,7 +118,7 @@ namespace Player
             }
             catch (Exception e)
             {
-                m_Output.WriteLine("Error: " + e.Message);
+                m_Output.WriteLine("Error: " + (m_Settings.Trace ? e.ToString() : e.Message));
             }
             Print();
             return !PlayerLoop.HasQuit;
