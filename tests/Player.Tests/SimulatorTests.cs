@@ -8,34 +8,32 @@ using Dorlezo.Managers;
 using UnityEngine;
 using Xunit;
 
-namespace AssetsScripts.Tests
+// The tests share the stand-in engine's one player loop.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Player.Tests
 {
-    [Collection("unity")]
     public class SimulatorTests
     {
-        // The developer scene plays the shipped game to the target level in its settings, then
-        // AnalyzerSaver writes each analyzer table to graphs/ two folders above Application.dataPath.
+        // "simulator" opens the developer scene, which plays the shipped game to the target level
+        // of its settings; AnalyzerSaver then writes each analyzer table to graphs/ two folders
+        // above Application.dataPath.
         [Fact]
-        public void SimulatorReachesItsTargetLevelAndSavesTheTables()
+        public void TheSimulatorRunsToItsTargetLevelAndSavesTheTables()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "simulator-" + Guid.NewGuid().ToString("N"));
+            var folder = Path.Combine(Path.GetTempPath(), "dorlezo-simulator-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("DORLEZO_PLAYERPREFS", Path.Combine(folder, "prefs.json"));
-            PlayerLoop.Reset();
-            PlayerLoop.EchoLog = false;
+            var output = new StringWriter();
+            var player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = Path.Combine(folder, "prefs.json"), ServerPort = 0, Simulator = true });
             PlayerLoop.DataPath = Path.Combine(folder, "Project", "Assets");
             try
             {
-                Player.SimulatorScene.Open();
-                var frames = 0;
-                do
-                    PlayerLoop.RunFrame();
-                while (Player.SimulatorScene.Running && ++frames < 1000);
+                player.Start();
 
-                Assert.False(Player.SimulatorScene.Running, string.Join("\n", PlayerLoop.TakeLog()));
+                Assert.False(SimulatorScene.Running);
                 var level = GameManager.Instance.LevelManager.CurrentLevel;
-                var shown = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Single(t => t.name == "levelText").text;
-                Assert.Equal(level.LevelNumber + " / " + level.LevelNumber, shown);
+                Assert.Contains("[levelText: 1 / " + level.LevelNumber + "]", output.ToString());
+                Assert.Contains("[levelText: " + level.LevelNumber + " / " + level.LevelNumber + "]", output.ToString());
 
                 var lines = File.ReadAllLines(Path.Combine(folder, "graphs", "enemy health.csv"));
                 Assert.Equal("enemy health,enemy health", lines[0]);
@@ -48,6 +46,7 @@ namespace AssetsScripts.Tests
             }
             finally
             {
+                player.Stop();
                 PlayerLoop.Reset();
                 PlayerLoop.DataPath = null;
                 RemoveSimulatorHandlers();
