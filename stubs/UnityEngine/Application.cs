@@ -26,7 +26,6 @@ namespace UnityEngine
         internal static bool s_IsDebugBuild;
         internal static string s_Version = "1.0";
         internal static string s_BundleIdentifier = "com.dorlezo.game";
-        internal static string s_DataPath;
         internal static string s_PersistentDataPath;
         internal static readonly List<string> s_OpenedUrls = new List<string>();
 
@@ -38,8 +37,8 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; }
         public static string version { get { return s_Version; } }
         public static string bundleIdentifier { get { return s_BundleIdentifier; } }
-        // The game data's folder, as the Assets folder is in the editor (unless the driver sets one).
-        public static string dataPath { get { return s_DataPath ?? Serializer.DataFolder; } }
+        // The game data's folder, as the Assets folder is in the editor.
+        public static string dataPath { get { return Serializer.DataFolder; } }
 
         public static string persistentDataPath
         {

@@ -2,8 +2,8 @@
 // ones too, as Unity does), runs coroutines, destroys objects at the end of the frame and loads scenes.
 //
 // Driver API, for the console player and tests (everything else here is internal):
-//   FrameStep, DataFolder, DataPath, DebugBuild, Version, EchoLog, Seed(n)   settings (seconds a
-//                                 frame, data asset folder, Application.dataPath, Debug.isDebugBuild,
+//   FrameStep, DataFolder, DebugBuild, Version, EchoLog, Seed(n)   settings (seconds a frame, data
+//                                 asset folder, also Application.dataPath, Debug.isDebugBuild,
 //                                 Application.version, echo of the log on the console, seed of
 //                                 UnityEngine.Random)
 //   CoroutineCount                coroutines not yet ended.
@@ -75,13 +75,6 @@ namespace UnityEngine
         {
             get { return Application.s_Version; }
             set { Application.s_Version = value; }
-        }
-
-        // Application.dataPath (default: the data folder).
-        public static string DataPath
-        {
-            get { return Application.dataPath; }
-            set { Application.s_DataPath = value; }
         }
 
         // Coroutines not yet ended (a scene that runs its work in one has not finished it).

@@ -1,0 +1,82 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+namespace Player.Tests
+{
+    // The developer scene and tools, through the built player run as the README says, each run its
+    // own process (a fresh start of the scripts, as each play in Unity is).
+    public class DeveloperTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "dorlezo-developer-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        // "simulator" opens the developer scene, which plays the shipped game to the target level
+        // of its settings; AnalyzerSaver then writes each analyzer table to graphs/ two folders
+        // above Application.dataPath, the data folder.
+        [Fact]
+        public void TheSimulatorRunsToItsTargetLevelAndSavesTheTables()
+        {
+            var data = CopyData(Path.Combine(folder, "Project", "Data"));
+            var settings = JsonDocument.Parse(File.ReadAllText(Path.Combine(data, "Scenes", "GameSimulator.json")));
+            var levels = settings.RootElement.GetProperty("levels").GetInt32();
+
+            var output = RunPlayer("", "simulator", "--data", data);
+
+            for (var level = 1; level <= levels; level++)
+                Assert.Contains("[levelText: " + level + " / " + levels + "]", output);
+            var lines = File.ReadAllLines(Path.Combine(folder, "graphs", "enemy health.csv"));
+            Assert.Equal("enemy health,enemy health", lines[0]);
+            var rows = lines.Skip(1).Select(l => l.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToList();
+            // Each enemy of each level logs its health, by the simulated time; it climbs with the level.
+            Assert.True(rows.Count > levels);
+            Assert.Equal(rows.Select(r => r[0]).OrderBy(t => t), rows.Select(r => r[0]));
+            Assert.Equal(rows.Select(r => r[1]).OrderBy(h => h), rows.Select(r => r[1]));
+            Assert.True(rows.Last()[1] > rows.First()[1]);
+        }
+
+        private string CopyData(string to)
+        {
+            var from = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(from, "002_AssetsScripts", "Data")))
+                from = Path.GetDirectoryName(from);
+            from = Path.Combine(from, "002_AssetsScripts", "Data");
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            return to;
+        }
+
+        // Runs the built player with the commands as its input and its own save file and a free
+        // port; returns what it printed.
+        private string RunPlayer(string input, params string[] args)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+            foreach (var arg in args.Concat(new[] { "--prefs", Path.Combine(folder, "prefs.json"), "--port", "0" }))
+                start.ArgumentList.Add(arg);
+            using (var process = Process.Start(start))
+            {
+                var errors = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Write(input);
+                process.StandardInput.Close();
+                var output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(120000), "the player did not end");
+                Assert.True(process.ExitCode == 0, output + errors.Result);
+                return output;
+            }
+        }
+    }
+}
