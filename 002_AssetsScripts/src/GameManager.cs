@@ -228,6 +228,10 @@ namespace Assets.Scripts
             ItemManager.m_itemsLoaded.Event += m_player_shop.OnItemsLoaded;
         }
 
+        private void OnDestroy() {
+            unhookGameManagers();
+        }
+
         private void unhookGameManagers() {
             EnemyManager.m_enemy_spawned.Event -= onEnemySpawned;
             EnemyManager.m_timed_spawned.Event -= onTimedEnemySpawned;
