@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.Scripts.Balance;
+using Assets.Scripts.Chests;
 using Assets.Scripts.Balance.EntryTypes;
 using Assets.Scripts.EventTracking.Data;
 using Assets.Scripts.Items;
@@ -196,6 +197,31 @@ namespace AssetsScripts.Tests
             Dorlezo.Rewards.RewardManager.SetDroppers(dropped, null, null);
             quests.TurnInQuest(quest);
             Assert.Equal(new Dorlezo.GameMath.BigInteger(10), dropped.Amount);
+        }
+
+        [Fact]
+        public void AChestAssetUnlocksAfterItsTimeAndASavedSlotFindsItAgainByGuid()
+        {
+            var starter = Asset<ChestDefinition>("Starter", "displayName", "Starter", "unlockTime", Span(1));
+            var list = DataList();
+            Set(list.Chest, "chestSlots", 2);
+            Set(list.Chest, "tutorialChest", starter);
+            Set(list.Chest, "tutorialLength", 1);
+            var game = new GameManager(list, false);
+            var chests = ManagerPack.GetManager<Dorlezo.Chests.ChestManager>();
+            chests.TempDropChest();
+            var slot = chests.Slots[0];
+            chests.StartCountdown(slot);
+            Assert.Equal(Dorlezo.Chests.SlotStatus.Unlocking, slot.State.Status);
+            Assert.Equal(Time.ServerNow.AddMinutes(1), slot.State.UnlockTime);
+
+            game.saveData(Time.ServerNow);
+            new GameManager(list, false);
+            chests = ManagerPack.GetManager<Dorlezo.Chests.ChestManager>();
+            Assert.Same(starter, chests.Slots[0].State.ChestDefinition);
+            Time.Init(Time.ServerNow.AddMinutes(2), 0);
+            GameManager.Instance.update();
+            Assert.Equal(Dorlezo.Chests.SlotStatus.PendingOpen, chests.Slots[0].State.Status);
         }
     }
 }
