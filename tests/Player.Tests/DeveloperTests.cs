@@ -33,7 +33,7 @@ namespace Player.Tests
             var output = RunPlayer("", "simulator", "--data", data);
 
             for (var level = 1; level <= levels; level++)
-                Assert.Contains("[levelText: " + level + " / " + levels + "]", output);
+                Assert.Contains("/levelText: " + level + " / " + levels + "]", output);
             var lines = File.ReadAllLines(Path.Combine(folder, "graphs", "enemy health.csv"));
             Assert.Equal("enemy health,enemy health", lines[0]);
             var rows = lines.Skip(1).Select(l => l.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToList();
