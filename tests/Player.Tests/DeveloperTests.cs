@@ -44,6 +44,20 @@ namespace Player.Tests
             Assert.True(rows.Last()[1] > rows.First()[1]);
         }
 
+        // A development build: the splash start-up's overlay shows the log while the game loads,
+        // and the game scene's developer panel steps the level and gives gold.
+        [Fact]
+        public void ADevelopmentBuildHasTheLogOverlayAndTheDeveloperPanel()
+        {
+            var output = RunPlayer("Developer ChangeLevel 3\nwait 1\nDeveloper Gold\n", "--debug");
+
+            Assert.Contains("[Panel/Log: (OX) Initializing Frontend", output);
+            Assert.Contains("[EnemyHealth/m_text: 6 HP]", output);
+            Assert.Contains("[EnemyHealth/m_text: 7 HP]", output);
+            Assert.Contains("[Gold/m_text: 100]", output);
+            Assert.DoesNotContain("Error: ", output);
+        }
+
         private string CopyData(string to)
         {
             var from = AppContext.BaseDirectory;
