@@ -1,4 +1,6 @@
 using System.Linq;
+using Assets.Scripts.Achievements;
+using Assets.Scripts.Achievements.States;
 using Assets.Scripts.Balance;
 using Assets.Scripts.Chests;
 using Assets.Scripts.Balance.EntryTypes;
@@ -14,6 +16,7 @@ using Assets.Scripts.Rewards;
 using Assets.Scripts.Rewards.Types;
 using Assets.Scripts.Utilities.Properties;
 using Assets.Scripts.Shop.ShopCosts;
+using Assets.Scripts.Tutorials;
 using ShopCost = Dorlezo.Util.ShopCost;
 using Dorlezo.Balance;
 using Dorlezo.Items;
@@ -222,6 +225,55 @@ namespace AssetsScripts.Tests
             Time.Init(Time.ServerNow.AddMinutes(2), 0);
             GameManager.Instance.update();
             Assert.Equal(Dorlezo.Chests.SlotStatus.PendingOpen, chests.Slots[0].State.Status);
+        }
+
+        [Fact]
+        public void AGoldAchievementAssetWaitsAtItsGoldAndPaysEachStarInTurn()
+        {
+            new GameManager(DataList(), false);
+            var states = new AchievementState[]
+            {
+                Asset<GoldAchievement>("Gold10", "minimumGold", new UnityBigInteger("10"), "reward", 1),
+                Asset<GoldAchievement>("Gold100", "minimumGold", new UnityBigInteger("100"), "reward", 5),
+            };
+            var definition = Asset<AchievementDefinition>("Rich", "serializationName", "rich", "states", states);
+            definition.StartStates();
+            var manager = ManagerPack.GetManager<Dorlezo.Achievements.AchievementManager>();
+            var achievement = manager.LoadDefinition(definition);
+
+            Assert.Equal(Dorlezo.Achievements.AchievementStatus.Progressing, achievement.Status);
+            Bank.Instance.addGold(50);
+            Assert.Equal(Dorlezo.Achievements.AchievementStatus.Waiting, achievement.Status);
+            manager.CollectAchievement(achievement);
+            Assert.Equal(1, (int)Bank.Instance.Premium);
+            Assert.Equal(Dorlezo.Achievements.AchievementStatus.Progressing, achievement.Status);
+            Assert.Equal("Collect 100 gold", achievement.CurrentState.GoalText);
+            Bank.Instance.addGold(50);
+            manager.CollectAchievement(achievement);
+            Assert.Equal(6, (int)Bank.Instance.Premium);
+            Assert.Equal(Dorlezo.Achievements.AchievementStatus.Complete, achievement.Status);
+        }
+
+        [Fact]
+        public void AdvancingATutorialStartsThenCompletesItAndStartsTheTutorialItChains()
+        {
+            var hero = Asset<TutorialDefinition>("Hero");
+            var tap = Asset<TutorialDefinition>("Tap", "chainTutorial", hero, "blockingTutorial", true);
+            var list = DataList();
+            Set(list.TutorialTracker, "tutorials", new[] { tap, hero });
+            new GameManager(list, false);
+            var tracker = ManagerPack.GetManager<Dorlezo.Tutorials.TutorialTracker>();
+            TutorialAdvancement advancement = null;
+            PlayerLoop.Deferred(() => advancement = Set(new GameObject("TapButton").AddComponent<TutorialAdvancement>(), "tutorialDefinition", tap));
+
+            Assert.Equal(Dorlezo.Tutorials.TutorialState.Pending, tracker.GetTutorial(tap).State);
+            advancement.Advance();
+            Assert.Equal(Dorlezo.Tutorials.TutorialState.Progressing, tracker.GetTutorial(tap).State);
+            advancement.Advance();
+            Assert.Equal(Dorlezo.Tutorials.TutorialState.Complete, tracker.GetTutorial(tap).State);
+            Assert.Equal(Dorlezo.Tutorials.TutorialState.Progressing, tracker.GetTutorial(hero).State);
+            advancement.Advance();
+            Assert.Equal(Dorlezo.Tutorials.TutorialState.Complete, tracker.GetTutorial(tap).State);
         }
     }
 }
