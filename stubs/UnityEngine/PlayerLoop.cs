@@ -3,8 +3,10 @@
 //
 // Driver API, for the console player and tests (everything else here is internal):
 //   FrameStep, DataFolder, DebugBuild, Version, EchoLog, Seed(n)   settings (seconds a frame, data
-//                                 asset folder, Debug.isDebugBuild, Application.version, echo of the
-//                                 log on the console, seed of UnityEngine.Random)
+//                                 asset folder, also Application.dataPath, Debug.isDebugBuild,
+//                                 Application.version, echo of the log on the console, seed of
+//                                 UnityEngine.Random)
+//   CoroutineCount                coroutines not yet ended.
 //   AddScene(name, build)         registers a scene; its build index is the order of registration.
 //                                 build() creates the scene's root objects in code.
 //   LoadScene(name or index)      unloads the scene's objects (not DontDestroyOnLoad ones) and builds
@@ -61,7 +63,7 @@ namespace UnityEngine
         // The folder of data asset files (<TypeName>.json / <asset name>.json), see Serializer.cs.
         public static string DataFolder
         {
-            get { return Serializer.s_DataFolder; }
+            get { return Serializer.DataFolder; }
             set { Serializer.s_DataFolder = value; }
         }
 
@@ -76,6 +78,9 @@ namespace UnityEngine
             get { return Application.s_Version; }
             set { Application.s_Version = value; }
         }
+
+        // Coroutines not yet ended (a scene that runs its work in one has not finished it).
+        public static int CoroutineCount { get { return s_Coroutines.Count; } }
 
         // Seeds UnityEngine.Random, so a run can be repeated.
         public static void Seed(int seed) { Random.s_Random = new System.Random(seed); }
