@@ -1,11 +1,12 @@
 // Stand-in for the Unity player (the built game's executable): starts the game on the console.
-//   dotnet run --project stubs/Player [-- --prefs file] [--data folder] [--port n] [--seed n] [--debug]
+//   dotnet run --project stubs/Player [-- --prefs file] [--data folder] [--port n] [--seed n] [--debug] [--trace] [simulator]
 //   --prefs   the PlayerPrefs file (sets DORLEZO_PLAYERPREFS; default: the stand-in's own file)
 //   --data    the folder of the game data (default: 002_AssetsScripts/Data)
 //   --port    the port of the game server stand-in started with the game (default 5087, 0: a free one)
 //   --seed    seeds UnityEngine.Random, so a run can be repeated
 //   --debug   runs as a development build (Debug.isDebugBuild)
 //   --trace   also prints the log as it is written, with the stack traces of exceptions (to stderr)
+//   simulator opens the developer scene that runs the game simulator to its end (see SimulatorScene)
 // Commands are read from the console, one a line (see UnityPlayer).
 using System;
 using System.Globalization;
@@ -43,6 +44,9 @@ namespace Player
                         break;
                     case "--trace":
                         settings.Trace = true;
+                        break;
+                    case "simulator":
+                        settings.Simulator = true;
                         break;
                     default:
                         Console.Error.WriteLine("Unknown option " + args[i]);
