@@ -25,7 +25,7 @@ namespace Player
 
         // The log overlay: kept across the load, it shows the log of a development build until the
         // game scene has been in for half a second.
-        static void LogOverlay()
+        internal static void LogOverlay()
         {
             var overlay = new GameObject("LogOverlay");
             overlay.SetActive(false);

@@ -32,6 +32,7 @@ namespace Player
 
         public static void Build()
         {
+            GameScene.LogOverlay();
             var canvas = new GameObject("SplashCanvas");
             canvas.AddComponent<Canvas>();
 

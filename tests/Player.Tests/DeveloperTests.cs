@@ -44,14 +44,14 @@ namespace Player.Tests
             Assert.True(rows.Last()[1] > rows.First()[1]);
         }
 
-        // A development build: the splash start-up's overlay shows the log while the game loads,
+        // A development build: the splash scene's overlay shows the log while the game loads,
         // and the game scene's developer panel steps the level and gives gold.
         [Fact]
         public void ADevelopmentBuildHasTheLogOverlayAndTheDeveloperPanel()
         {
             var output = RunPlayer("Developer ChangeLevel 3\nwait 1\nDeveloper Gold\n", "--debug");
 
-            Assert.Contains("[Panel/Log: (OX) Initializing Frontend", output);
+            Assert.Contains("[Panel/Log: (Version) App Version: 1.0\nSTARTING GAME", output);
             Assert.Contains("[EnemyHealth/m_text: 6 HP]", output);
             Assert.Contains("[EnemyHealth/m_text: 7 HP]", output);
             Assert.Contains("[Gold/m_text: 100]", output);
