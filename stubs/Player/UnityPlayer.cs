@@ -5,7 +5,8 @@
 //   <object> click [times]         taps the named object (pointer down, up and click), as a finger
 //                                  does, a frame apart
 // <object> is an active object's name (a clone's "(Clone)" may be left out), or a path down from one:
-// Heroes/2/buyButton is the buyButton under the second active child of Heroes.
+// Heroes/2/buyButton is the buyButton under the second active child of Heroes, HeroShop/Hero#2 the
+// second active child of HeroShop named Hero.
 //   wait <seconds>                 runs the frames of that many seconds
 //   quit                           quits as the app does (OnApplicationQuit, so the game saves)
 // After each command it runs a frame and prints the log and the texts on screen that changed.
@@ -170,14 +171,18 @@ namespace Player
             return t.name == name || t.name == name + "(Clone)";
         }
 
-        // The children of t named name, or its n-th active child for a number n (from 1).
+        // The active children of t named name; name#n is the n-th of them (from 1), and a number n
+        // alone the n-th active child.
         static Transform[] Child(Transform t, string name)
         {
             var children = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeInHierarchy).ToArray();
+            var hash = name.LastIndexOf('#');
             int index;
-            if (int.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out index))
-                return index >= 1 && index <= children.Length ? new[] { children[index - 1] } : new Transform[0];
-            return children.Where(c => Named(c, name)).ToArray();
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out index))
+                children = children.Where(c => Named(c, name.Substring(0, hash))).ToArray();
+            else if (!int.TryParse(name, NumberStyles.None, CultureInfo.InvariantCulture, out index))
+                return children.Where(c => Named(c, name)).ToArray();
+            return index >= 1 && index <= children.Length ? new[] { children[index - 1] } : new Transform[0];
         }
 
         static void Click(GameObject target)
