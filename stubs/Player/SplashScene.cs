@@ -4,6 +4,7 @@
 // ServerParts adds to the game scene the objects that talk to the game server: the news and sale
 // bubbles, the news menu, and the tournament bubble, join and leaderboard menus.
 using System;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.Effects;
@@ -13,6 +14,7 @@ using Assets.Scripts.Shop;
 using Assets.Scripts.Tournaments;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Bubbles;
+using Assets.Scripts.UI.Store;
 using Assets.Scripts.Utilities;
 using NordeVex.News;
 using NordeVex.Promotions;
@@ -88,6 +90,10 @@ namespace Player
             // Sales: the bubble counts down the shortest sale.
             var sale = Bubble<PromoBubble>(bubbles, "SaleBubble", "sale");
             Set(sale, "m_text", Label(sale.gameObject, "Timer", ""));
+            // Its bubble opens the store at the gem packs, which show the sale.
+            var store = Object.FindObjectsOfType<TabbedShop>()[0];
+            var gems = Object.FindObjectsOfType<StoreTab>().First(t => t.name == "GemsTab");
+            OnClick(sale.Button, () => store.openTabIfClosed(gems));
 
             // Tournaments: the bubble opens the join menu, or the leaderboard once joined.
             var tournamentBubble = Bubble<TournamentsBubble>(bubbles, "TournamentBubble", "tournament");

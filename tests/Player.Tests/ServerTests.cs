@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Assets.Scripts.Tournaments;
 using NordeVex.Promotions;
 using UnityEngine;
@@ -64,7 +65,25 @@ namespace Player.Tests
             server.Start();
             Scenes.Register();
             Scenes.Open(server.Url);
-            PlayerLoop.Run(3);
+            // The version check saves the version it gets before anything else is done.
+            RunUntil(() => PlayerPrefs.HasKey("GameVersion"));
+        }
+
+        // Runs frames until done, giving the server the real time its replies take.
+        private static void RunUntil(Func<bool> done)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (!done() && DateTime.UtcNow < deadline)
+            {
+                PlayerLoop.RunFrame();
+                Thread.Sleep(5);
+            }
+            Assert.True(done());
+        }
+
+        private static bool Active(string name)
+        {
+            return Object.FindObjectsOfType<Transform>().Any(t => t.name == name);
         }
 
         private static GameObject Find(string name)
@@ -92,10 +111,12 @@ namespace Player.Tests
             Click("NewsBubble");
             Assert.Equal("Welcome", Shown("Title"));
             Assert.Equal("Dismiss", Shown("Label"));
-            Assert.False(Object.FindObjectsOfType<Transform>().Any(t => t.name == "OutdatedVersion"));
+            Assert.False(Active("OutdatedVersion"));
 
-            var sale = Promotions.GetPromotion(Promotions.IAP_TIER.TIER_1);
-            Assert.Equal("sale-1", sale.uuid);
+            // The sale starts once the game runs on the server's time.
+            RunUntil(() => Promotions.GetPromotion(Promotions.IAP_TIER.TIER_1) != null);
+            Assert.Equal("sale-1", Promotions.GetPromotion(Promotions.IAP_TIER.TIER_1).uuid);
+            PlayerLoop.Run(2);
             Assert.Matches("^23:59:5[0-9]$", Shown("Timer"));
         }
 
@@ -115,32 +136,34 @@ namespace Player.Tests
         {
             server.Data.EventLength = 40;
             Launch();
+            RunUntil(() => Active("TournamentBubble"));
             var game = Assets.Scripts.GameManager.Instance;
             game.prestige();
             Click("TournamentBubble");
             Object.FindObjectsOfType<InputField>().Single().text = "Tester";
             Click("Join");
             game.prestige();
-            PlayerLoop.Run(1);
+            RunUntil(() => Active("TournamentBubble"));
 
             // Entered at the prestige; a level passed is sent to the server.
             var entrant = server.Tournaments.Single().Entrants.Single();
             Assert.Equal("Tester", entrant.User.Name);
-            for (var i = 0; i < 200 && entrant.Level < 2; i++)
+            var levels = Dorlezo.Management.ManagerPack.GetManager<Dorlezo.Managers.LevelManager>();
+            for (var i = 0; i < 1000 && levels.CurrentLevel.LevelNumber < 2; i++)
             {
                 EventSystem.Click(Find("AttackInput"));
                 PlayerLoop.RunFrame();
             }
-            PlayerLoop.Run(1);
-            Assert.Equal(2, entrant.Level);
+            RunUntil(() => entrant.Level == 2);
 
             Click("TournamentBubble");
-            PlayerLoop.Run(1);
+            RunUntil(() => Active("PlayerName"));
             Assert.Equal("Tester", Shown("PlayerName"));
             Assert.Equal("1st", Shown("Rank"));
 
             // Once the event is over the reward of the first rank is paid in shards, once.
             PlayerLoop.Run(40);
+            RunUntil(() => Active("Leave"));
             Assert.Equal("Collect reward", Shown("Label"));
             var bank = Dorlezo.Managers.Bank.Instance;
             var shards = bank.Alternate;
