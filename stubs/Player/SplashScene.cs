@@ -149,6 +149,8 @@ namespace Player
             Set(tournamentBubble, "joinLightbox", join);
             Set(tournamentBubble, "leaderboardLightbox", board);
 
+            // When the app leaves, the push notification manager has the tournament reminders scheduled.
+            new GameObject("PushNotifications").AddComponent<Assets.Scripts.Push.PushNotifications>();
             var notifications = new GameObject("TournamentNotifications").AddComponent<TournamentNotifications>();
             Set(notifications, "nextEventId", 20);
             Set(notifications, "nextEventTitle", "Tournament");
