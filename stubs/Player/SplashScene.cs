@@ -56,10 +56,9 @@ namespace Player
             splash.m_promotions = Persistent<Promotions>("Promotions");
             splash.m_remoteData = loader;
 
-            // Server time, coroutines that outlive their callers, and the sign-in.
+            // Server time and the sign-in.
             var timer = new GameObject("ServerTimer").AddComponent<ServerTimer>();
             Set(timer, "url", ServerUrl ?? "");
-            Persistent<PermaTime>("PermaTime");
             var social = new GameObject("SocialWrapper").AddComponent<SocialWrapper>();
             Set(social, "prestige_id", "leaderboard_prestige");
             Set(social, "level_id", "leaderboard_level");
