@@ -5,7 +5,6 @@
 // bubbles, the news menu, and the tournament bubble, join and leaderboard menus.
 using System;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts;
 using Assets.Scripts.Effects;
 using Assets.Scripts.Lightbox;
@@ -24,6 +23,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static Player.GameScene;
 
 namespace Player
 {
@@ -220,28 +220,6 @@ namespace Player
             var label = Child(parent, name).AddComponent<Text>();
             label.text = text;
             return label;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
-        // Sets a serialized field as the scene file does.
-        static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }
