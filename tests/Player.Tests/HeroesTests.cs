@@ -1,18 +1,18 @@
 using System;
+using System.Diagnostics;
 using System.IO;
-using Player;
-using UnityEngine;
 using Xunit;
 
 namespace Player.Tests
 {
+    // The heroes, through the built player run as the README says, in its own process (a fresh start
+    // of the scripts, as each play in Unity is).
     public class HeroesTests : IDisposable
     {
         private readonly string prefs = Path.Combine(Path.GetTempPath(), "dorlezo-heroes-" + Guid.NewGuid() + ".json");
 
         public void Dispose()
         {
-            PlayerLoop.Reset();
             File.Delete(prefs);
         }
 
@@ -21,28 +21,32 @@ namespace Player.Tests
         [Fact]
         public void ARangedHeroBoughtDamagesTheEnemy()
         {
-            var output = new StringWriter();
-            var player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1, DebugBuild = true });
-            try
-            {
-                player.Start();
-                foreach (var command in new[] { "Developer Gold", "Store openTabIfClosed HeroesTab", "HeroShop/Hero EndQuickBuy", "HeroShop/Hero#2 EndQuickBuy" })
-                    player.Execute(command);
-                var shown = output.ToString();
-                // 100 gold, less 3 for the Knight and 30 for the Archer.
-                Assert.Contains("[Gold/m_text: 67]", shown);
-                output.GetStringBuilder().Clear();
+            var output = RunPlayer("Developer Gold\nStore openTabIfClosed HeroesTab\nHeroShop/Hero EndQuickBuy\nHeroShop/Hero#2 EndQuickBuy\nwait 10\n");
 
-                player.Execute("wait 10");
-                shown = output.ToString();
-                // The Knight alone (2 a second) takes three of the 6 HP enemies in that time, up
-                // to stage 4; the Archer's arrows take two more.
-                Assert.Contains("[Stage/stageNumerator: 6]", shown);
-                Assert.DoesNotContain("Exception", shown);
-            }
-            finally
+            // 100 gold, less 3 for the Knight and 30 for the Archer.
+            Assert.Contains("[Gold/m_text: 67]", output);
+            // The Knight alone (2 a second) takes three of the 6 HP enemies in that time, up to
+            // stage 4; the Archer's arrows take two more.
+            Assert.Contains("[Stage/stageNumerator: 6]", output.Substring(output.IndexOf("> wait 10", StringComparison.Ordinal)));
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        // Runs the built player (a development build, for the Developer panel) with the commands as
+        // its input, its own save file and a free port; returns what it printed.
+        private string RunPlayer(string input)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--debug", "--seed", "1", "--port", "0", "--prefs", prefs })
+                start.ArgumentList.Add(arg);
+            using (var process = Process.Start(start))
             {
-                player.Stop();
+                var errors = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Write(input);
+                process.StandardInput.Close();
+                var output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(120000), "the player did not end");
+                Assert.True(process.ExitCode == 0, output + errors.Result);
+                return output;
             }
         }
     }
