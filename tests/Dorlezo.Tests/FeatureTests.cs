@@ -532,8 +532,10 @@ namespace Dorlezo.Tests
             var game = Game();
             var dungeons = ManagerPack.GetManager<DungeonManager>();
             var definition = new DungeonDef { Rewards = new IRewardDefinition[] { Premium(7), Premium(2) } };
-            IDungeonData offered = null, completed = null;
-            Action<IDungeonData> onOffer = d => offered = d, onComplete = d => completed = d;
+            IDungeonData offered = null;
+            var completed = false;
+            Action<IDungeonData> onOffer = d => offered = d;
+            Action onComplete = () => completed = true;
             DungeonManager.m_dungeon_available.Event += onOffer;
             DungeonManager.m_dungeon_completed.Event += onComplete;
             dungeons.setData(new IDungeonData[] { definition });
@@ -545,7 +547,7 @@ namespace Dorlezo.Tests
             DungeonManager.m_dungeon_available.Event -= onOffer;
             DungeonManager.m_dungeon_completed.Event -= onComplete;
             Assert.Same(definition, offered);
-            Assert.Same(definition, completed);
+            Assert.True(completed);
             Assert.Equal(9, Paid);
 
             Assert.False(dungeons.DungeonAvailable);

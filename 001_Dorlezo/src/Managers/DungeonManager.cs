@@ -14,7 +14,7 @@ namespace Dorlezo.Managers
     public class DungeonManager : Manager<DungeonManagerState, IManagerData>
     {
         public static readonly DockyardEvent<IDungeonData> m_dungeon_available = new DockyardEvent<IDungeonData>();
-        public static readonly DockyardEvent<IDungeonData> m_dungeon_completed = new DockyardEvent<IDungeonData>();
+        public static readonly DockyardEvent m_dungeon_completed = new DockyardEvent();
         public static readonly DockyardEvent m_left_dungeon = new DockyardEvent();
 
         private IDungeonData[] m_dungeons;
@@ -49,7 +49,7 @@ namespace Dorlezo.Managers
             State.CompletedDay = Time.ServerNow.Date;
             foreach (IRewardDefinition reward in dungeon.Rewards)
                 RewardManager.CollectReward(RewardManager.RegisterReward(reward, new RewardData(1f)), "dungeon");
-            m_dungeon_completed.Fire(dungeon);
+            m_dungeon_completed.Fire();
         }
 
         internal override string Key { get { return "Dungeons"; } }
