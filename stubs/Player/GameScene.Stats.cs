@@ -49,6 +49,7 @@ namespace Player
                 Set(slot, "value", Child(slot, "Count").AddComponent<Text>());
             }
             var bonuses = Child(content, "Bonuses");
+            // The entries of the registry data asset itself (not a Resources file: the asset of its type).
             var registry = Resources.Load<Assets.Scripts.Balance.RegistryData>("RegistryData");
             foreach (var entry in Bonuses.Select(name => registry.entries.First(e => e.name == name)))
             {
