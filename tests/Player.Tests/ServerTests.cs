@@ -46,7 +46,7 @@ namespace Player.Tests
 
         // The game hooks its scene's objects to the core's static events, once per run of the app;
         // each test's game starts with none.
-        private static void ForgetHandlers()
+        internal static void ForgetHandlers()
         {
             var flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
             foreach (var type in new[] { typeof(Dorlezo.Util.DockyardEvent), typeof(Assets.Scripts.GameManager) }.SelectMany(t => t.Assembly.GetTypes()))

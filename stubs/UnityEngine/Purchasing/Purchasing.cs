@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store with no payment behind it. Initialising
-// gives the products the configuration builder was given. A purchase answers unpaid: in the next
+// gives the products the configuration builder was given, with the title and price that the store's
+// own catalogue lists for each (StandInStore). A purchase answers unpaid: in the next
 // frame the store listener hears that the payment was declined. Only a test's own call,
 // StandInStore.Approve(productId), pays for the next purchase of that product, which then reaches
 // ProcessPurchase with a receipt signed by the store (see Security/). Bought non-consumables are kept
@@ -116,8 +117,8 @@ namespace UnityEngine.Purchasing
         public ProductType type { get; private set; }
     }
 
-    // What the store tells of a product. The stand-in store has no catalogue: the title is the
-    // product's id, and it names no price.
+    // What the store tells of a product: its title, description and price as the store lists them
+    // (a product the store does not list has its id as the title, and no price).
     public class ProductMetadata
     {
         public ProductMetadata(string title, string description, string priceString)
@@ -137,7 +138,8 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata(definition.id, "", "");
+            ProductMetadata listed;
+            metadata = StandInStore.s_Catalogue.TryGetValue(definition.id, out listed) ? listed : new ProductMetadata(definition.id, "", "");
         }
 
         public ProductDefinition definition { get; private set; }
@@ -194,6 +196,12 @@ namespace UnityEngine.Purchasing
 
     public class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
+        // The store's catalogue, as the game's page in the store lists its products: title and price.
+        internal static readonly Dictionary<string, ProductMetadata> s_Catalogue = new Dictionary<string, ProductMetadata>
+        {
+            { "gems_100", new ProductMetadata("100 Gems", "", "$0.99") },
+            { "gems_550", new ProductMetadata("550 Gems", "", "$4.99") }
+        };
         private static readonly List<string> s_Approved = new List<string>();
         private static int s_Transactions;
 

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Assets.Scripts;
+using NordeVex.InAppPurchase;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Player.Tests
+{
+    // The shop's jobs through the game scene as the player builds it.
+    public class ShopTests : IDisposable
+    {
+        private readonly string prefs = Path.Combine(Path.GetTempPath(), "dorlezo-shop-" + Guid.NewGuid() + ".json");
+        private readonly StringWriter output = new StringWriter();
+        private UnityPlayer player;
+
+        public ShopTests()
+        {
+            ForgetLastGame();
+        }
+
+        public void Dispose()
+        {
+            if (player != null)
+                player.Stop();
+            PlayerLoop.Reset();
+            ForgetLastGame();
+            File.Delete(prefs);
+        }
+
+        // Each test's game is a new start of the app: the handlers and states that the last game
+        // left in static members go.
+        private static void ForgetLastGame()
+        {
+            ServerTests.ForgetHandlers();
+            var flags = BindingFlags.Static | BindingFlags.NonPublic;
+            typeof(IAPStoreFront).GetProperty("ProductsLoaded").SetValue(null, false);
+            typeof(IAPStoreFront).GetField("OnProductsLoaded", flags).SetValue(null, (Action<Product[]>)delegate { });
+            typeof(GameManager).GetField("started", flags).SetValue(null, false);
+            typeof(GameManager).GetField("onGameStart", flags).SetValue(null, (Action)delegate { });
+        }
+
+        // The Sword (50 gold, tap damage x2) is bought through the confirmation dialog and equipped:
+        // a tap then deals 3 instead of 2.
+        [Fact]
+        public void AnItemBoughtThroughTheConfirmationDialogChangesTapDamage()
+        {
+            Start(true);
+            player.Execute("Developer Gold");
+            player.Execute("Lightbox showNext PlayerShop");
+            player.Execute("wait 1");
+            player.Execute("itemParent/Item#2 Purchase");
+            Assert.Contains("[Panel/Message: Please confirm that you want to spend 50 Gold on the item 'Sword']", Take());
+
+            player.Execute("Confirm click");
+            Assert.Contains("[Gold/m_text: 50]", Take());
+            player.Execute("itemParent/Item#2 Equip");
+            Assert.Contains("[Bonuses/Bonus1: +100.00 % Tap damage multiplier]", Take());
+            player.Execute("AttackInput click");
+            var shown = Take();
+            Assert.Contains("[EnemyHealth/m_text: 3 HP]", shown);
+            Assert.DoesNotContain("Exception", shown);
+        }
+
+        // A gem pack whose payment the test approves: the store's receipt is validated and the
+        // pack's gems are paid.
+        [Fact]
+        public void AnApprovedGemPackIsValidatedAndPaysItsGems()
+        {
+            Start(false);
+            StandInStore.Approve("gems_550");
+            player.Execute("Store openTabIfClosed GemsTab");
+            player.Execute("GemShop/Gems550/buyButton click");
+            player.Execute("wait 1");
+            var shown = Take();
+            Assert.Contains("[Gems550(Clone)/costText: $4.99]", shown);
+            Assert.Contains("Valid Receipt: gems_550", shown);
+            Assert.Contains("[HUD/Gems: 550]", shown);
+        }
+
+        private void Start(bool debugBuild)
+        {
+            player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1, DebugBuild = debugBuild });
+            player.Start();
+            player.Execute("wait 1");
+        }
+
+        private string Take()
+        {
+            var text = output.ToString();
+            output.GetStringBuilder().Clear();
+            return text;
+        }
+    }
+}
