@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Events (Unity engine): UnityEvent and UnityAction. Listeners added in code
-// are called in order; persistent listeners (set in a scene's inspector) do not exist, as scenes are
-// built in code.
+// are called in order, after the persistent calls (those a scene file holds, each with its target
+// object), which a scene built in code adds through UnityEditor.Events.UnityEventTools.
 using System;
 using System.Collections.Generic;
 
@@ -13,10 +13,19 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> m_Calls = new List<Delegate>();
+        readonly List<KeyValuePair<Object, UnityAction>> m_PersistentCalls = new List<KeyValuePair<Object, UnityAction>>();
 
         public void RemoveAllListeners() { m_Calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
-        public Object GetPersistentTarget(int index) { throw new ArgumentOutOfRangeException("index"); }
+        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+        public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].Key; }
+
+        internal void AddPersistentCall(Object target, UnityAction call) { m_PersistentCalls.Add(new KeyValuePair<Object, UnityAction>(target, call)); }
+
+        protected void InvokePersistentCalls()
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+                call.Value();
+        }
 
         protected void AddCall(Delegate call) { m_Calls.Add(call); }
 
@@ -36,6 +45,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls();
             foreach (UnityAction call in m_Calls.ToArray())
                 call();
         }
@@ -49,6 +59,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls();
             foreach (UnityAction<T0> call in m_Calls.ToArray())
                 call(arg0);
         }

@@ -8,7 +8,8 @@ namespace Assets.Scripts.Quests.UI
 {
     /// <summary>
     /// Lists the player's quests, each with its state and progress, and relists them whenever a
-    /// quest is added or removed.
+    /// quest is added or removed, and each frame for the changes of state and progress. A quest's
+    /// buttons accept, turn in and abandon it by its key.
     /// </summary>
     public class QuestLog : MonoBehaviour
     {
@@ -33,6 +34,36 @@ namespace Assets.Scripts.Quests.UI
             manager.OnQuestAdded.StrippedEvent += Show;
             manager.OnQuestRemoved.StrippedEvent += Show;
             Show();
+        }
+
+        private void Update()
+        {
+            // A quest's trigger changes its state and progress without an event; the text changes
+            // only when the list does.
+            if (manager != null)
+            {
+                Show();
+            }
+        }
+
+        public void Accept(string key)
+        {
+            manager.AcceptQuest(Find(key).Data.Definition);
+        }
+
+        public void TurnIn(string key)
+        {
+            manager.TurnInQuest(Find(key).Data.Definition);
+        }
+
+        public void Abandon(string key)
+        {
+            manager.AbandonQuest(Find(key));
+        }
+
+        private Quest Find(string key)
+        {
+            return manager.Quests.First(q => q.Data.Definition.SerializationKey == key);
         }
 
         private void Show()
