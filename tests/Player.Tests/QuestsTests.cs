@@ -34,12 +34,13 @@ namespace Player.Tests
             File.Delete(prefs);
         }
 
-        // The scene's objects hook the game's static events once per run of the app: each test's
-        // game starts as a new run, with none hooked and the game not started.
+        // The scene's objects and the event tracker hook the game's static events once per run of
+        // the app: each test's game starts as a new run, with none hooked and the game not started.
         private static void NewRun()
         {
             var flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
             typeof(Assets.Scripts.GameManager).GetField("started", flags).SetValue(null, false);
+            typeof(Dorlezo.EventTracking.EventTracker).GetField("hooked", flags).SetValue(null, false);
             typeof(Assets.Scripts.GameManager).GetField("onGameStart", flags).SetValue(null, (Action)(() => { }));
             foreach (var type in new[] { typeof(Dorlezo.Util.DockyardEvent), typeof(Assets.Scripts.GameManager) }.SelectMany(t => t.Assembly.GetTypes()))
             {
