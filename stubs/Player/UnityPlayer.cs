@@ -2,8 +2,8 @@
 // and hands typed input to the scene, one command a line:
 //   <object> <method> [argument]   sends that message to the named active object's scripts, as a UI
 //                                  button wired to that method does
-//   <object> click [times]         taps the named object (pointer down, up and click), as a finger
-//                                  does, a frame apart
+//   <object> click [times]         taps the named object (pointer down, up and click, and a world
+//                                  sprite's OnMouseUpAsButton), as a finger does, a frame apart
 // <object> is an active object's name (a clone's "(Clone)" may be left out), or a path down from one:
 // Heroes/2/buyButton is the buyButton under the second active child of Heroes, HeroShop/Hero#2 the
 // second active child of HeroShop named Hero.
@@ -193,6 +193,8 @@ namespace Player
             if (EventSystem.current == null)
                 throw new InvalidOperationException("The scene has no EventSystem.");
             EventSystem.Click(target);
+            // A sprite in the world takes the tap as Unity's mouse message (touches act as the mouse).
+            PlayerLoop.SendMessage(target, "OnMouseUpAsButton", null);
         }
 
         void Print()

@@ -1,8 +1,10 @@
 // Stand-in for UnityEngine.Events (Unity engine): UnityEvent and UnityAction. Listeners added in code
-// are called in order; persistent listeners (set in a scene's inspector) do not exist, as scenes are
-// built in code.
+// are called in order. Persistent listeners (what a scene's or prefab's inspector sets: an object and
+// the name of its public method, added with UnityEditor.Events.UnityEventTools) are serialized, so a
+// copy of a prefab calls its own copy of the object; they are called first, as in Unity.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -10,13 +12,40 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
+    internal class PersistentCall
+    {
+        [SerializeField] internal Object m_Target;
+        [SerializeField] internal string m_MethodName;
+    }
+
+    [Serializable]
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> m_Calls = new List<Delegate>();
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         public void RemoveAllListeners() { m_Calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
-        public Object GetPersistentTarget(int index) { throw new ArgumentOutOfRangeException("index"); }
+        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+        public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].m_Target; }
+
+        internal void AddPersistentCall(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
+        }
+
+        // The persistent calls whose object is still there, each to its public method without arguments.
+        protected void InvokePersistent()
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+            {
+                if (call.m_Target == null)
+                    continue;
+                var method = call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+                if (method == null)
+                    throw new MissingMethodException(call.m_Target.GetType().Name, call.m_MethodName);
+                ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), call.m_Target, method))();
+            }
+        }
 
         protected void AddCall(Delegate call) { m_Calls.Add(call); }
 
@@ -36,6 +65,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (UnityAction call in m_Calls.ToArray())
                 call();
         }
