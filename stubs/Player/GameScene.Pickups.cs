@@ -116,7 +116,7 @@ namespace Player
         // The chest unlock menu shows the buttons of the chest's state only: start or open with gems
         // before the unlock, open with gems while it unlocks or waits, open once unlocked. Leaving the
         // app schedules a reminder for the first slot's chest.
-        static ChestUnlockDisplay ChestUnlockStates(ChestUnlockDisplay unlock)
+        static ChestUnlockDisplay ChestUnlockAndReminders(ChestUnlockDisplay unlock)
         {
             var content = unlock.transform.GetChild(0).gameObject;
             var states = new[] { SlotStatus.PendingStart, SlotStatus.Unlocking, SlotStatus.Enqueued, SlotStatus.PendingOpen }
