@@ -73,7 +73,7 @@ namespace Player
             var rateButton = Child(hud, "RateGame").AddComponent<Button>();
             var rate = rateButton.gameObject.AddComponent<RateGame>();
             Set(rate, "reward", 10);
-            Set(rate, "stores", new[] { new StoreEntry { platform = RuntimePlatform.LinuxPlayer, storeURL = "https://flathub.org/apps/", bundleID = Application.bundleIdentifier } });
+            Set(rate, "stores", new[] { new StoreEntry { platform = RuntimePlatform.LinuxPlayer, storeURL = "appstream://", bundleID = Application.bundleIdentifier } });
             rateButton.onClick.AddListener(rate.Show);
         }
     }

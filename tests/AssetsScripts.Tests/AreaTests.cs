@@ -123,6 +123,8 @@ namespace AssetsScripts.Tests
                 saves++;
                 PushNotifications.Instance.Notify(7, new PushNotification("Gold", "waiting " + saves, System.TimeSpan.FromHours(9)));
             };
+            // The game scene's reminders of an earlier test are still hooked to the static event.
+            typeof(PushNotifications).GetField("OnNotificationsSave", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             PushNotifications.OnNotificationsSave += save;
             try
             {

@@ -73,13 +73,18 @@ namespace Player.Tests
             return to;
         }
 
-        // Runs the built player with the commands as its input and its own save file and a free
-        // port; returns what it printed.
         private string RunPlayer(string input, params string[] args)
+        {
+            return RunBuiltPlayer(Path.Combine(folder, "prefs.json"), input, args);
+        }
+
+        // Runs the built player with the commands as its input, its save file and a free port;
+        // returns what it printed.
+        internal static string RunBuiltPlayer(string prefs, string input, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
-            foreach (var arg in args.Concat(new[] { "--prefs", Path.Combine(folder, "prefs.json"), "--port", "0" }))
+            foreach (var arg in args.Concat(new[] { "--prefs", prefs, "--port", "0" }))
                 start.ArgumentList.Add(arg);
             using (var process = Process.Start(start))
             {

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -21,7 +20,7 @@ namespace Player.Tests
         [Fact]
         public void ARangedHeroBoughtDamagesTheEnemy()
         {
-            var output = RunPlayer("Developer Gold\nStore openTabIfClosed HeroesTab\nHeroShop/Hero EndQuickBuy\nHeroShop/Hero#2 EndQuickBuy\nwait 10\n");
+            var output = DeveloperTests.RunBuiltPlayer(prefs, "Developer Gold\nStore openTabIfClosed HeroesTab\nHeroShop/Hero EndQuickBuy\nHeroShop/Hero#2 EndQuickBuy\nwait 10\n", "--debug", "--seed", "1");
 
             // 100 gold, less 3 for the Knight and 30 for the Archer.
             Assert.Contains("[Gold/m_text: 67]", output);
@@ -29,25 +28,6 @@ namespace Player.Tests
             // stage 4; the Archer's arrows take two more.
             Assert.Contains("[Stage/stageNumerator: 6]", output.Substring(output.IndexOf("> wait 10", StringComparison.Ordinal)));
             Assert.DoesNotContain("Exception", output);
-        }
-
-        // Runs the built player (a development build, for the Developer panel) with the commands as
-        // its input, its own save file and a free port; returns what it printed.
-        private string RunPlayer(string input)
-        {
-            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--debug", "--seed", "1", "--port", "0", "--prefs", prefs })
-                start.ArgumentList.Add(arg);
-            using (var process = Process.Start(start))
-            {
-                var errors = process.StandardError.ReadToEndAsync();
-                process.StandardInput.Write(input);
-                process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(120000), "the player did not end");
-                Assert.True(process.ExitCode == 0, output + errors.Result);
-                return output;
-            }
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Dorlezo.Management;
 using Dorlezo.Quests;
@@ -22,7 +21,7 @@ namespace Player.Tests
 
         public QuestsTests()
         {
-            NewRun();
+            ServerTests.ForgetHandlers();
             player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1 });
         }
 
@@ -30,27 +29,8 @@ namespace Player.Tests
         {
             player.Stop();
             PlayerLoop.Reset();
-            NewRun();
+            ServerTests.ForgetHandlers();
             File.Delete(prefs);
-        }
-
-        // The scene's objects and the event tracker hook the game's static events once per run of
-        // the app: each test's game starts as a new run, with none hooked and the game not started.
-        private static void NewRun()
-        {
-            var flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-            typeof(Assets.Scripts.GameManager).GetField("started", flags).SetValue(null, false);
-            typeof(Dorlezo.EventTracking.EventTracker).GetField("hooked", flags).SetValue(null, false);
-            typeof(Assets.Scripts.GameManager).GetField("onGameStart", flags).SetValue(null, (Action)(() => { }));
-            foreach (var type in new[] { typeof(Dorlezo.Util.DockyardEvent), typeof(Assets.Scripts.GameManager) }.SelectMany(t => t.Assembly.GetTypes()))
-            {
-                foreach (var field in type.GetFields(flags).Where(f => !f.IsLiteral && f.FieldType.Name.StartsWith("DockyardEvent")))
-                {
-                    var dockyard = field.GetValue(null);
-                    foreach (var handler in field.FieldType.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-                        handler.SetValue(dockyard, null);
-                }
-            }
         }
 
         // The day's three quests are accepted with the three quest points; beating the first level

@@ -45,10 +45,15 @@ namespace Player.Tests
         }
 
         // The game hooks its scene's objects to the core's static events, once per run of the app;
-        // each test's game starts with none.
+        // each test's game starts as a new run: none hooked, the game and its products not loaded.
         internal static void ForgetHandlers()
         {
             var flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            typeof(Assets.Scripts.GameManager).GetField("started", flags).SetValue(null, false);
+            typeof(Assets.Scripts.GameManager).GetField("onGameStart", flags).SetValue(null, (Action)delegate { });
+            typeof(Dorlezo.EventTracking.EventTracker).GetField("hooked", flags).SetValue(null, false);
+            typeof(NordeVex.InAppPurchase.IAPStoreFront).GetProperty("ProductsLoaded").SetValue(null, false);
+            typeof(NordeVex.InAppPurchase.IAPStoreFront).GetField("OnProductsLoaded", flags).SetValue(null, (Action<UnityEngine.Purchasing.Product[]>)delegate { });
             foreach (var type in new[] { typeof(Dorlezo.Util.DockyardEvent), typeof(Assets.Scripts.GameManager) }.SelectMany(t => t.Assembly.GetTypes()))
             {
                 foreach (var field in type.GetFields(flags).Where(f => !f.IsLiteral && f.FieldType.Name.StartsWith("DockyardEvent")))

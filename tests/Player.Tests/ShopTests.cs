@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
-using Assets.Scripts;
-using NordeVex.InAppPurchase;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -18,7 +15,7 @@ namespace Player.Tests
 
         public ShopTests()
         {
-            ForgetLastGame();
+            ServerTests.ForgetHandlers();
         }
 
         public void Dispose()
@@ -26,24 +23,12 @@ namespace Player.Tests
             if (player != null)
                 player.Stop();
             PlayerLoop.Reset();
-            ForgetLastGame();
+            ServerTests.ForgetHandlers();
             File.Delete(prefs);
         }
 
-        // Each test's game is a new start of the app: the handlers and states that the last game
-        // left in static members go.
-        private static void ForgetLastGame()
-        {
-            ServerTests.ForgetHandlers();
-            var flags = BindingFlags.Static | BindingFlags.NonPublic;
-            typeof(IAPStoreFront).GetProperty("ProductsLoaded").SetValue(null, false);
-            typeof(IAPStoreFront).GetField("OnProductsLoaded", flags).SetValue(null, (Action<Product[]>)delegate { });
-            typeof(GameManager).GetField("started", flags).SetValue(null, false);
-            typeof(GameManager).GetField("onGameStart", flags).SetValue(null, (Action)delegate { });
-        }
-
         // The Sword (50 gold, tap damage x2) is bought through the confirmation dialog and equipped:
-        // a tap then deals 3 instead of 2.
+        // a tap then deals 3 instead of 2 (a critical hit doubles it).
         [Fact]
         public void AnItemBoughtThroughTheConfirmationDialogChangesTapDamage()
         {
@@ -60,7 +45,8 @@ namespace Player.Tests
             Assert.Contains("[Bonuses/Bonus1: +100.00 % Tap damage multiplier]", Take());
             player.Execute("AttackInput click");
             var shown = Take();
-            Assert.Contains("[EnemyHealth/m_text: 3 HP]", shown);
+            // 3 of its 6 HP, or all 6 with a critical hit (without the Sword: 2, or 4).
+            Assert.Matches(@"\[EnemyHealth/m_text: [03] HP\]", shown);
             Assert.DoesNotContain("Exception", shown);
         }
 

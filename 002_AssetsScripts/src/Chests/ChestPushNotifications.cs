@@ -60,7 +60,7 @@ namespace Assets.Scripts.Chests
                 return;
             }
 
-            var countdownSlot = manager.Slots.Length > 0 ? manager.Slots[0] : null; // The first slot is the countdown slot
+            var countdownSlot = manager.Slots[0]; // The first slot is the countdown slot
 
             if (countdownSlot == null)
             {
