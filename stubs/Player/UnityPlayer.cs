@@ -8,6 +8,9 @@
 // Heroes/2/buyButton is the buyButton under the second active child of Heroes, HeroShop/Hero#2 the
 // second active child of HeroShop named Hero.
 //   wait <seconds>                 runs the frames of that many seconds
+//   leave                          sends the app to the background (OnApplicationFocus(false),
+//                                  OnApplicationPause(true)); its frames go on
+//   return                         brings it back (OnApplicationPause(false), OnApplicationFocus(true))
 //   quit                           quits as the app does (OnApplicationQuit, so the game saves)
 // After each command it runs a frame and prints the log and the texts on screen that changed.
 using System;
@@ -93,7 +96,7 @@ namespace Player
             StartServer();
 
             Scenes.Register();
-            m_Output.WriteLine("Commands: <object> <method> [argument], <object> click [times], wait <seconds>, quit");
+            m_Output.WriteLine("Commands: <object> <method> [argument], <object> click [times], wait <seconds>, leave, return, quit");
             if (m_Settings.Simulator)
                 SimulatorScene.Open();
             else
@@ -135,13 +138,27 @@ namespace Player
                 PlayerLoop.ApplicationQuit();
                 return;
             }
+            if (words[0] == "leave" && words.Length == 1)
+            {
+                PlayerLoop.ApplicationFocus(false);
+                PlayerLoop.ApplicationPause(true);
+                PlayerLoop.RunFrame();
+                return;
+            }
+            if (words[0] == "return" && words.Length == 1)
+            {
+                PlayerLoop.ApplicationPause(false);
+                PlayerLoop.ApplicationFocus(true);
+                PlayerLoop.RunFrame();
+                return;
+            }
             if (words[0] == "wait" && words.Length == 2)
             {
                 PlayerLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 return;
             }
             if (words.Length < 2)
-                throw new ArgumentException("Type <object> <method> [argument], <object> click [times], wait <seconds> or quit.");
+                throw new ArgumentException("Type <object> <method> [argument], <object> click [times], wait <seconds>, leave, return or quit.");
             if (words[1] == "click")
             {
                 var times = words.Length > 2 ? int.Parse(words[2], CultureInfo.InvariantCulture) : 1;

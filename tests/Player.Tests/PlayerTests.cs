@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -52,6 +54,21 @@ namespace Player.Tests
             {
                 player.Stop();
             }
+        }
+
+        // Leaving the app schedules the next tournament's reminder (20) at the time the server
+        // names, one day after the event that runs now; coming back cancels it.
+        [Fact]
+        public void LeavingTheAppSchedulesTheNextTournamentAndComingBackCancelsIt()
+        {
+            var output = DeveloperTests.RunBuiltPlayer(prefs, "wait 3\nleave\nwait 1\nreturn\n");
+
+            var left = output.Substring(output.IndexOf("> leave", StringComparison.Ordinal));
+            var scheduled = Regex.Match(left, @"Notification 20 scheduled for ([\d-]+ [\d:]+): Tournament");
+            Assert.True(scheduled.Success, left);
+            var time = DateTime.ParseExact(scheduled.Groups[1].Value, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            Assert.InRange(time, DateTime.Now.AddDays(1).AddMinutes(-2), DateTime.Now.AddDays(1));
+            Assert.Contains("Notification 20 cancelled", left.Substring(left.IndexOf("> return", StringComparison.Ordinal)));
         }
 
         private static string Take(StringWriter output)

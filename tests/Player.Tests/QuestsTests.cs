@@ -33,8 +33,9 @@ namespace Player.Tests
             File.Delete(prefs);
         }
 
-        // The day's three quests are accepted with the three quest points; beating the first level
-        // completes the level or boss quest among them, which is turned in once for its reward.
+        // The day's three quests are accepted with the three quest points, each once; beating the
+        // first level completes the level or boss quest among them, which is turned in once for its
+        // reward and can't be abandoned then.
         [Fact]
         public void AQuestIsAcceptedCompletedAndTurnedInOnce()
         {
@@ -44,8 +45,11 @@ namespace Player.Tests
             ManagerPack.GetManager<QuestManager>().OnQuestPointChange.Event += points.Add;
             foreach (var key in keys)
                 player.Execute("Quests Accept " + key);
+            player.Execute("Quests Accept " + keys[0]);
             Assert.Equal(new[] { 2, 1, 0 }, points);
-            Assert.Contains(string.Join("\n", keys.Select(key => key + " ACCEPTED 0")), Take());
+            var accepted = Take();
+            Assert.Contains("Quest '" + keys[0] + "' can't be accepted now", accepted);
+            Assert.Contains(string.Join("\n", keys.Select(key => key + " ACCEPTED 0")), accepted);
 
             for (var i = 0; i < 9; i++)
             {
@@ -71,27 +75,37 @@ namespace Player.Tests
             Assert.Contains("Quest '" + done + "' is not complete", shown);
             Assert.DoesNotContain("[Gold/m_text:", shown);
             Assert.DoesNotContain("[Cards/m_relic_display:", shown);
+            player.Execute("Quests Abandon " + done);
+            Assert.Contains("Quest '" + done + "' can't be abandoned now", Take());
+            Assert.Equal(new[] { 2, 1, 0 }, points);
         }
 
-        // The Tap tutorial's text shows at start and a tap completes it; the Hero tutorial follows
-        // and the first hero bought completes it.
+        // The Tap tutorial's text shows at start; gold gained before the first tap (the daily
+        // reward's) doesn't start the Hero tutorial over it. The first tap completes Tap, the Hero
+        // tutorial follows and the first hero bought completes it.
         [Fact]
         public void ATapCompletesTheTapTutorialAndTheFirstHeroTheHeroTutorial()
         {
             player.Start();
             Assert.Contains("[TutorialPointer/Description: Tap the enemy to attack it.]", Take());
-
-            player.Execute("AttackInput click 3");
+            player.Execute("wait 3");
+            player.Execute("Lightbox showNext DailyRewards");
+            player.Execute("wait 1");
+            player.Execute("DailyRewards/checkInButton click");
+            player.Execute("wait 3");
+            player.Execute("Lightbox Close");
+            player.Execute("wait 1");
             var shown = Take();
+            Assert.Contains("[Gold/m_text: 100]", shown);
+            Assert.DoesNotContain("Heroes attack on their own", shown);
+
+            player.Execute("AttackInput click");
+            player.Execute("wait 2");
+            shown = Take();
             Assert.Contains("tutorial-complete {tutorial=Tap", shown);
             Assert.Contains("[TutorialPointer/Description: Heroes attack on their own. Open the hero shop and hire one.]", shown);
-            player.Execute("wait 2");
-            for (var i = 0; i < 2; i++)
-            {
-                player.Execute("AttackInput click 3");
-                player.Execute("wait 2");
-            }
-            Assert.DoesNotContain("tutorial=Hero", Take());
+            Assert.DoesNotContain("tutorial=Hero", shown);
+            Assert.DoesNotContain("Exception", shown);
 
             player.Execute("Store openTabIfClosed HeroesTab");
             player.Execute("HeroShop/Hero EndQuickBuy");

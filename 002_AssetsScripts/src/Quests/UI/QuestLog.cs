@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Dorlezo.Management;
 using Dorlezo.Quests;
@@ -9,7 +10,8 @@ namespace Assets.Scripts.Quests.UI
     /// <summary>
     /// Lists the player's quests, each with its state and progress, and relists them whenever a
     /// quest is added or removed, and each frame for the changes of state and progress. A quest's
-    /// buttons accept, turn in and abandon it by its key.
+    /// buttons accept, turn in and abandon it by its key, each in its state only: accept an offered
+    /// quest, abandon an accepted one.
     /// </summary>
     public class QuestLog : MonoBehaviour
     {
@@ -48,7 +50,7 @@ namespace Assets.Scripts.Quests.UI
 
         public void Accept(string key)
         {
-            manager.AcceptQuest(Find(key).Data.Definition);
+            manager.AcceptQuest(Find(key, QuestState.PENDING_ACCEPTANCE, "accepted").Data.Definition);
         }
 
         public void TurnIn(string key)
@@ -58,12 +60,20 @@ namespace Assets.Scripts.Quests.UI
 
         public void Abandon(string key)
         {
-            manager.AbandonQuest(Find(key));
+            manager.AbandonQuest(Find(key, QuestState.ACCEPTED, "abandoned"));
         }
 
         private Quest Find(string key)
         {
             return manager.Quests.First(q => q.Data.Definition.SerializationKey == key);
+        }
+
+        private Quest Find(string key, QuestState state, string action)
+        {
+            var quest = Find(key);
+            if (quest.Data.State != state)
+                throw new InvalidOperationException("Quest '" + key + "' can't be " + action + " now");
+            return quest;
         }
 
         private void Show()
