@@ -392,6 +392,19 @@ namespace Dorlezo.Tests
         }
 
         [Fact]
+        public void AnEndedTransientCopyTellsItsListenersItIsNoLongerActive()
+        {
+            var power = Power();
+            Game(power);
+            Abilities.UnlockAbility(power);
+            Abilities.UseTransientAbility(power, 1);
+            bool active = true;
+            Abilities.Abilities.Last().OnStateChangeT.Event += a => active = a.IsActive;
+            Frames(1.2f);
+            Assert.False(active);
+        }
+
+        [Fact]
         public void AbilitiesKeepTheirStateAcrossSavesAndResetOnPrestigeUnlessTheyPersist()
         {
             var power = Power();
@@ -456,6 +469,16 @@ namespace Dorlezo.Tests
             Assert.True(items.GetLoadedItem(crown).State.Equiped);
             Assert.True(items.GetLoadedItem(cap).State.Purchased);
             Assert.Throws<Exception>(() => items.EquipItem(items.GetLoadedItem(feather)));
+        }
+
+        [Fact]
+        public void AnUnboughtItemLeavesTheEquippedOneOn()
+        {
+            Game();
+            var items = ManagerPack.GetManager<ItemManager>();
+            Assert.Throws<Exception>(() => items.EquipItem(items.GetLoadedItem(feather)));
+            Assert.True(items.GetLoadedItem(cap).State.Equiped);
+            Assert.Equal(20, Value("test.item"));
         }
 
         private static int Register(Func<RewardData, Reward> create, RewardData data = null)

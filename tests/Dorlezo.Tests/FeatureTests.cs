@@ -359,6 +359,35 @@ namespace Dorlezo.Tests
             Assert.Equal(1, Registry.GetValue<float>("test.card").Value);
         }
 
+        [Fact]
+        public void AWholeScaledPowerCostsThatManyShards()
+        {
+            Game();
+            var cards = ManagerPack.GetManager<CardManager>();
+            cards.buildTree(new ICardData[] { new CardDef { CardKey = "card" } });
+            Bank.Instance.addAlternate(100, "test", "test");
+            Assert.True(cards.buyNode(cards.CardTree.Root));
+            BigInteger cost;
+            cards.getUpgradeCost(cards.CardTree.Root, out cost);
+            Assert.Equal(2, cost.Value);
+        }
+
+        [Fact]
+        public void AbandoningAGroupRefundsOnlyItsAcceptedQuests()
+        {
+            Func<string, Group, QuestDef> quest = (key, group) => new QuestDef { SerializationKey = key, Group = group, Trigger = new KillTrigger { EnemyCount = 100 }, Reward = Premium(1) };
+            Game(d => d.DailyQuests = new DailyQuestSettings { Group = daily, Quests = new IQuestDefinition[] { quest("offered", daily) } });
+            var quests = ManagerPack.GetManager<QuestManager>();
+            Group side = new Group { ID = "side" };
+            quests.AddQuest(quest("other", side));
+            quests.AddQuest(quest("side", side));
+            quests.AcceptQuest(quests.Quests[2].Data.Definition);
+            quests.AbandonQuests(daily);
+            Assert.Equal(QuestState.ABANDONED, quests.Quests[0].Data.State);
+            // The accepted side quest still holds the only point, so the other stays unavailable.
+            Assert.Equal(QuestState.AVAILABLE, quests.Quests[1].Data.State);
+        }
+
         private GameManager ChestGame(ChestSettings settings)
         {
             settings.Chests = new IChestDefinition[] { new ChestDef { GUID = "wooden", Reward = Premium(5) } };

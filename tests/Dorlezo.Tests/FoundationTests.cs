@@ -76,6 +76,22 @@ namespace Dorlezo.Tests
             Assert.Equal("1.5 aa", new BigInteger(1.5e15).ToReadable(4, 2, string.Empty, true));
         }
 
+        [Fact]
+        public void ProtectedDoubleKeepsItsDefaultThroughArithmetic()
+        {
+            ProtectedDouble sum = new ProtectedDouble(1, 7) + 1d;
+            var bits = typeof(ProtectedDouble).GetField("m_default_value", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.Equal(2d, (double)sum);
+            Assert.Equal(7d, BitConverter.Int64BitsToDouble((long)bits.GetValue(sum)));
+        }
+
+        [Fact]
+        public void RationalAddsAFractionWithItsSignOnTheDenominator()
+        {
+            Rational sum = new Rational(-3, 1).GetReciprocal() + new Rational(1, 2);
+            Assert.Equal("1/6", sum.ToString());
+        }
+
         class Animal : Constructible
         {
             [SerializeField]

@@ -253,11 +253,11 @@ namespace Dorlezo.GameMath
 				if (this.checkDefaultComp())
 					m_default_value = ~m_default_value_comp;
 				else if (this.checkDefaultValue())
-					this.calculateDefaultValue(m_default_value);
+					this.calculateDefaultValue(BitConverter.Int64BitsToDouble(m_default_value));
 				else
 					this.calculateDefaultValue(0d);
 			}
-			return m_default_value;
+			return BitConverter.Int64BitsToDouble(m_default_value);
 		}
 		private bool compareDefaultValue()
 		{

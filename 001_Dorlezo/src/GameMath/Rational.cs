@@ -74,7 +74,7 @@ namespace Dorlezo.GameMath
 			Rational fraction = this;
 
 			/* Can't shrink */
-			if ( targetDenominator < Denominator ) { return fraction; }
+			if ( Math.Abs(targetDenominator) < Math.Abs(Denominator) ) { return fraction; }
 
 			/* Quick check to see if this will even fit? */
 			if ( targetDenominator % Denominator != 0 ) { return fraction; }

@@ -105,6 +105,12 @@ namespace Dorlezo.Items
 
         public void EquipItem(Item item)
         {
+            // Throws if the item was not purchased, before the previous item is unequipped.
+            if (!item.State.Purchased)
+            {
+                throw new Exception("Attempted to equip item that was not purchased!");
+            }
+
             // Unequip current item in this category
             var current_item = items[item.Definition.Category].FirstOrDefault(i => i.State.Equiped);
             if (current_item != null)
@@ -112,8 +118,6 @@ namespace Dorlezo.Items
                 current_item.Unequip();
             }
 
-            // Throws if the item was not purchased, by which point the previous item has already
-            // been unequipped.
             item.Equip();
             ItemEquipped.Fire(item.Definition);
         }

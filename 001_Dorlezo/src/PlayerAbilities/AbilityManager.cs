@@ -78,6 +78,9 @@ namespace Dorlezo.PlayerAbilities
         {
             foreach (PlayerAbility ability in Abilities)
                 ability.update();
+
+            // A transient copy that has ended leaves the list; only the saved abilities stay.
+            Abilities.RemoveAll(a => !a.IsActive && !State.Abilities.ContainsValue(a.Data));
         }
 
         public void levelAbility(IAbilityDefinition definition, int amount)
@@ -143,7 +146,7 @@ namespace Dorlezo.PlayerAbilities
             PlayerAbility shadow = (PlayerAbility)definition.createInstance(data);
 
             // It is added to Abilities so Update ticks it and endTransient runs on expiry; it
-            // stays in the list after ending.
+            // leaves the list after ending.
             Abilities.Add(shadow);
             shadow.activateTransient(duration);
             // The real ability is disabled for the same duration so it cannot run alongside the

@@ -75,8 +75,8 @@ namespace Dorlezo.PlayerAbilities
             {
                 // Capped at 1 because ExpireTime includes the start delay, so the remaining time
                 // can exceed Duration.
-                if (IsActive) return Math.Min(Data.TimeRemaining / Definition.Duration, 1);
-                else if (IsOnCooldown) return Data.TimeRemaining / Definition.Cooldown;
+                if (IsActive) return Math.Min(Data.TimeRemaining / (Definition.Duration * (float)durationMultiplier), 1);
+                else if (IsOnCooldown) return Data.TimeRemaining / (Definition.Cooldown * (float)cooldownMultiplier);
                 
                 else return 0;
             }
@@ -92,11 +92,11 @@ namespace Dorlezo.PlayerAbilities
 
                 TimeSpan span = TimeSpan.FromSeconds(amount);
 
-                // Hours is the hour component only, so times of a day or more lose their days.
-                if (span.Hours < 1)
+                // The hours count the whole time, so times of a day or more keep their days.
+                if (span.TotalHours < 1)
                     return string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
                 else
-                    return string.Format("{0:D2}:{1:D2}:{2:D2}", span.Hours, span.Minutes, span.Seconds);
+                    return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)span.TotalHours, span.Minutes, span.Seconds);
             }
         }
 
@@ -174,6 +174,9 @@ namespace Dorlezo.PlayerAbilities
             // READY is set on the next line.
             clearCooldown();
             Data.State = AbilityState.READY;
+
+            OnStateChange.Fire();
+            OnStateChangeT.Fire(this);
         }
 
         internal void activate()

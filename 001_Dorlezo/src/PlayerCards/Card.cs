@@ -72,13 +72,15 @@ namespace Dorlezo.PlayerCards
             double num = Math.Floor(val);
             double num2 = val - num;
             num2 = Math.Round(num2, 5);
-            // A near-zero fraction becomes 1, so whole values gain an extra unit, e.g. 4.0 becomes
-            // 4 + 1/1 = 5.
+            // A near-zero fraction adds nothing, so whole values stay whole, e.g. 4.0 becomes
+            // 4 + 0/1 = 4.
+            long fraction = 1L;
             if (Math.Abs(num2) < 9E-07)
             {
                 num2 = 1.0;
+                fraction = 0L;
             }
-            Rational bigRational = new Rational((long)num, 1L) + new Rational(1L, (long)(1.0 / num2));
+            Rational bigRational = new Rational((long)num, 1L) + new Rational(fraction, (long)(1.0 / num2));
             return br * bigRational;
         }
 

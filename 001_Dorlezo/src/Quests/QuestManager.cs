@@ -199,7 +199,7 @@ namespace Dorlezo.Quests
 
         /// <summary>
         /// The query is lazy and is not copied. AbandonQuest does not change the quests list, so
-        /// the enumeration stays valid. Each abandoned quest refunds one point.
+        /// the enumeration stays valid. Each abandoned quest that was accepted refunds one point.
         /// </summary>
         public void AbandonQuests(IQuestGroup group)
         {
@@ -213,9 +213,12 @@ namespace Dorlezo.Quests
 
         public void AbandonQuest(Quest quest)
         {
+            // Only an accepted quest spent a point, so only it refunds one.
+            bool accepted = quest.Data.State == QuestState.ACCEPTED;
             quest.Abandon();
 
-            ChangeQuestPoints(1);
+            if (accepted)
+                ChangeQuestPoints(1);
         }
 
         public void RemoveQuests(IQuestGroup group)
