@@ -102,7 +102,7 @@ namespace Assets.Scripts
             Analytics.CustomEvent("dungeon failed", new Dictionary<string, object>(){
                 {"prestige", prestige},
                 {"dungeon level", dungeon_level},
-                {"dungeon state", stage_failed}
+                {"dungeon stage", stage_failed}
             });
         }
 

@@ -137,6 +137,7 @@ namespace Assets.Scripts
             Texture2D target = new Texture2D(m_renderSource.width, m_renderSource.height, TextureFormat.RGB24, false);
             target.ReadPixels(new Rect(0, 0, m_renderSource.width, m_renderSource.height), 0, 0);
             byte[] bytes = target.EncodeToJPG();
+            Destroy(target);
             // The file name comes from the share sheet, which then shares the file written here.
             File.WriteAllBytes(Application.persistentDataPath + "/" + m_shareSheet.m_screenshot_name + ".jpg", bytes);
             m_shareSheet.showShareSheet();

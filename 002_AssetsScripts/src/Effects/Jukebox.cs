@@ -55,6 +55,7 @@ namespace Assets.Scripts.Effects
             if (!active && enabled)
             {
                 enabled = false;
+                StopAllCoroutines();
                 sources.ForEach((s) => s.enabled = false);
                 currentSource = -1;
             }

@@ -123,7 +123,7 @@ namespace Assets.Scripts.Heros
                 // The loop variable is copied so each lambda captures its own hero.
                 Hero hero = h;
 
-                h.OnAscend.Event += () => heroLevelChange(hero);
+                h.OnAscend.Event += () => heroAscended(hero);
                 h.OnLevelChange.Event += () => heroLevelChange(hero);
                 h.OnDeath.Event += () => heroDied(hero);
                 h.OnRevive.Event += () => heroRespawn(hero);

@@ -18,6 +18,7 @@ namespace Assets.Scripts.Heros
         private Vector3 m_start;
         private Vector3 m_target;
         private Vector3 center;
+        private Coroutine m_hide;
 
         public SkeletonAnimation SkeletonAnimation;
 
@@ -39,10 +40,9 @@ namespace Assets.Scripts.Heros
             // The original start and target are used, as m_start and m_target are now offset.
             // Example: distance 6 at speed 3 gives 2 seconds.
             m_travel_Time = Vector3.Distance(start, target)/speed;
-            // StopCoroutine by name does not stop a coroutine started from an IEnumerator, so a
-            // hide from an earlier launch can still run.
-            StopCoroutine("hide");
-            StartCoroutine(hide(m_travel_Time));
+            // A hide from an earlier launch is stopped so it can't end this flight early.
+            if (m_hide != null) StopCoroutine(m_hide);
+            m_hide = StartCoroutine(hide(m_travel_Time));
 
             PermaTime.SetTimer(m_travel_Time, () => { onStrike(transform.position); });
         }

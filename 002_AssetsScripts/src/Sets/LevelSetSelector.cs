@@ -239,7 +239,7 @@ namespace Assets.Scripts.Sets
 
         public void Previous()
         {
-            LoadLevel(currentLevel - 1);
+            LoadLevel(Math.Max(1, currentLevel - 1));
         }
     }
 }

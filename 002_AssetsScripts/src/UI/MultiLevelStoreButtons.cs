@@ -103,15 +103,15 @@ namespace Assets.Scripts.UI
         }
 
         /// <summary>
-        /// The action text is overwritten again after the level or value line. Whatever setAction
-        /// shows in the end is the unlock or level action.
+        /// The unlock or level action is set first; a button above level one then shows its
+        /// formatted level instead, the first button its value line.
         /// </summary>
         void setupButton(LevelButton button, BigInteger cost, bool unlocked, string value)
         {
             button.m_button.setCost(cost.ToReadable());
+            button.m_button.setAction(unlocked ? m_level_action : m_unlock_action);
             if (button.m_level > 1) button.m_button.setAction(formatLevel(button));
             else button.m_button.setValueChange(value);
-            button.m_button.setAction(unlocked ? m_level_action : m_unlock_action);
             // Affordability is read only when updateCost runs. A later gold change leaves this
             // state stale until the next call.
             button.m_button.interactable = Bank.Instance.canAffordGold(cost);

@@ -64,7 +64,7 @@ namespace Assets.Scripts.Utilities
 
         public float CurrentGround()
         {
-            var tMapped = time / end.x - start.x;
+            var tMapped = (time - start.x) / (end.x - start.x);
             return Mathf.Lerp(start.y, end.y, tMapped);
         }
 

@@ -63,8 +63,8 @@ namespace Assets.Scripts.Heros.HeroStrikeEffects
             // Overlapping impacts are animation length times attack rate. Example: 0.9 s at 2
             // attacks per second gives 1.8, rounded up to 2.
             float period = 1f/hero.AttacksPerSecond;
-            // Uses the first animation of the projectile skeleton, not the strike skeleton.
-            float duration = hero.Projectile.Load().GetSkeletonData(true).Animations.First().Duration;
+            // Uses the first animation of the strike skeleton, the impact that the pool plays.
+            float duration = hero.ProjectileStrike.Animation.Load().GetSkeletonData(true).Animations.First().Duration;
             float length = duration/period;
 
             return Mathf.Ceil(length);

@@ -40,6 +40,11 @@ namespace Assets.Scripts.UI.Scaling
 
         private void Update()
         {
+            if( parent == null )
+            {
+                return;
+            }
+
             Rect rect = parent.rect;
             // Resizes only when the parent has changed by more than 0.1 units, so per-frame jitter
             // does no work.
@@ -108,6 +113,7 @@ namespace Assets.Scripts.UI.Scaling
                 if( cur == null )
                 {
                     Debug.LogError( "Parent null at level " + level + " on " + name, gameObject );
+                    return null;
                 }
 
                 cur = (RectTransform) cur.parent;
