@@ -178,10 +178,19 @@ namespace Assets.Scripts.Cards
 
         private CardManager m_card_manager;
 
+        private System.Action m_premium_changed;
+
         protected override void Awake()
         {
             base.Awake();
             GameManager.OnGameStart += GameStart;
+        }
+
+        private void OnDestroy()
+        {
+            GameManager.OnGameStart -= GameStart;
+            Bank.m_alternate_balance_change.StrippedEvent -= UpdateShardDisplay;
+            Bank.m_premium_balance_change.StrippedEvent -= m_premium_changed;
         }
 
         private void GameStart()
@@ -631,9 +640,9 @@ namespace Assets.Scripts.Cards
             m_line_width = heuristic.rect.width;
             heuristic = m_arrow_sprite.transform as RectTransform;
             m_arrow_height = heuristic.rect.height;
-            // A row holds five columns plus spacing. Each column's gap is an eighth of its width,
-            // for example a 520 wide area gives 100 wide columns and 12.5 gaps.
-            m_column_width = m_scroll_area.rect.width / 5.2f;
+            // A row holds five columns plus four gaps. Each column's gap is an eighth of its width,
+            // for example a 550 wide area gives 100 wide columns and 12.5 gaps.
+            m_column_width = m_scroll_area.rect.width / 5.5f;
             m_column_spacing = m_column_width / 8;
             var rt = m_card.transform as RectTransform;
             rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, m_column_width);
@@ -673,8 +682,9 @@ namespace Assets.Scripts.Cards
                     root = new_node;
                 }
             }
-            // Adds a new handler on every setup call, including each reroll.
-            Bank.m_premium_balance_change.StrippedEvent += () => updateRerollButtons(m_selected);
+            // Replaces the handler of the previous setup call, so each reroll keeps one.
+            Bank.m_premium_balance_change.StrippedEvent -= m_premium_changed;
+            Bank.m_premium_balance_change.StrippedEvent += m_premium_changed = () => updateRerollButtons(m_selected);
         }
 
         private void updateCardStates(bool instant)

@@ -26,19 +26,26 @@ namespace Assets.Scripts.Characters
 
         private SkeletonAnimation player;
 
+        private System.Action<IAbilityDefinition> onAbilityUsed;
+
         private void Start()
         {
             player = GetComponent<SkeletonAnimation>();
 
-            // A lambda subscription, so it can never be removed; it reacts only to this
-            // component's definition.
-            AbilityManager.m_ability_used.Event += (def) =>
+            // Kept in a field so OnDestroy can remove it; it reacts only to this component's
+            // definition.
+            AbilityManager.m_ability_used.Event += onAbilityUsed = (def) =>
             {
                 if ((AbilityDefinition)def == definition)
                 {
                     Animate();
                 }
             };
+        }
+
+        private void OnDestroy()
+        {
+            AbilityManager.m_ability_used.Event -= onAbilityUsed;
         }
 
         private void Animate()

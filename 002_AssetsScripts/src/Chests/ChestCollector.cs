@@ -40,6 +40,11 @@ namespace Assets.Scripts.Chests
             gameObject.SetActive(false);
         }
 
+        private void OnDestroy()
+        {
+            ChestManager.OnChestDropped.Event -= ChestPickup;
+        }
+
         private void ChestPickup(IChestDefinition chestDefinition)
         {
             var definition = (ChestDefinition)chestDefinition;
@@ -61,7 +66,7 @@ namespace Assets.Scripts.Chests
             solver = new ParabolaSolver(s, e, m);
 
             time = 0f;
-            transform.position = start.position;
+            transform.position = startPosition;
 
             // Called directly so the first frame is already placed and scaled.
             Update();

@@ -41,6 +41,12 @@ namespace Assets.Scripts.Chests
             PushNotifications.OnNotificationsSave += SaveNotification;
         }
 
+        private void OnDestroy()
+        {
+            GameManager.OnGameStart -= GameStart;
+            PushNotifications.OnNotificationsSave -= SaveNotification;
+        }
+
         private void OnApplicationFocus(bool focusState)
         {
             // Pending reminders are dropped whenever the app regains focus.
@@ -53,9 +59,9 @@ namespace Assets.Scripts.Chests
 
         private void SaveNotification()
         {
-            // Without a server connection the remaining time cannot be computed, so nothing is
-            // scheduled.
-            if (!Dorlezo.Timing.Time.HasConnection)
+            // Without a server connection the remaining time cannot be computed, and before game
+            // start there is no manager, so nothing is scheduled.
+            if (!Dorlezo.Timing.Time.HasConnection || manager == null)
             {
                 return;
             }

@@ -82,6 +82,14 @@ namespace Assets.Scripts.Chests
         }
 
         /// <summary>
+        /// Unsubscribe from events
+        /// </summary>
+        private void OnDestroy()
+        {
+            ChestManager.OnChestOpened.Event -= ChestOpened;
+        }
+
+        /// <summary>
         /// Called when a chest is opened and an item is given
         /// </summary>
         private void ChestOpened(ChestSlot chestSlot, int rewardID)

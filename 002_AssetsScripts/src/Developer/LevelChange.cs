@@ -8,14 +8,21 @@ namespace Assets.Scripts.Developer
     {
         private LevelManager manager;
 
+        private System.Action onGameStart;
+
         private void Awake()
         {
             // The manager exists only after game start; calling ChangeLevel before then throws on
             // null.
-            GameManager.OnGameStart += () =>
+            GameManager.OnGameStart += onGameStart = () =>
             {
                 manager = ManagerPack.GetManager<LevelManager>();
             };
+        }
+
+        private void OnDestroy()
+        {
+            GameManager.OnGameStart -= onGameStart;
         }
 
         public void ChangeLevel(int delta)

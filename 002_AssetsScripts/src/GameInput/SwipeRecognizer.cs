@@ -37,10 +37,15 @@ namespace Assets.Scripts.GameInput
             GameManager.OnGameStart += GameStart;
         }
 
+        private void OnDestroy()
+        {
+            GameManager.OnGameStart -= GameStart;
+        }
+
         private void GameStart()
         {
             // Resolved at game start because the ability manager exists only once the core game
-            // has been built; Update dereferences rage, so it needs GameStart to have run first.
+            // has been built; Update skips the touch until GameStart has run.
             rage =
                 Dorlezo.Management.ManagerPack.GetManager<Dorlezo.PlayerAbilities.AbilityManager>()
                     .GetAbility(ability) as Rage;
@@ -48,7 +53,7 @@ namespace Assets.Scripts.GameInput
 
         private void Update()
         {
-            if (Input.touchCount > 0 && !recognizing && rage.IsActive)
+            if (Input.touchCount > 0 && !recognizing && rage != null && rage.IsActive)
             {
                 // Also cancels a fade-out still running from the previous swipe, so it cannot
                 // switch the trail off after this one has turned it on.

@@ -164,6 +164,15 @@ namespace Assets.Scripts.Abilities
             Dorlezo.PlayerAbilities.AbilityManager.m_level_changed.Event += onAbilityLevel;
         }
 
+        void OnDestroy()
+        {
+            Dorlezo.PlayerAbilities.AbilityManager.m_abilities_loaded.Event -= onAbilitiesLoaded;
+            Dorlezo.PlayerAbilities.AbilityManager.m_level_changed.Event -= onAbilityLevel;
+            if (m_slots == null) return;
+            foreach (Dorlezo.PlayerAbilities.IAbilityDefinition a in m_slots.Keys)
+                m_ability_manager.GetAbility(a).OnStateChangeT.Event -= CheckBlocking;
+        }
+
         private void onAbilitiesLoaded(Dorlezo.PlayerAbilities.PlayerAbility[] abilities)
         {
             m_ability_manager = ManagerPack.GetManager<Dorlezo.PlayerAbilities.AbilityManager>();
@@ -344,6 +353,13 @@ namespace Assets.Scripts.Abilities
         void OnEnable()
         {
             TryTimer();
+        }
+
+        void OnDestroy()
+        {
+            if (m_ability == null) return;
+            m_ability.OnStateChange.Event -= UpdateDisplay;
+            m_ability.OnProgressChange.Event -= UpdateProgress;
         }
 
         void TryTimer()

@@ -35,6 +35,12 @@ namespace Assets.Scripts.Statistics
             this.ValueChange();
         }
 
+        private void OnDestroy()
+        {
+            if (this.value != null)
+                this.value.OnChange -= this.ValueChange;
+        }
+
         private void ValueChange()
         {
             double baseValue = this.GetBaseDouble();

@@ -16,16 +16,27 @@ namespace Assets.Scripts.Tutorials {
 		[SerializeField]
 		private TutorialEvents whileOnState;
 
+		private Tutorial tutorial;
+
+		private Action<TutorialState> onStateChange;
+
 		void Awake() {
 			GameManager.OnGameStart += Init;
 		}
 
+		void OnDestroy() {
+			GameManager.OnGameStart -= Init;
+			if(tutorial != null) {
+				tutorial.OnStateChange.Event -= onStateChange;
+			}
+		}
+
 		void Init() {
 			var tracker = ManagerPack.GetManager<TutorialTracker>();
-			var tutorial = tracker.GetTutorial(tutorialDefinition);
+			tutorial = tracker.GetTutorial(tutorialDefinition);
 			// Both event sets fire on each change; whileOnState also fires once at init for the
 			// current state.
-			tutorial.OnStateChange.Event += state => {
+			tutorial.OnStateChange.Event += onStateChange = state => {
 				TriggerEvents(state, onChange);
 				TriggerEvents(state, whileOnState);
 			};

@@ -13,15 +13,22 @@ namespace Assets.Scripts.UI
     {
         [SerializeField] private string format = "Level: {0}";
 
+        private System.Action onGameStart;
+
         void Awake()
         {
-            // This handler is never unsubscribed, so it runs after this object is destroyed.
-            GameManager.OnGameStart += () =>
+            // Kept in a field so OnDestroy can unsubscribe it.
+            GameManager.OnGameStart += onGameStart = () =>
             {
                 var text = GetComponent<Text>();
                 var level = ManagerPack.GetManager<PlayerManager>().TapDamageAttribute.Level;
                 text.text = string.Format(format, level);
             };
+        }
+
+        void OnDestroy()
+        {
+            GameManager.OnGameStart -= onGameStart;
         }
     }
 }

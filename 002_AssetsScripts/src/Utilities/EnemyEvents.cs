@@ -47,10 +47,17 @@ namespace Assets.Scripts.Utilities
         [SerializeField]
         private UnityEvent dungeonTimerFailed;
 
+        // The handlers, kept so OnDestroy can unsubscribe them.
+        private System.Action<IEnemy> onEnemyDied;
+        private System.Action<ITimedEnemy, int> onTimedSpawned;
+        private System.Action<IEnemy, int> onEnemySpawned;
+        private System.Action<BigInteger, IEnemy, bool, float> onPlayerDamageEnemy;
+        private System.Action<ITimedEnemy> onTimerExpired;
+
         private void Start()
         {
             // A boss kill fires exactly one of dungeonBossKilled or bossKilled.
-            EnemyManager.m_enemy_died.Event += enemy =>
+            EnemyManager.m_enemy_died.Event += onEnemyDied = enemy =>
             {
                 if (enemy.EnemyType == EnemyType.Boss)
                 {
@@ -77,7 +84,7 @@ namespace Assets.Scripts.Utilities
 
             // Miniboss and boss spawn events come only from timed spawns. Other spawns fire
             // enemySpawn through m_enemy_spawned.
-            EnemyManager.m_timed_spawned.Event += (timedEnemy, i) =>
+            EnemyManager.m_timed_spawned.Event += onTimedSpawned = (timedEnemy, i) =>
             {
                 IEnemy enemy = timedEnemy;
                 if (enemy.EnemyType == EnemyType.Miniboss)
@@ -90,10 +97,10 @@ namespace Assets.Scripts.Utilities
                 }
             };
 
-            EnemyManager.m_enemy_spawned.Event += (enemy, i) => enemySpawn.Invoke();
+            EnemyManager.m_enemy_spawned.Event += onEnemySpawned = (enemy, i) => enemySpawn.Invoke();
 
             // Only crits raise an event. Damage and magnitude are ignored.
-            EnemyManager.m_player_damage_enemy.Event += (damage, enemy, crit, mag) =>
+            EnemyManager.m_player_damage_enemy.Event += onPlayerDamageEnemy = (damage, enemy, crit, mag) =>
             {
                 if (crit)
                 {
@@ -102,7 +109,7 @@ namespace Assets.Scripts.Utilities
             };
 
             // Split by the current level type, the same way as boss kills.
-            EnemyManager.m_enemy_timer_expired.Event += timedEnemy =>
+            EnemyManager.m_enemy_timer_expired.Event += onTimerExpired = timedEnemy =>
             {
                 if (ManagerPack.GetManager<LevelManager>().CurrentLevel.LevelType == LevelType.Dungeon)
                 {
@@ -113,6 +120,15 @@ namespace Assets.Scripts.Utilities
                     standardTimerFailed.Invoke();
                 }
             };
+        }
+
+        private void OnDestroy()
+        {
+            EnemyManager.m_enemy_died.Event -= onEnemyDied;
+            EnemyManager.m_timed_spawned.Event -= onTimedSpawned;
+            EnemyManager.m_enemy_spawned.Event -= onEnemySpawned;
+            EnemyManager.m_player_damage_enemy.Event -= onPlayerDamageEnemy;
+            EnemyManager.m_enemy_timer_expired.Event -= onTimerExpired;
         }
     }
 }

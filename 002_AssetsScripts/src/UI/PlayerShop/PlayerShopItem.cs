@@ -81,8 +81,8 @@ namespace Assets.Scripts.UI.PlayerShop
         private bool showingEquiped;
 
         /// <summary>
-        /// Subscribes to the restriction, the item state and the premium balance. Nothing here
-        /// unsubscribes, so the handlers live as long as those sources do.
+        /// Subscribes to the restriction, the item state and the premium balance. OnDestroy
+        /// unsubscribes.
         /// </summary>
         public void SetItem(ItemManager manager, Item item, Action<PlayerShopItem> previewCall)
         {
@@ -126,6 +126,14 @@ namespace Assets.Scripts.UI.PlayerShop
 
         public void ShowPreview() { previewRoot.gameObject.SetActive(true); }
         public void HidePreview() { previewRoot.gameObject.SetActive(false); }
+
+        private void OnDestroy() {
+            if (item == null)
+                return;
+            definition.Restriction.OnChange -= SetLocked;
+            item.OnStateChange.Event -= OnStateChange;
+            Bank.m_premium_balance_change.Event -= UpdateAffordability;
+        }
 
         /// <summary>
         /// Locked or owned items do nothing. If the player can afford it, a confirmation runs

@@ -46,6 +46,10 @@ namespace Assets.Scripts.UI.Store
             GameManager.OnGameStart += Init;
         }
 
+        private void OnDestroy() {
+            GameManager.OnGameStart -= Init;
+        }
+
         private void Init() {
             Close();
         }
