@@ -15,6 +15,7 @@ using Assets.Scripts.Rewards.Types;
 using Assets.Scripts.Shop;
 using Assets.Scripts.Shop.ShopCosts;
 using Assets.Scripts.Tutorials;
+using Assets.Scripts.Utilities;
 using Assets.Scripts.Utilities.Properties;
 using Dorlezo.Balance;
 using Dorlezo.Items;
@@ -23,6 +24,7 @@ using Dorlezo.Managers;
 using Dorlezo.Quests;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 using ShopCost = Dorlezo.Util.ShopCost;
 using Time = Dorlezo.Timing.Time;
 
@@ -275,6 +277,58 @@ namespace AssetsScripts.Tests
             Assert.Equal(Dorlezo.Tutorials.TutorialState.Progressing, tracker.GetTutorial(hero).State);
             advancement.Advance();
             Assert.Equal(Dorlezo.Tutorials.TutorialState.Complete, tracker.GetTutorial(tap).State);
+        }
+
+        // A dropped chest flies from where its start mount says; a destroyed collector (or enemy
+        // events object) is no longer called by the static events it had joined.
+        [Fact]
+        public void AChestFliesFromItsMountAndDestroyedObjectsLeaveTheStaticEvents()
+        {
+            ChestCollector collector = null;
+            CanvasMount mount = null;
+            int spawns = 0;
+            var spawned = new UnityEngine.Events.UnityEvent();
+            spawned.AddListener(() => spawns++);
+            EnemyEvents events = null;
+            PlayerLoop.Deferred(() =>
+            {
+                collector = new GameObject("Collector").AddComponent<ChestCollector>();
+                mount = new GameObject("Start").AddComponent<CanvasMount>();
+                ((RectTransform)mount.transform).anchoredPosition = new Vector2(30, 0);
+                Set(collector, "start", mount.transform);
+                Set(collector, "end", new GameObject("End").transform);
+                Set(collector, "speed", new Vector2(0, 1));
+                events = Set(new GameObject("EnemyEvents").AddComponent<EnemyEvents>(), "enemySpawn", spawned);
+            });
+            PlayerLoop.RunFrame();
+            var skeleton = Plain<ChestSkeleton>("asset", ScriptableObject.CreateInstance<SkeletonDataAsset>(), "idleAnimation", "idle");
+            var chest = Asset<ChestDefinition>("Wooden", "skeleton", skeleton);
+
+            Dorlezo.Chests.ChestManager.OnChestDropped.Fire(chest);
+            Assert.Equal(mount.Position.x, collector.transform.position.x);
+            EnemyManager.m_enemy_spawned.Fire(null, 1);
+            Assert.Equal(1, spawns);
+
+            Object.Destroy(collector.gameObject);
+            Object.Destroy(events.gameObject);
+            PlayerLoop.RunFrame();
+            collector.transform.position = new Vector3(100, 0, 0);
+            Dorlezo.Chests.ChestManager.OnChestDropped.Fire(chest);
+            EnemyManager.m_enemy_spawned.Fire(null, 1);
+            Assert.Equal(100f, collector.transform.position.x);
+            Assert.Equal(1, spawns);
+        }
+
+        // Rage is looked up at game start; a touch before that is no swipe.
+        [Fact]
+        public void ATouchBeforeTheGameStartsIsNoSwipe()
+        {
+            PlayerLoop.Deferred(() => new GameObject("Swipes").AddComponent<Assets.Scripts.GameInput.SwipeRecognizer>());
+            PlayerLoop.RunFrame();
+            PlayerLoop.TakeLog();
+            PlayerLoop.Tap(Vector2.zero);
+            PlayerLoop.RunFrame();
+            Assert.DoesNotContain(PlayerLoop.TakeLog(), line => line.StartsWith("Exception"));
         }
     }
 }
