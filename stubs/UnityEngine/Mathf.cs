@@ -34,6 +34,17 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
+        // As Lerp, but the angles in degrees, the shorter way round (the result may leave 0 to 360).
+        public static float LerpAngle(float a, float b, float t)
+        {
+            var delta = (b - a) % 360f;
+            if (delta < 0f)
+                delta += 360f;
+            if (delta > 180f)
+                delta -= 360f;
+            return a + delta * Clamp01(t);
+        }
+
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             if (Math.Abs(target - current) <= maxDelta)

@@ -165,9 +165,9 @@ namespace Assets.Scripts.Effects
             }
             foreach (var t in targets)
             {
-                // Offsets are added each frame, so the shake accumulates on top of the current
-                // position.
-                t.position += newPosition;
+                // Offsets are added to the impulse's position of this frame, or to the origin once
+                // no impulse runs, so the shake does not accumulate.
+                t.position = (impulseTime <= 1 ? t.position : Vector3.zero) + newPosition;
             }
         }
     }

@@ -155,7 +155,7 @@ namespace Assets.Scripts.Lightbox {
             soloLightbox = target;
             // While another lightbox is active, the solo target is only recorded.
             if (m_active_object != null) return;
-            showNext(soloLightbox);
+            enableLightbox(soloLightbox);
         }
 
         //Shortcut method to free a solo lightbox and optionally close the active one

@@ -46,12 +46,12 @@ namespace Assets.Scripts.Movement
 
         private IEnumerator Bounce()
         {
-            // remainingTime is set but never counted down here, so kicks go on until Deactivate
-            // sets it to zero.
+            // Kicks go on for bounceTime seconds, or until Deactivate sets remainingTime to zero.
             while (remainingTime > 0f)
             {
                 velocity += bounceForce;
                 yield return new WaitForSeconds(bouncePeriod);
+                remainingTime -= bouncePeriod;
             }
 
             Deactivate();

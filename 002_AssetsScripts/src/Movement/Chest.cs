@@ -73,7 +73,9 @@ namespace Assets.Scripts.Movement
 
         private void ManualClick()
         {
-            // A tap cancels the running landing wait so the open sequence is not started twice.
+            // A tap cancels the running landing wait, and a later landing starts none, so the open
+            // sequence is not started twice.
+            waitingToOpen = true;
             StopAllCoroutines();
             StartCoroutine(OpenSequence());
         }

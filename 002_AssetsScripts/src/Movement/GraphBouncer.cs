@@ -117,7 +117,7 @@ namespace Assets.Scripts.Movement
             float scale = Mathf.Lerp(1f, endScale, scaleProgress);
             transform.localScale = Vector3.one * scale;
 
-            float angle = Mathf.Lerp(rotateTarget.eulerAngles.z, endRotation, Time.deltaTime * rotationSpeed);
+            float angle = Mathf.LerpAngle(rotateTarget.eulerAngles.z, endRotation, Time.deltaTime * rotationSpeed);
             rotateTarget.eulerAngles = new Vector3(0f, 0f, angle);
 
             #region Shadow

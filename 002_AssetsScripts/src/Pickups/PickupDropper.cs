@@ -178,6 +178,8 @@ namespace Assets.Scripts.Pickups
 
         void finish()
         {
+            // Stops the entry sound's wait, so the hover clip cannot replace the exit clip.
+            StopAllCoroutines();
             m_AudioSource.clip = m_ExitClip;
             m_AudioSource.loop = false;
             m_AudioSource.Play();

@@ -59,15 +59,14 @@ namespace Assets.Scripts.Pickups
 
         public void DisplayReward(PickupDefinition reward)
         {
+            // The object may have been switched off by a prestige, and must be active again for
+            // Display and the coroutines it starts to run.
+            gameObject.SetActive(true);
             StartCoroutine(Display(reward));
         }
 
         IEnumerator Display(PickupDefinition reward)
         {
-            // The object may have been switched off by a prestige, and must be active again for
-            // this coroutine and the ones it starts to run.
-            gameObject.SetActive(true);
-
             StartCoroutine(Transition(description, Color.clear, descriptionColor, displaySpeed));
             if (!reward.HideTimer)
                 StartCoroutine(Transition(time, Color.clear, timeColor, displaySpeed));

@@ -37,16 +37,17 @@ namespace Assets.Scripts.Restrictions {
         private       bool                       previousRestricted;
         /// <summary>
         /// Each subscription wraps the restriction's own change event and reports only real flips
-        /// of the pass state. The removal accessor does nothing, so handlers stay attached for the
-        /// life of the restriction.
+        /// of the pass state, each from its own copy of the starting state. The removal accessor
+        /// does nothing, so handlers stay attached for the life of the restriction.
         /// </summary>
         public event  Action<bool>               OnChange {
             add {
                 var restriction = GetRestriction();
+                var previous = previousRestricted;
                 restriction.OnChange += () => {
                     var restricted = restriction.Check();
-                    if(restricted != previousRestricted) value(restriction.Check());
-                    previousRestricted = restricted;
+                    if(restricted != previous) value(restriction.Check());
+                    previous = restricted;
                 };
             }
             remove { }
