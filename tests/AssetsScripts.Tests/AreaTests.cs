@@ -98,6 +98,64 @@ namespace AssetsScripts.Tests
         }
 
         [Fact]
+        public void EverySubscriberOfARestrictionHearsItsFlip()
+        {
+            new GameManager(DataList(), false);
+            var check = Plain<RestrictionCheck>("type", RestrictionType.Level, "Level", Plain<LevelRestriction>("value", new LevelSettings { level = 2 }));
+            int first = 0, second = 0;
+            check.OnChange += passed => first++;
+            check.OnChange += passed => second++;
+
+            ManagerPack.GetManager<LevelManager>().DebugChangeLevel(2);
+            Assert.Equal(1, first);
+            Assert.Equal(1, second);
+        }
+
+        [Fact]
+        public void ASoloLightboxOpensWhenNoneIsOpen()
+        {
+            Assets.Scripts.Lightbox.Lightbox lightbox = null;
+            Assets.Scripts.Lightbox.LightboxObject menu = null;
+            GameObject content = null;
+            PlayerLoop.Deferred(() =>
+            {
+                lightbox = new GameObject("Lightbox").AddComponent<Assets.Scripts.Lightbox.Lightbox>();
+                var menuObject = new GameObject("Menu");
+                menuObject.transform.SetParent(lightbox.transform, false);
+                content = new GameObject("Content");
+                content.transform.SetParent(menuObject.transform, false);
+                content.SetActive(false);
+                menuObject.AddComponent<CanvasGroup>();
+                menuObject.AddComponent<Animator>().AddEvent("Open", "lightboxShown", 0.25f);
+                menu = menuObject.AddComponent<Assets.Scripts.Lightbox.LightboxObject>();
+            });
+            PlayerLoop.RunFrame();
+
+            lightbox.SoloLightbox(menu);
+            PlayerLoop.Run(0.5f);
+            Assert.True(content.activeSelf);
+        }
+
+        // An image's colour offsets are relative to its own colour: blue loses 0.5 and wraps into
+        // 0 to 1.
+        [Fact]
+        public void AColourControllerWrapsALowBlueIntoRange()
+        {
+            UnityEngine.UI.Image image = null;
+            Assets.Scripts.Effects.UIColorController controller = null;
+            PlayerLoop.Deferred(() =>
+            {
+                controller = new GameObject("Slot").AddComponent<Assets.Scripts.Effects.UIColorController>();
+                image = controller.gameObject.AddComponent<UnityEngine.UI.Image>();
+                image.color = new Color(0.5f, 0.5f, 0.1f);
+            });
+
+            controller.SetColor(new Color(0.2f, 0.25f, 0.2f));
+            Assert.Equal(0.8f, image.color.b, 3);
+            Assert.Equal(0.7f, image.color.r, 3);
+        }
+
+        [Fact]
         public void AGoldCostIsPaidFromTheBankOnlyWhenAffordable()
         {
             new GameManager(DataList(), false);
