@@ -33,7 +33,7 @@ namespace Assets.Scripts.Tournaments
         private void OnEnable()
         {
             var text = Encryption.ReadEncrypted<string>(Tournaments.Instance.RewardsKey, null);
-            if (text != null)
+            if (!string.IsNullOrEmpty(text))
             {
                 var tournamentId = JsonUtility.FromJson<Tournaments.TournamentId>(text);
                 var rewards = tournamentId.rewards;

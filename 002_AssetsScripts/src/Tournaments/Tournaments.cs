@@ -306,6 +306,7 @@ namespace Assets.Scripts.Tournaments {
 			} while (www.isError);
 			var tournament = JsonUtility.FromJson<IsRunning>(www.downloadHandler.text);
 			if (tournament == null) {
+				gotResponse = true;
 				yield break;
 			}
 			Debug.Log("Check last response: " + www.downloadHandler.text);

@@ -63,6 +63,8 @@ namespace Assets.Scripts.Tutorials {
 		}
 
 		public void Close() {
+			// A switch still waiting out its delay would reopen the closed pointer.
+			StopAllCoroutines();
 			if (pointing) {
 				animator.SetTrigger(close);
 				pointing = false;

@@ -49,6 +49,8 @@ namespace Assets.Scripts.UI
             // container afterwards requires another Activate.
             containerLeft = container.TransformPoint(container.rect.xMin, 0, 0).x;
             containerRight = container.TransformPoint(container.rect.xMax, 0, 0).x;
+            // The children added above were evaluated before the edges were known.
+            UpdateOcclusion();
         }
 
         public void Add(Occludable occludable)

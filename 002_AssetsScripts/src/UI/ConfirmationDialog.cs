@@ -108,32 +108,31 @@ namespace Assets.Scripts.UI
 
         private void Confirm()
         {
-            if (m_onConfirm != null)
+            // Cleanup runs before the callback, so a callback can open a new dialog.
+            var onConfirm = m_onConfirm;
+            Cleanup();
+            if (onConfirm != null)
             {
-                m_onConfirm();
+                onConfirm();
             }
             else
             {
                 Debug.LogError($"Action is null. Could not propagate confirmation");
             }
-
-            // Cleanup runs after the callback, so a callback that opens a new dialog is refused,
-            // then closed.
-            Cleanup();
         }
 
         private void Cancel()
         {
-            if (m_onCancel != null)
+            var onCancel = m_onCancel;
+            Cleanup();
+            if (onCancel != null)
             {
-                m_onCancel();
+                onCancel();
             }
             else
             {
                 Debug.LogWarning($"Action is null. Could not propagate cancel");
             }
-
-            Cleanup();
         }
 
         private void Cleanup()

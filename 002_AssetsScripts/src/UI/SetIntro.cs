@@ -78,6 +78,7 @@ namespace Assets.Scripts.UI
 
             m_title_text.text = title_text;
             m_intro_text.text = intro_text;
+            StopAllCoroutines();
             m_animator.gameObject.SetActive( true );
             m_animator.enabled = true;
             m_animator.SetBool( "Show", true );
@@ -92,7 +93,7 @@ namespace Assets.Scripts.UI
             }
 
             // shown clears at once, so showIntro can run again before the delayed close finishes,
-            // and that close will then hide the new banner.
+            // and then stops that close so it does not hide the new banner.
             StartCoroutine( CloseIntoDelay() );
             shown = false;
         }

@@ -95,9 +95,10 @@ namespace Assets.Scripts.Utilities
             PlayerPrefs.SetInt(
                 $"{m_bubble_name}:{BubbleAction.Clicked.ToString()}", m_clicked ? 1 : 0);
             // The last check is stored as the time of this save.
+            m_last_check = Time.ServerNow;
             PlayerPrefs.SetString(
                 $"{m_bubble_name}:last_check",
-                Time.ServerNow.ToString());
+                m_last_check.ToString());
         }
     }
 

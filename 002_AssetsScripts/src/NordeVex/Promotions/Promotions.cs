@@ -218,6 +218,7 @@ namespace NordeVex.Promotions
 		{
 			// Works on a copy so the caller's list is not changed when expired entries are
 			// removed.
+			var sent = promotions;
 			promotions = new List<Promotion>(promotions);
 			Debug.Log("processing " + promotions.Count);
 			for (int i = promotions.Count - 1; i >= 0; --i)
@@ -239,8 +240,11 @@ namespace NordeVex.Promotions
 				if (Time.ServerNow > current.startTime + TimeSpan.FromSeconds(current.duration))
 				{
 					Debug.Log("YEP");
-					ExpirePromotion(promo);
-					promotions.RemoveAt(i);
+					// The stored promotion has run out; a new uuid the server sends for its tier
+					// is kept and started below.
+					ExpirePromotion(current);
+					if (promo.uuid == current.uuid)
+						promotions.RemoveAt(i);
 				}
 			}
 
@@ -274,7 +278,7 @@ namespace NordeVex.Promotions
 			{
 				foreach (var uuid in copy)
 				{
-					if (!promotions.Exists(p => p.uuid == uuid))
+					if (!sent.Exists(p => p.uuid == uuid))
 					{
 						m_used_promotions.Remove(uuid);
 					}

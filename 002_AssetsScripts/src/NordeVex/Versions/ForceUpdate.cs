@@ -19,13 +19,12 @@ namespace NordeVex.Versions
 
 		public bool IsValid { get; private set; }
 		public bool IsLoading { get; private set; }
-		public ForceUpdate Instance  { get; private set; }
+		public static ForceUpdate Instance  { get; private set; }
 		private Version m_version;
 
 		private void Awake()
 		{
-			// Instance is an instance property, so it is always null here and this guard never
-			// returns.
+			// A copy from a later load of the scene stays in that scene and does not persist.
 			if (Instance != null) return;
 			Instance = this;
 			Debug.Log("(Version) App Version: " + Application.version);

@@ -74,8 +74,8 @@ namespace Assets.Scripts.UI.Levels {
 		}
 
 		private void OnProgressChange(LevelSlot slot, float progress) {
-			// A slot unlocks when its progress is more than 0.05 below the slot progress of the
-			// highest reached level.
+			// A slot unlocks unless its progress is more than 0.05 below the slot progress of the
+			// highest reached level (a higher level's slot has a lower progress).
 			var current = scroller.CalculateSlotProgress(maxLevel - 1, scroller.Progress);
 			var target = current - 0.05f;
 			slot.Button.interactable = progress > target;
