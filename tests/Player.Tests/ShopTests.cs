@@ -66,6 +66,27 @@ namespace Player.Tests
             Assert.Contains("[HUD/Gems: 550]", shown);
         }
 
+        // The gem popup closes the open store and reopens it as it closes; with the store closed it
+        // leaves it closed.
+        [Fact]
+        public void TheGemPopupReopensTheStoreOnlyIfItWasOpen()
+        {
+            Start(false);
+            var store = UnityEngine.Object.FindObjectsOfType<Assets.Scripts.UI.Store.TabbedShop>()[0];
+            foreach (var command in new[] { "Store openTabIfClosed HeroesTab", "GemPopup Open", "GemPopup Close" })
+                Run(command);
+            Assert.False(store.Closed);
+            foreach (var command in new[] { "Store openTab HeroesTab", "GemPopup Open", "GemPopup Close" })
+                Run(command);
+            Assert.True(store.Closed);
+        }
+
+        private void Run(string command)
+        {
+            player.Execute(command);
+            player.Execute("wait 1");
+        }
+
         private void Start(bool debugBuild)
         {
             player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1, DebugBuild = debugBuild });

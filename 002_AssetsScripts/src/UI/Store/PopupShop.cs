@@ -36,8 +36,9 @@ namespace Assets.Scripts.UI.Store {
         protected override void closeStore() {
             base.closeStore();
 
-            // otherOpen is never reset here, so later closes keep restoring that tab.
+            // otherOpen is reset here, so only the close after it restores that tab.
             if (otherOpen) {
+                otherOpen = false;
                 otherShop.openTabIfClosed(openTab);
             }
         }
