@@ -40,9 +40,10 @@ namespace Assets.Scripts.Balance
 		/// </summary>
 		public Sprite Icon { get { return registryValue.Icon; } }
 		/// <summary>
-		/// The Entry type is excluded because CreateValue has no case for it and would throw.
+		/// The Entry and Rational types are excluded because CreateValue has no case for them and
+		/// would throw.
 		/// </summary>
-		public bool IsValid { get { return registryValue != null && modificationValueType != RegistryEntryType.Entry; } }
+		public bool IsValid { get { return registryValue != null && modificationValueType != RegistryEntryType.Entry && modificationValueType != RegistryEntryType.Rational; } }
 		public bool IsEmpty { get { return registryValue == null; } }
 	}
 

@@ -13,9 +13,11 @@ namespace Assets.Scripts.Meta
         [SerializeField]
         private StoreEntry[] stores;
 
+        private const string REWARDED_KEY = "RateGameRewarded";
+
         /// <summary>
         /// Opens the store page for the running platform, granting the reward first when it is
-        /// positive.
+        /// positive and not yet granted.
         /// </summary>
         public void Show()
         {
@@ -26,11 +28,12 @@ namespace Assets.Scripts.Meta
                 return;
             }
 
-            // The reward is granted on every call, before the page opens and whether or not the
-            // player goes on to rate.
-            if(reward > 0)
+            // The reward is granted on the first call only, before the page opens and whether or
+            // not the player goes on to rate.
+            if(reward > 0 && PlayerPrefs.GetInt(REWARDED_KEY, 0) == 0)
             {
                 Bank.Instance.addPremium(reward, "rate game", "meta incentive");
+                PlayerPrefs.SetInt(REWARDED_KEY, 1);
             }
 
             // The URL is the store prefix with the bundle ID appended, so storeURL must end where

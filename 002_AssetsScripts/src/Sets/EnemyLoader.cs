@@ -36,12 +36,13 @@ namespace Assets.Scripts.Sets {
         }
 
         /// <summary>
-        /// The cache is cleared but the old instances are not destroyed. Dungeons allow immediate
+        /// The cache is cleared and the old instances are destroyed. Dungeons allow immediate
         /// repeats by setting the gap to 0.
         /// </summary>
         public void LoadLevel(LevelSet newSet, bool dungeon = false) {
             set = newSet;
             if(loadedEnemies == null) loadedEnemies = new Dictionary<int, EnemyAnimation>();
+            foreach(var enemy in loadedEnemies.Values) Destroy(enemy.gameObject);
             loadedEnemies.Clear();
             var minBetween = dungeon ? 0 : minBetweenEnemyRepeat;
             randomEnemies = new NonRepeatingRandom<int>(minBetween, set.NormalIDs);

@@ -149,7 +149,12 @@ namespace Assets.Scripts.Shop
             {
                 if (this.flashRoutine != null)
                     StopCoroutine(this.flashRoutine);
+                if (this.flashing)
+                    this.icon.color = this.originalColor;
                 this.swapper.SetColor(this.unavailableCardColor);
+
+                foreach (var c in this.coloured)
+                    c.SetColor(this.cantAffordBackgroundColor);
                 this.flashing = false;
             }
         }

@@ -101,7 +101,10 @@ namespace Assets.Scripts.UI
 			while( gameObject.activeInHierarchy )
 			{
 				if( playerAverage == null )
+				{
 					yield return 0;
+					continue;
+				}
 				// Damage gathered over one window, scaled to a per-second rate: 500 damage over a
 				// 0.5 second window becomes a sample of 1000.
 				playerAverage.AddSample( BigInteger.MultiplyFloating( playerCycle, 1.0f / pollingInterval ) );
@@ -119,7 +122,10 @@ namespace Assets.Scripts.UI
 			while( gameObject.activeInHierarchy )
 			{
 				if( heros == null )
+				{
 					yield return 0;
+					continue;
+				}
 				
 				// Only unlocked, living heroes count; DefaultIfEmpty gives zero instead of letting
 				// Aggregate throw on an empty sequence.

@@ -20,12 +20,14 @@ namespace Assets.Scripts.UI {
         }
 
         private void Apply() {
-            // Height is in inches; Screen.dpi can be zero on some devices.
-            float deviceHeight = Screen.height / Screen.dpi;
+            // Height is in inches; Screen.dpi can be zero on some devices, so the authored dpi
+            // stands in for it then (it cancels out below).
+            float dpi = Screen.dpi > 0 ? Screen.dpi : AUTHORED_DPI;
+            float deviceHeight = Screen.height / dpi;
             float multiplier = deviceHeight / AUTHORED_HEIGHT;
             // Together this reduces to Screen.height / (10.14 * 96), so only pixel height matters,
             // e.g. 1947 px gives 2.
-            multiplier *= Screen.dpi / AUTHORED_DPI;
+            multiplier *= dpi / AUTHORED_DPI;
 
             foreach(var effect in GetEffects()) {
                 effect.SetMultiplier(multiplier);

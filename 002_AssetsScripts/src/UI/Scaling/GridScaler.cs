@@ -68,8 +68,10 @@ namespace Assets.Scripts.UI.Scaling
             grid = GetComponent<GridLayoutGroup>();
 
             // Reads the ratio from the current cellSize, which UpdateScale then overwrites, so
-            // each later call reads the aspect back from the cell it wrote itself.
-            aspect = grid.cellSize.y / grid.cellSize.x;
+            // each later call reads the aspect back from the cell it wrote itself. A cell written
+            // while the rect had no width keeps the aspect read before.
+            if (grid.cellSize.x > 0)
+                aspect = grid.cellSize.y / grid.cellSize.x;
 
         }
     }

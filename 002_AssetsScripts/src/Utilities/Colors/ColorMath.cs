@@ -96,7 +96,7 @@ namespace Assets.Scripts.Utilities.Colors
             //彩度算出
             if (l <= 0)
             {
-                // Black and grey inputs both return black, so a grey's lightness is lost.
+                // Black has no hue or saturation.
                 return Color.black;
             }
             else
@@ -109,7 +109,8 @@ namespace Assets.Scripts.Utilities.Colors
                 }
                 else
                 {
-                    return Color.black;
+                    // A grey has no hue or saturation, only its lightness.
+                    return new Color(0f, 0f, l);
                 }
             }
 

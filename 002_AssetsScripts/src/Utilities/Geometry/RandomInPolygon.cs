@@ -68,10 +68,10 @@ namespace Assets.Scripts.Utilities.Geometry
             var semiPerimeter = Perimeter / 2;
 
             // Heron's formula. For a 3-4-5 triangle, s=6 and 6*3*2*1=36, so the area is 6. Nearly
-            // collinear points can round this below zero, and Sqrt then gives NaN.
+            // collinear points can round this below zero, which is a flat triangle of area 0.
             var insideSquare = semiPerimeter * (semiPerimeter - side0) * (semiPerimeter - side1) *
                                (semiPerimeter - side2);
-            Area = Mathf.Sqrt(insideSquare);
+            Area = Mathf.Sqrt(Mathf.Max(0f, insideSquare));
         }
 
         public override string ToString()

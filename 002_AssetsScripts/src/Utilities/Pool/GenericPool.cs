@@ -28,6 +28,13 @@ namespace Assets.Scripts.Utilities.Pool
             StartCoroutine(UpdateLoop());
         }
 
+        private void OnEnable()
+        {
+            // Deactivation stops the loop, so it starts again once the pool is active again.
+            if (pool != null)
+                StartCoroutine(UpdateLoop());
+        }
+
         /// <summary>
         /// Valid only after Start has built the pool.
         /// </summary>

@@ -33,8 +33,8 @@ namespace Assets.Scripts.Shop.Items.IAPItems
             cashCost = new CashCost(Definition.IAP);
 
             cashCost.OnChange += UpdateDisplay;
-            Promotions.Instance.PromoExpired += p => UpdateDisplay();
-            Promotions.Instance.PromosUpdated += UpdateDisplay;
+            Promotions.Instance.PromoExpired += p => PromosLoaded();
+            Promotions.Instance.PromosUpdated += PromosLoaded;
 
             // Promotions may load before or after this slot, so both cases are handled.
             if (Promotions.PromotionsLoaded)
@@ -155,7 +155,7 @@ namespace Assets.Scripts.Shop.Items.IAPItems
 
             nameText.text = Name;
 
-            if (gems == -1)
+            if (gems == -1 && cashCost.HasProduct)
             {
                 // The gem count is the second underscore-separated part of the product id, which
                 // must be an integer.
@@ -174,7 +174,7 @@ namespace Assets.Scripts.Shop.Items.IAPItems
 
         IEnumerator TimerDisplay()
         {
-            while (gameObject.activeInHierarchy)
+            while (gameObject.activeInHierarchy && HasPromotion)
             {
                 // Only hours, minutes and seconds are shown, so days are dropped from longer
                 // promotions.
