@@ -145,6 +145,17 @@ namespace AssetsScripts.Tests
             Assert.Equal("waiting 2", scheduled[0].text);
         }
 
+        // A modification of a value type that it has no value for (Rational) can't be read, so
+        // it is not valid.
+        [Fact]
+        public void AModificationThatCantBeReadIsNotValid()
+        {
+            var rational = Plain<ModificationDefinition>("registryValue", Asset<FloatEntry>("test.item", "value", 10f),
+                "modificationValueType", RegistryEntryType.Rational, "value", Plain<ModificationValue>("Float", 2f));
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => ((IModifierDefinition)rational).Value);
+            Assert.False(rational.IsValid);
+        }
+
         [Fact]
         public void AnEquippedItemAppliesItsModificationAndCostsWhatItsCostAssetSays()
         {

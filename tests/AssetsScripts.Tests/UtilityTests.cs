@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Utilities.Colors;
 using Assets.Scripts.Utilities.Geometry;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,25 @@ namespace AssetsScripts.Tests
             // Clockwise corners give the same cover.
             corners.Reverse();
             Assert.Equal(3f, new RandomInPolygon(corners).Triangles.Sum(t => t.Area), 3);
+        }
+
+        // Three corners on one line (a straight edge drawn with an extra point) make a flat
+        // triangle: it weighs nothing in the pick.
+        [Fact]
+        public void ANearlyFlatTriangleHasNoArea()
+        {
+            var flat = new Triangle(new Vector2(0.1f, 0.7f), new Vector2(0.3f, 2.1f), new Vector2(0.7f, 4.9f));
+            flat.CalculateGeometry();
+            Assert.Equal(0f, flat.Area, 3);
+        }
+
+        // A grey has no hue or saturation: it keeps its lightness through HSL and back.
+        [Fact]
+        public void AGreyKeepsItsLightnessThroughHsl()
+        {
+            var hsl = ColorMath.RGB2HSL(new Color(0.5f, 0.5f, 0.5f));
+            Assert.Equal(new Color(0f, 0f, 0.5f), hsl);
+            Assert.Equal(new Color(0.5f, 0.5f, 0.5f), ColorMath.HSL2RGB(hsl));
         }
     }
 }
