@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Player;
 using UnityEngine;
@@ -49,6 +50,32 @@ namespace Player.Tests
                 Assert.Contains("[Hero(Clone)/buyText: Upgrade]", shown);
                 Assert.Contains("[Hero(Clone)/level: 1]", shown);
                 Assert.DoesNotContain("Exception", shown);
+            }
+            finally
+            {
+                player.Stop();
+            }
+        }
+
+        // A level loads its enemies anew: those of the level before are destroyed, and only the
+        // one shown stays under the loader.
+        [Fact]
+        public void ALevelLoadDestroysTheEnemiesOfTheLevelBefore()
+        {
+            var output = new StringWriter();
+            var player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1, DebugBuild = true });
+            try
+            {
+                player.Start();
+                player.Execute("AttackInput click 3");
+                player.Execute("wait 1");
+                player.Execute("Developer ChangeLevel 1");
+                player.Execute("wait 1");
+                var loader = UnityEngine.Object.FindObjectsOfType<Assets.Scripts.Sets.EnemyLoader>()[0].transform;
+                var enemies = Enumerable.Range(0, loader.childCount).Select(loader.GetChild).Where(t => t.name == "Enemy(Clone)").ToList();
+                Assert.Single(enemies);
+                Assert.True(enemies[0].gameObject.activeSelf);
+                Assert.DoesNotContain("Exception", Take(output));
             }
             finally
             {

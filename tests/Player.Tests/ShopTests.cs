@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Shop.Items.HeroItems;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -66,9 +70,66 @@ namespace Player.Tests
             Assert.Contains("[HUD/Gems: 550]", shown);
         }
 
-        private void Start(bool debugBuild)
+        // The rate button pays its gems once; pressed again it only opens the store page.
+        [Fact]
+        public void RatingTheGamePaysItsGemsOnce()
         {
-            player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1, DebugBuild = debugBuild });
+            Start(false);
+            player.Execute("RateGame click");
+            Assert.Contains("[HUD/Gems: 10]", Take());
+            player.Execute("RateGame click");
+            var shown = Take();
+            Assert.DoesNotContain("rate game", shown);
+            Assert.DoesNotContain("[HUD/Gems: 20]", shown);
+        }
+
+        // The Archer's card flashes as he is bought; the Sword bought while it flashes leaves too
+        // little gold for his next level: his icon gets its own colour back.
+        [Fact]
+        public void AnItemThatCantBeAffordedMidFlashGetsItsIconColourBack()
+        {
+            Start(true);
+            player.Execute("Developer Gold");
+            player.Execute("Store openTabIfClosed HeroesTab");
+            player.Execute("HeroShop/Hero EndQuickBuy");
+            var archer = UnityEngine.Object.FindObjectsOfType<HeroItemSlot>().Single(h => h.Name == "Archer");
+            var icon = (Image)archer.GetType().BaseType.BaseType.GetField("icon", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(archer);
+            var colour = icon.color;
+            player.Execute("HeroShop/Hero#2 EndQuickBuy");
+            player.Execute("wait 0.3");
+            player.Execute("Lightbox showNext PlayerShop");
+            player.Execute("itemParent/Item#2 Purchase");
+            player.Execute("Confirm click");
+            Assert.Contains("[Gold/m_text: 17]", Take());
+            player.Execute("wait 2");
+            Assert.Equal(colour, icon.color);
+        }
+
+        // A sale that runs out while the gem packs show ends its countdown at zero.
+        [Fact]
+        public void AnExpiredSaleEndsItsCountdown()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "dorlezo-sale-" + Guid.NewGuid() + ".json");
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "serverdata.json")).Replace("\"duration\": 86400", "\"duration\": 5"));
+            try
+            {
+                Start(false, data);
+                player.Execute("Store openTabIfClosed GemsTab");
+                player.Execute("wait 8");
+                var shown = Take();
+                Assert.Contains("expiring: sale-1", shown);
+                Assert.Contains("[Gems100(Clone)/SaleTimer: 00:00:00]", shown);
+                Assert.DoesNotContain("SaleTimer: 00:00:-", shown);
+            }
+            finally
+            {
+                File.Delete(data);
+            }
+        }
+
+        private void Start(bool debugBuild, string serverData = null)
+        {
+            player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1, DebugBuild = debugBuild, ServerData = serverData });
             player.Start();
             player.Execute("wait 1");
         }
