@@ -105,7 +105,7 @@ namespace Player.Tests
             Assert.Equal(colour, icon.color);
         }
 
-        // A sale that runs out while the gem packs show ends its countdown at zero.
+        // A sale that runs out while the gem packs show ends its countdown there.
         [Fact]
         public void AnExpiredSaleEndsItsCountdown()
         {
@@ -114,12 +114,18 @@ namespace Player.Tests
             try
             {
                 Start(false, data);
+                player.Execute("wait 2");
                 player.Execute("Store openTabIfClosed GemsTab");
-                player.Execute("wait 8");
-                var shown = Take();
+                Assert.Contains("[Gems100(Clone)/SaleTimer: ", Take());
+                var shown = "";
+                for (var i = 0; i < 15 && !shown.Contains("expiring: sale-1"); i++)
+                {
+                    player.Execute("wait 1");
+                    shown += Take();
+                }
                 Assert.Contains("expiring: sale-1", shown);
-                Assert.Contains("[Gems100(Clone)/SaleTimer: 00:00:00]", shown);
-                Assert.DoesNotContain("SaleTimer: 00:00:-", shown);
+                player.Execute("wait 3");
+                Assert.DoesNotContain("SaleTimer", Take());
             }
             finally
             {
