@@ -62,6 +62,7 @@ namespace Player.Tests
         [Fact]
         public void ALevelLoadDestroysTheEnemiesOfTheLevelBefore()
         {
+            ServerTests.ForgetHandlers();
             var output = new StringWriter();
             var player = new UnityPlayer(new StringReader(""), output, new PlayerSettings { PrefsFile = prefs, ServerPort = 0, Seed = 1, DebugBuild = true });
             try
