@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.Json;
+using System.Threading;
 using Xunit;
 
 namespace Player.Tests
@@ -79,7 +81,8 @@ namespace Player.Tests
         }
 
         // Runs the built player with the commands as its input, its save file and a free port;
-        // returns what it printed.
+        // returns what it printed. A line "#until <text>" lets the game run on until the player has
+        // printed the text (a server's reply takes real time), then the commands after it follow.
         internal static string RunBuiltPlayer(string prefs, string input, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -89,13 +92,35 @@ namespace Player.Tests
             using (var process = Process.Start(start))
             {
                 var errors = process.StandardError.ReadToEndAsync();
-                process.StandardInput.Write(input);
+                var printed = new StringBuilder();
+                process.OutputDataReceived += (sender, line) => { lock (printed) printed.Append(line.Data).Append('\n'); };
+                process.BeginOutputReadLine();
+                var parts = input.Split("#until ");
+                process.StandardInput.Write(parts[0]);
+                foreach (var part in parts.Skip(1))
+                {
+                    var cue = part.Substring(0, part.IndexOf('\n'));
+                    var deadline = DateTime.UtcNow.AddSeconds(30);
+                    while (DateTime.UtcNow < deadline && !Printed(printed).Contains(cue))
+                    {
+                        process.StandardInput.Write("wait 0.1\n");
+                        Thread.Sleep(50);
+                    }
+                    process.StandardInput.Write(part.Substring(cue.Length + 1));
+                }
                 process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEnd();
                 Assert.True(process.WaitForExit(120000), "the player did not end");
+                process.WaitForExit();
+                var output = Printed(printed);
                 Assert.True(process.ExitCode == 0, output + errors.Result);
                 return output;
             }
+        }
+
+        private static string Printed(StringBuilder printed)
+        {
+            lock (printed)
+                return printed.ToString();
         }
     }
 }

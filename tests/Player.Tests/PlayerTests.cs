@@ -89,7 +89,7 @@ namespace Player.Tests
         [Fact]
         public void LeavingTheAppSchedulesTheNextTournamentAndComingBackCancelsIt()
         {
-            var output = DeveloperTests.RunBuiltPlayer(prefs, "wait 3\nleave\nwait 1\nreturn\n");
+            var output = DeveloperTests.RunBuiltPlayer(prefs, "wait 3\nleave\nwait 1\n#until Notification 20 scheduled\nreturn\n");
 
             var left = output.Substring(output.IndexOf("> leave", StringComparison.Ordinal));
             var scheduled = Regex.Match(left, @"Notification 20 scheduled for ([\d-]+ [\d:]+): Tournament");

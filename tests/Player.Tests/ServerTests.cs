@@ -45,7 +45,8 @@ namespace Player.Tests
         }
 
         // The game hooks its scene's objects to the core's static events, once per run of the app;
-        // each test's game starts as a new run: none hooked, the game and its products not loaded.
+        // each test's game starts as a new run: none hooked, the game, its products, the remote
+        // data and the sales not loaded.
         internal static void ForgetHandlers()
         {
             var flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
@@ -53,6 +54,10 @@ namespace Player.Tests
             typeof(Assets.Scripts.GameManager).GetField("onGameStart", flags).SetValue(null, (Action)delegate { });
             typeof(Dorlezo.EventTracking.EventTracker).GetField("hooked", flags).SetValue(null, false);
             typeof(NordeVex.InAppPurchase.IAPStoreFront).GetProperty("ProductsLoaded").SetValue(null, false);
+            typeof(Assets.Scripts.RemoteDataLoader).GetField("started", flags).SetValue(null, false);
+            typeof(Assets.Scripts.RemoteDataLoader).GetField("onDataLoaded", flags).SetValue(null, (Action)delegate { });
+            foreach (var name in new[] { "m_promotions", "m_used_promotions" })
+                typeof(Promotions).GetField(name, flags).SetValue(null, null);
             typeof(NordeVex.InAppPurchase.IAPStoreFront).GetField("OnProductsLoaded", flags).SetValue(null, (Action<UnityEngine.Purchasing.Product[]>)delegate { });
             foreach (var type in new[] { typeof(Dorlezo.Util.DockyardEvent), typeof(Assets.Scripts.GameManager) }.SelectMany(t => t.Assembly.GetTypes()))
             {
@@ -162,7 +167,8 @@ namespace Player.Tests
             RunUntil(() => entrant.Level == 2);
 
             Click("TournamentBubble");
-            RunUntil(() => Active("PlayerName"));
+            // The slots show once the server's standings come back.
+            RunUntil(() => Active("PlayerName") && Shown("PlayerName").Length > 0);
             Assert.Equal("Tester", Shown("PlayerName"));
             Assert.Equal("1st", Shown("Rank"));
 
