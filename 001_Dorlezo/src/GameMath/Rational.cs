@@ -25,9 +25,9 @@ namespace Dorlezo.GameMath
 		}
 
 		public Rational(long numerator, Rational denominator) {
-			Rational num = new Rational(numerator, 1)/denominator;
-			this.Numerator = num.Numerator;
-			this.Denominator = num.Denominator;
+			Rational quotient = new Rational(numerator, 1)/denominator;
+			this.Numerator = quotient.Numerator;
+			this.Denominator = quotient.Denominator;
 			this.Constrain();
 		}
 
