@@ -117,9 +117,9 @@ namespace Dorlezo.Levels
             // Health grows by healthMod per level up to lateCrossover, then by healthModLate for
             // each level after it.
             double healthModCalc = Math.Pow(healthMod.Value.ToDouble(), Math.Min((int)lateCrossover, LevelNumber));
-            double healthModLateCalc = Math.Pow((double)healthModLate.Value.ToDouble(), Math.Max(0, LevelNumber - (int)lateCrossover));
+            double healthModLateCalc = Math.Pow(healthModLate.Value.ToDouble(), Math.Max(0, LevelNumber - (int)lateCrossover));
             // health = base + multiplier × mod^min(L,C) × late^max(0,L−C).
-            double levelmod = (int)baseHealth + (double)healthMultiplier.Value.ToDouble() * healthModCalc * healthModLateCalc;
+            double levelmod = (int)baseHealth + healthMultiplier.Value.ToDouble() * healthModCalc * healthModLateCalc;
             var result = new BigInteger(levelmod);
             LevelManager.Log("enemy health", result);
             return result;
@@ -135,7 +135,7 @@ namespace Dorlezo.Levels
             int l = Math.Min(LevelNumber, 157);
 
             double goldPerHealth = (0.02 + 0.00045 * l);
-            double goldValue = ((double)max_health.Value * goldPerHealth);
+            double goldValue = (max_health.Value * goldPerHealth);
             var result = new BigInteger(goldValue);
 
             // Every enemy pays at least 1 gold.
