@@ -119,8 +119,8 @@ namespace Dorlezo.Levels
             double healthModCalc = Math.Pow(healthMod.Value.ToDouble(), Math.Min((int)lateCrossover, LevelNumber));
             double healthModLateCalc = Math.Pow(healthModLate.Value.ToDouble(), Math.Max(0, LevelNumber - (int)lateCrossover));
             // health = base + multiplier × mod^min(L,C) × late^max(0,L−C).
-            double levelmod = (int)baseHealth + healthMultiplier.Value.ToDouble() * healthModCalc * healthModLateCalc;
-            var result = new BigInteger(levelmod);
+            double health = (int)baseHealth + healthMultiplier.Value.ToDouble() * healthModCalc * healthModLateCalc;
+            var result = new BigInteger(health);
             LevelManager.Log("enemy health", result);
             return result;
         }
