@@ -104,11 +104,11 @@ namespace Dorlezo
             LevelManager lm = ManagerPack.GetManager<LevelManager>();
             BigInteger mydps = CalculateCurrentDPS();
 
-            BigInteger value = lm.CurrentLevel.EnemyHealth;
+            BigInteger enemyHealth = lm.CurrentLevel.EnemyHealth;
             // Gold per second is DPS divided by enemy health, times gold per enemy; DPS 1000
             // against health 200 at 10 gold each gives 5 × 10 = 50.
-            double tapsToKill = mydps.Value / value.Value;
-            double gold = lm.CurrentLevel.GoldValue.Value * tapsToKill;
+            double killsPerSecond = mydps.Value / enemyHealth.Value;
+            double gold = lm.CurrentLevel.GoldValue.Value * killsPerSecond;
             return gold;
         }
 
