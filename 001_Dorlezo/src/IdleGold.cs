@@ -108,19 +108,16 @@ namespace Dorlezo
             // Gold per second is DPS divided by enemy health, times gold per enemy; DPS 1000
             // against health 200 at 10 gold each gives 5 × 10 = 50.
             double killsPerSecond = mydps.Value / enemyHealth.Value;
-            double gold = lm.CurrentLevel.GoldValue.Value * killsPerSecond;
-            return gold;
+            return lm.CurrentLevel.GoldValue.Value * killsPerSecond;
         }
 
         private BigInteger CalculateCurrentDPS()
         {
             var hm = ManagerPack.GetManager<HeroManager>();
             IHero[] heros = hm.Heros;
-            BigInteger mydps = heros
+            return heros
                 .Where(h => h.IsUnlocked && h.State.Alive)
                 .Aggregate((BigInteger)0, (BigInteger current, IHero h) => current + h.DamagePerSecond);
-
-            return mydps;
         }
 
         internal override string Key { get { return "idle-gold"; } }
