@@ -66,22 +66,22 @@ namespace Dorlezo.PlayerCards
             return (BigInteger)this.multiply(this.Data.m_data.ScalingCoeff, cost).Round();
         }
 
-        private Rational multiply(Rational br, double val) {
+        private Rational multiply(Rational rational, double value) {
             // Splits the value into a whole part plus a 1/n fraction so the Rational is built from
             // longs only. 5.196 becomes 5 + 1/5, a rough value for the fraction.
-            double num = Math.Floor(val);
-            double num2 = val - num;
-            num2 = Math.Round(num2, 5);
+            double whole = Math.Floor(value);
+            double fraction = value - whole;
+            fraction = Math.Round(fraction, 5);
             // A near-zero fraction adds nothing, so whole values stay whole, e.g. 4.0 becomes
             // 4 + 0/1 = 4.
-            long fraction = 1L;
-            if (Math.Abs(num2) < 9E-07)
+            long numerator = 1L;
+            if (Math.Abs(fraction) < 9E-07)
             {
-                num2 = 1.0;
-                fraction = 0L;
+                fraction = 1.0;
+                numerator = 0L;
             }
-            Rational bigRational = new Rational((long)num, 1L) + new Rational(fraction, (long)(1.0 / num2));
-            return br * bigRational;
+            Rational factor = new Rational((long)whole, 1L) + new Rational(numerator, (long)(1.0 / fraction));
+            return rational * factor;
         }
 
         static int m_id_tracker;
