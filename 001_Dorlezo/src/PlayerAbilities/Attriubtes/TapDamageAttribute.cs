@@ -120,9 +120,9 @@ namespace Dorlezo.PlayerAbilities.Attriubtes
             if (m_values_cache.ContainsKey(diffLvl))
                 return m_values_cache[diffLvl];
 
-            BigInteger cost = calculateValue(diffLvl);
-            m_values_cache[diffLvl] = cost;
-            return cost;
+            BigInteger value = calculateValue(diffLvl);
+            m_values_cache[diffLvl] = value;
+            return value;
         }
 
         /// <summary>
@@ -141,17 +141,17 @@ namespace Dorlezo.PlayerAbilities.Attriubtes
         {
             // level * base^level * multiplier + start + hero bump; e.g. level 2, base 1.1,
             // multiplier 5, start 10 and bump 0 give about 22.1, truncated to 22.
-            double val = (double)level * System.Math.Pow(damageBase.Value.ToDouble(), (double)level) * damageMultiplier.Value.ToDouble()
+            double damage = (double)level * System.Math.Pow(damageBase.Value.ToDouble(), (double)level) * damageMultiplier.Value.ToDouble()
                 + (double)(int)damageStart.Value + heros.CalculateTapDamageBump().Value;
 
             // Only a negative result is caught; an overflow to infinity passes through to the
             // BigInteger.
-            if (val < 0)
+            if (damage < 0)
                 throw new System.Exception("Invalid Damage Calculated!\n"
-                    + level + " * ((" + damageBase + ")^" + level + ") * " + damageMultiplier + " + " + damageStart + " = " + val + "\n"
-                    + "rounded: " + val);
+                    + level + " * ((" + damageBase + ")^" + level + ") * " + damageMultiplier + " + " + damageStart + " = " + damage + "\n"
+                    + "rounded: " + damage);
 
-            return new BigInteger(val);
+            return new BigInteger(damage);
         }
 
         public BigInteger calculateCost(int level)
@@ -160,8 +160,8 @@ namespace Dorlezo.PlayerAbilities.Attriubtes
             // grows the cost.
             int costStartMultiplier = (int)System.Math.Min(25, costStart.Value + (double)level);
             // Exponent is level-1, so at level 1 the cost is min(25, start+1) * multiplier.
-            double val = (double)costStartMultiplier * System.Math.Pow(costBase.Value.ToDouble(), (double)(level - 1)) * costMultiplier.Value.ToDouble();
-            return new BigInteger(val);
+            double cost = (double)costStartMultiplier * System.Math.Pow(costBase.Value.ToDouble(), (double)(level - 1)) * costMultiplier.Value.ToDouble();
+            return new BigInteger(cost);
         }
     }
 }
