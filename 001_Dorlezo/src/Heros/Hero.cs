@@ -330,25 +330,25 @@ namespace Dorlezo.Heros
 		{
 			// Price of the single level at current + level_diff, not a running total; level_diff 1
 			// is the next level.
-			int levelValue = level_diff + State.Level;
+			int level = level_diff + State.Level;
 
-			if (m_level_costs.ContainsKey(levelValue))
-				return m_level_costs[levelValue];
+			if (m_level_costs.ContainsKey(level))
+				return m_level_costs[level];
 
-			BigInteger cost = calculateLevelCost(levelValue);
-			m_level_costs[levelValue] = cost;
+			BigInteger cost = calculateLevelCost(level);
+			m_level_costs[level] = cost;
 
 			return cost;
 		}
 		public BigInteger getLevelValue(int level_diff)
 		{
-			int levelValue = State.Level + level_diff;
+			int level = State.Level + level_diff;
 
-			if (m_level_values.ContainsKey(levelValue))
-				return m_level_values[levelValue];
+			if (m_level_values.ContainsKey(level))
+				return m_level_values[level];
 
-			BigInteger value = calculateDamagePerSecond(levelValue);
-			m_level_values[levelValue] = value;
+			BigInteger value = calculateDamagePerSecond(level);
+			m_level_values[level] = value;
 
 			return value;
 		}
@@ -358,10 +358,10 @@ namespace Dorlezo.Heros
 		/// </summary>
 		public BigInteger getLevelDiffValue(int level_diff)
 		{
-			int levelValue = level_diff + State.Level;
+			int level = level_diff + State.Level;
 
-			if (m_level_values.ContainsKey(levelValue))
-				return m_level_values[levelValue] - DamagePerSecond;
+			if (m_level_values.ContainsKey(level))
+				return m_level_values[level] - DamagePerSecond;
 			else
 				return getLevelValue(level_diff) - DamagePerSecond;
 		}
