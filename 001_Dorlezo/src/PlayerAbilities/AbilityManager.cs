@@ -43,7 +43,7 @@ namespace Dorlezo.PlayerAbilities
                     State.Abilities.Add(id, data);
                 }
 
-                PlayerAbility ability = (PlayerAbility)def.createInstance(data);
+                PlayerAbility ability = def.createInstance(data);
                 Abilities.Add(ability);
 
                 // Stores the instance's data back into the state, since createInstance may wrap
@@ -143,7 +143,7 @@ namespace Dorlezo.PlayerAbilities
 
             // The temporary copy runs on its own data for the duration; it is not added to the
             // saved state.
-            PlayerAbility shadow = (PlayerAbility)definition.createInstance(data);
+            PlayerAbility shadow = definition.createInstance(data);
 
             // It is added to Abilities so Update ticks it and endTransient runs on expiry; it
             // leaves the list after ending.
@@ -158,11 +158,9 @@ namespace Dorlezo.PlayerAbilities
         {
             Assert.NotNull(definition, "No definition given!");
 
-            List<PlayerAbility> abilities = Abilities;
-
             // Matches by GUID, so a transient copy added later is never returned ahead of the
             // original; returns null if nothing matches.
-            return abilities.FirstOrDefault((PlayerAbility a) => (
+            return Abilities.FirstOrDefault((PlayerAbility a) => (
                 a.Definition.GUID == definition.GUID
                 ));
         }
