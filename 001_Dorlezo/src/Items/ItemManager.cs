@@ -28,18 +28,18 @@ namespace Dorlezo.Items
 
             foreach (var item in Data.DefaultItems)
             {
-                var def = GetLoadedItem(item.Value);
+                var default_item = GetLoadedItem(item.Value);
                 // Default items are granted for free when missing, and equipped only if their
                 // category has nothing equipped yet, so the player's choice is kept.
-                if (!def.State.Purchased)
+                if (!default_item.State.Purchased)
                 {
-                    def.Purchase();
+                    default_item.Purchase();
                 }
 
                 var current_item = this.items[item.Key].FirstOrDefault(i => i.State.Equiped);
                 if (current_item == null)
                 {
-                    EquipItem(def);
+                    EquipItem(default_item);
                 }
             }
         }
@@ -70,22 +70,21 @@ namespace Dorlezo.Items
 
         public Dictionary<ICategoryDefinition, Item> GetEquippedItems()
         {
-            var _items = new Dictionary<ICategoryDefinition, Item>();
+            var equipped = new Dictionary<ICategoryDefinition, Item>();
             foreach (var kvp in items)
             {
                 // Single throws unless each category has exactly one equipped item; Start puts a
                 // default in each category listed in DefaultItems.
-                _items[kvp.Key] = this.items[kvp.Key].Single(i => i.State.Equiped);
+                equipped[kvp.Key] = this.items[kvp.Key].Single(i => i.State.Equiped);
             }
-            return _items;
+            return equipped;
         }
 
         public IEnumerable<IModifierDefinition> GetModifiers()
         {
             var equiped = GetEquippedItems();
             // Categories whose equipped item has no modifier are left out.
-            var definitions = equiped.Select(i => i.Value.Definition.Modifier).Where(m => !m.IsEmpty);
-            return definitions;
+            return equiped.Select(i => i.Value.Definition.Modifier).Where(m => !m.IsEmpty);
         }
 
         internal Item GetLoadedItem(IItemDefinition definition)
