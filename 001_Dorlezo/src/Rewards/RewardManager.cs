@@ -21,22 +21,21 @@ namespace Dorlezo.Rewards
             base.Start();
             // Loaded rewards carry a deserialized type object. It is swapped for the configured
             // instance with the same GUID. A missing match fails the assertion.
-            foreach(var v in State.rewards.Values)
+            foreach(var reward in State.rewards.Values)
             {
-                var t_serialized = v.Data.Definition.Type;
-                IRewardTypeDefinition t = Data.Types.FirstOrDefault(rt => rt.GUID == t_serialized.GUID);
-                Assert.NotNull(t, "Unable to match type with " + t_serialized.Name + ":" + t_serialized.GUID);
+                var serialized_type = reward.Data.Definition.Type;
+                IRewardTypeDefinition type = Data.Types.FirstOrDefault(rt => rt.GUID == serialized_type.GUID);
+                Assert.NotNull(type, "Unable to match type with " + serialized_type.Name + ":" + serialized_type.GUID);
 
-                v.Data.Definition.Type = t;
+                reward.Data.Definition.Type = type;
             }
         }
 
 
         public static int RegisterReward(IRewardDefinition rewardDefinition, RewardData data)
         {
-            RewardManagerState m_state = Instance.State;
             // Pre-increment, so the first ID handed out is 1.
-            int id = ++m_state.currentID;
+            int id = ++Instance.State.currentID;
             
             data.Definition = rewardDefinition;
             if (Instance.State.rewards.ContainsKey(id))
