@@ -9,12 +9,12 @@ namespace Dorlezo.Rewards.Types
         [SerializeField] int alternate;
         [SerializeField] IRarityDefinition rarity;
 
-        public AlternateReward(RewardData data, int premium, IRarityDefinition rarity) : base(data)
+        public AlternateReward(RewardData data, int alternate, IRarityDefinition rarity) : base(data)
         {
             this.rarity = rarity;
             // Rounded up, so any positive multiplier gives at least 1. Example: 5 × 1.5 = 7.5
             // becomes 8.
-            this.alternate = (int)System.Math.Ceiling(premium * Data.Multiplier);
+            this.alternate = (int)System.Math.Ceiling(alternate * Data.Multiplier);
         }
 
         protected override void Collect(CollectionType type, string itemID)
