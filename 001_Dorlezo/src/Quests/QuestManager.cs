@@ -106,10 +106,7 @@ namespace Dorlezo.Quests
                 nextRollover = Data.DailyPointResetTimes[i];
             }
             // Date drops the time of day, so adding nextRollover yields an absolute moment.
-            DateTime d = previousReset.Date;
-            DateTime nextResetTime = d + nextRollover;
-
-            return nextResetTime;
+            return previousReset.Date + nextRollover;
         }
 
         /// <summary>
