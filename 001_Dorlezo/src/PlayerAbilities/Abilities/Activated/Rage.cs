@@ -139,8 +139,8 @@ namespace Dorlezo.PlayerAbilities.Abilities.Activated
             {
                 // Snaps rage up to the next multiple of RAGE_PER_TAP, e.g. 7.5 with a step of 5
                 // becomes 10, not 12.5.
-                float v = data.Rage % RAGE_PER_TAP;
-                if (v > 0) data.Rage += RAGE_PER_TAP - v;
+                float remainder = data.Rage % RAGE_PER_TAP;
+                if (remainder > 0) data.Rage += RAGE_PER_TAP - remainder;
                 else data.Rage += RAGE_PER_TAP;
 
                 // Clamped so a partial last step cannot overshoot the maximum.
