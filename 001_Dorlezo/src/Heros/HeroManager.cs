@@ -313,23 +313,23 @@ namespace Dorlezo.Heros
                 return;
             }
 
-            List<int> testHeroes = new List<int>();
+            List<int> candidates = new List<int>();
             for (int i = 0; i < m_heros.Length; i++)
             {
                 if (m_heros[i].State.Alive && m_heros[i].IsUnlocked)
                 {
-                    testHeroes.Add(i);
+                    candidates.Add(i);
                 }
             }
 
-            if (testHeroes.Count == 0)
+            if (candidates.Count == 0)
             {
                 //There are no heroes that can die
                 return;
             }
 
             // Only living, unlocked heroes are picked from, chosen uniformly at random.
-            int index = testHeroes[GameManager.Random.Next(0, testHeroes.Count)];
+            int index = candidates[GameManager.Random.Next(0, candidates.Count)];
             var hero = m_heros[index];
 
             if (hero != null)
