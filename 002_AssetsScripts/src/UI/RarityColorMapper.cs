@@ -34,14 +34,14 @@ namespace Assets.Scripts.UI
 
         public override void Apply( IRarityDefinition rarity )
         {
-            Color color = GteColor( rarity );
+            Color color = GetColor( rarity );
 			// Multiplying scales alpha as well as RGB, so a multiplier below 1 also fades the
 			// graphics.
 			color *= multiplier;
             graphics.ForEach( g => g.color = color );
         }
 
-        private Color GteColor( IRarityDefinition rarity )
+        private Color GetColor( IRarityDefinition rarity )
         {
             switch( mode )
             {
