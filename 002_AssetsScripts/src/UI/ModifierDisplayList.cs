@@ -16,23 +16,23 @@ namespace Assets.Scripts.UI {
         /// Modifiers sharing a ReadableName are summed into one line. Slots past the number of
         /// groups stay hidden, and groups past the slot count are dropped.
         /// </summary>
-        public void UpdateModifiers(IEnumerable<IModifierDefinition> m) {
-            var list = m.GroupBy(mod => mod.ReadableName);
+        public void UpdateModifiers(IEnumerable<IModifierDefinition> modifiers) {
+            var groups = modifiers.GroupBy(mod => mod.ReadableName);
             int i = 0;
             m_slots.ForEach(s => s.gameObject.SetActive(false));
-            foreach (var def in list) {
+            foreach (var group in groups) {
                 if (i >= m_slots.Length)
                     break;
                 // A non-float value counts as 0. With values 1.2 and 0.1 the sum is 1.3, which
                 // shows as "+30.00 %" (p format, so abs 0.3).
-                float val = def.Sum(def2 => (float)((def2.Value as FloatValue) ?? (FloatValue)0f));
-                float abs = Mathf.Abs(1 - val);
+                float sum = group.Sum(mod => (float)((mod.Value as FloatValue) ?? (FloatValue)0f));
+                float abs = Mathf.Abs(1 - sum);
                 // A zero sum is skipped without using a slot, so later groups fill that slot
                 // instead.
-                if (Mathf.Approximately(val, 0f))
+                if (Mathf.Approximately(sum, 0f))
                     continue;
                 m_slots[i].gameObject.SetActive(true);
-                m_slots[i++].text = string.Format("{0}{1:p} {2}", val >= 1 ? "+" : "-", abs, def.Key);
+                m_slots[i++].text = string.Format("{0}{1:p} {2}", sum >= 1 ? "+" : "-", abs, group.Key);
             }
         }
     }
