@@ -86,7 +86,7 @@ namespace Assets.Scripts.UI.PlayerShop
             instance = this;
             m_playerManager = ManagerPack.GetManager<PlayerManager>();
             m_itemManager = ManagerPack.GetManager<ItemManager>();
-            Bank.m_premium_balance_change.Event += (i, protected_int) => m_gemDisplay.text = i.ToString();
+            Bank.m_premium_balance_change.Event += (premium, delta) => m_gemDisplay.text = premium.ToString();
             this.items = loadedItems;
 
             var equipted = m_itemManager.GetEquippedItems();
@@ -99,9 +99,9 @@ namespace Assets.Scripts.UI.PlayerShop
                 m_itemManager.EquipItem(item);
                 ItemEquipped(item.Definition);
             }
-            var e = equipted[m_swipeCategory];
-            m_itemManager.EquipItem(e);
-            ItemEquipped(e.Definition);
+            var swipeItem = equipted[m_swipeCategory];
+            m_itemManager.EquipItem(swipeItem);
+            ItemEquipped(swipeItem.Definition);
             // The handler is subscribed only after the initial equips, which are applied by hand
             // above. While m_loaded is false these calls skip the display skeleton and the
             // modifier refresh.
@@ -125,10 +125,10 @@ namespace Assets.Scripts.UI.PlayerShop
                 var item = equipted[cat];
                 ApplyToSkeleton((ItemDefinition)item.Definition, m_playerDisplay);
             }
-            var s = equipted[m_swipeCategory];
+            var swipeItem = equipted[m_swipeCategory];
 
             foreach (var swipe in m_playerSwipesDisplay)
-                ApplyToSkeleton((ItemDefinition)s.Definition, swipe);
+                ApplyToSkeleton((ItemDefinition)swipeItem.Definition, swipe);
 
             updateModifiers();
 

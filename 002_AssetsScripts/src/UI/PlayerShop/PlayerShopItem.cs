@@ -224,7 +224,7 @@ namespace Assets.Scripts.UI.PlayerShop
             lockReason.text = "Locked until " + definition.Restriction.Reason;
         }
 
-        private void UpdateAffordability(ProtectedInt protectedInt, ProtectedInt delta) {
+        private void UpdateAffordability(ProtectedInt premium, ProtectedInt delta) {
             equipButton.interactable = true;
         }
     }
