@@ -101,7 +101,7 @@ namespace Assets.Scripts.UI {
             this.rectTransform.GetWorldCorners(corners);
 
             // Every link rect gets the first line's height, so a link is treated as one line high.
-            float offset = generator.lines[0].height;
+            float lineHeight = generator.lines[0].height;
             for (var i = 0; i < corners.Length; ++i) {
                 corners[i] = Camera.main.WorldToScreenPoint(corners[i]);
             }
@@ -119,7 +119,7 @@ namespace Assets.Scripts.UI {
                 Vector2 z = new Vector2(textOrigin.x + vertexZ.position.x, textOrigin.y + vertexZ.position.y);
 
                 // Keyed by Rect, so two links with identical rects keep only the later tag.
-                rects[new Rect(a, new Vector2(z.x - a.x, offset))] = tag;
+                rects[new Rect(a, new Vector2(z.x - a.x, lineHeight))] = tag;
             }
         }
 
