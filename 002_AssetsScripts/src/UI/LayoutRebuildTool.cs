@@ -25,8 +25,7 @@ namespace Assets.Scripts.UI {
         }
 
         private void Trigger() {
-            RectTransform transform = GetComponent<RectTransform>();
-            LayoutRebuilder.ForceRebuildLayoutImmediate(transform);
+            LayoutRebuilder.ForceRebuildLayoutImmediate(GetComponent<RectTransform>());
             enqueued = false;
         }
     }
