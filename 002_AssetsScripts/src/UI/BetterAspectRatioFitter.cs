@@ -18,10 +18,10 @@ namespace Assets.Scripts.UI {
 			SetDirty();
 			// A second rebuild on the next frame picks up sizes that were not yet valid during
 			// Start.
-			StartCoroutine(MessMaker());
+			StartCoroutine(SetDirtyNextFrame());
 		}
 
-		private IEnumerator MessMaker() {
+		private IEnumerator SetDirtyNextFrame() {
 			yield return 0;
 			SetDirty();
 		}
