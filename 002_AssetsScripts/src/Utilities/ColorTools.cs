@@ -8,12 +8,12 @@ namespace Assets.Scripts.Utilities
 		/// </summary>
 		public static float Difference(Color a, Color b)
 		{
-			float lum = 0;
-			lum += (Mathf.Abs(a.r - b.r));
-			lum += (Mathf.Abs(a.g - b.g));
-			lum += (Mathf.Abs(a.b - b.b));
-			lum += (Mathf.Abs(a.a - b.a));
-			return lum;
+			float difference = 0;
+			difference += (Mathf.Abs(a.r - b.r));
+			difference += (Mathf.Abs(a.g - b.g));
+			difference += (Mathf.Abs(a.b - b.b));
+			difference += (Mathf.Abs(a.a - b.a));
+			return difference;
 		}
 	}
 }
