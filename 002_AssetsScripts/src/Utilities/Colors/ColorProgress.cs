@@ -34,10 +34,10 @@ namespace Assets.Scripts.Utilities.Colors
             // Color.Lerp clamps beyond that. Example: middle 0.5, distance 0.25 and value 0.625
             // give 0.5.
             float delta = Mathf.Abs(value - middlePosition);
-            float test = MathExtensions.Map(delta, 0, normalDistance, 1, 0);
-            Color randomColor = Color.Lerp(normal, middle, test);
+            float closeness = MathExtensions.Map(delta, 0, normalDistance, 1, 0);
+            Color color = Color.Lerp(normal, middle, closeness);
 
-            target.color = randomColor;
+            target.color = color;
         }
     }
 }
