@@ -16,8 +16,8 @@ namespace Assets.Scripts.Utilities.Extensions
             {
                 throw new Exception("Prefab was null!");
             }
-            GameObject game = Object.Instantiate(prefab);
-            T behavior = game.GetComponent<T>();
+            GameObject instance = Object.Instantiate(prefab);
+            T behavior = instance.GetComponent<T>();
             if (behavior == null)
             {
                 // The instance created above stays in the scene when this throws.
