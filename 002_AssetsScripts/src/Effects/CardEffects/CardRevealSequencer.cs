@@ -23,7 +23,7 @@ namespace Assets.Scripts.Effects.CardEffects
 
         private void Awake()
         {
-            // Prestige calls SetEndStart on every card, so all of them, inactive ones included, go
+            // Prestige calls SetEndState on every card, so all of them, inactive ones included, go
             // straight to full alpha and unit scale.
             PlayerManager.OnPrestige.Event += Prestige;
         }
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Effects.CardEffects
         {
             foreach (var card in GetComponentsInChildren<CardRevealer>(true))
             {
-                card.SetEndStart();
+                card.SetEndState();
             }
         }
 
@@ -52,7 +52,7 @@ namespace Assets.Scripts.Effects.CardEffects
                 var card = child.GetComponent<CardRevealer>();
                 if (card != null)
                 {
-                    card.SetEndStart();
+                    card.SetEndState();
                 }
             }
         }

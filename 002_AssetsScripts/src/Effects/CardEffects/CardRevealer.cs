@@ -50,7 +50,7 @@ namespace Assets.Scripts.Effects.CardEffects
         /// Fetches the CanvasGroup if Awake has not run yet, which happens when this is called on
         /// an inactive object.
         /// </summary>
-        public void SetEndStart()
+        public void SetEndState()
         {
             if (group == null)
             {
