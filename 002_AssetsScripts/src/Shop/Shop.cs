@@ -108,15 +108,15 @@ namespace Assets.Scripts.Shop
             // Takes the item's index among all active children and divides it by the count; for
             // example, 2 fixed entries and 4 items with the target third gives 4/6.
             int count = initialItems;
-            int result = 0;
+            int itemIndex = 0;
             //Local scrolls should be handled by nested scrolling.
             foreach (var i in activeItems)
             {
                 if (i == instance)
-                    result = count;
+                    itemIndex = count;
                 count++;
             }
-            var t = (float)result / count;
+            var t = (float)itemIndex / count;
             scroll.horizontalNormalizedPosition = t;
         }
 
