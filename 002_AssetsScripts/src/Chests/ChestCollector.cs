@@ -55,15 +55,15 @@ namespace Assets.Scripts.Chests
             endPosition = GetPosition(end);
 
             //Initialize location
-            var s = new Vector2(0, startPosition.y);
+            var startPoint = new Vector2(0, startPosition.y);
 
             //Max point
-            var e = new Vector2(0.5f, height);
+            var peakPoint = new Vector2(0.5f, height);
 
             //End point
-            var m = new Vector2(1, endPosition.y);
+            var endPoint = new Vector2(1, endPosition.y);
 
-            solver = new ParabolaSolver(s, e, m);
+            solver = new ParabolaSolver(startPoint, peakPoint, endPoint);
 
             time = 0f;
             transform.position = startPosition;

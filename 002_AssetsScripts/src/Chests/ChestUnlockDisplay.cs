@@ -139,22 +139,22 @@ namespace Assets.Scripts.Chests
             }
         }
 
-        private void UpdateSkeleton(ChestSkeleton definition)
+        private void UpdateSkeleton(ChestSkeleton skeleton)
         {
             // The same skeleton keeps its running animation; Reset would restart it.
-            if (definition == currentSkeleton)
+            if (skeleton == currentSkeleton)
             {
                 return;
             }
-            currentSkeleton = definition;
+            currentSkeleton = skeleton;
 
-            icon.skeletonDataAsset = definition.Asset;
+            icon.skeletonDataAsset = skeleton.Asset;
             // Reset is needed after changing skeletonDataAsset so the skin and animation below
             // apply to the new data.
             icon.Reset();
 
-            icon.Skeleton.SetSkin(definition.SkeletonSkin);
-            icon.state.SetAnimation(0, definition.IdleAnimation, true);
+            icon.Skeleton.SetSkin(skeleton.SkeletonSkin);
+            icon.state.SetAnimation(0, skeleton.IdleAnimation, true);
         }
 
         protected override void closing()

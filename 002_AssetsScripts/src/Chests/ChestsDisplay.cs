@@ -104,11 +104,11 @@ namespace Assets.Scripts.Chests
 
             foreach (var slot in chestManager.Slots)
             {
-                var component = slotPrefab.CreateInstance<ChestSlotDisplay>();
-                component.SetChest(slot, SlotUsed);
+                var slotDisplay = slotPrefab.CreateInstance<ChestSlotDisplay>();
+                slotDisplay.SetChest(slot, SlotUsed);
 
-                component.transform.SetParent(transform, false);
-                displays.Add(component);
+                slotDisplay.transform.SetParent(transform, false);
+                displays.Add(slotDisplay);
             }
 
             onLoad.Invoke();
