@@ -225,11 +225,11 @@ namespace Assets.Scripts.Heros
             }
             
             HeroController controller = m_heros[hero.Definition];
-            GameObject gameObject = pool.getObject();
-            gameObject.transform.position = controller.transform.position;
+            GameObject effectObject = pool.getObject();
+            effectObject.transform.position = controller.transform.position;
             HeroAvatarDefinition definition = hero.Definition as HeroAvatarDefinition;
 
-            gameObject.GetComponent<HeroEffect>().Activate(definition, controller.LayerOrder, setPosition, eventAction);
+            effectObject.GetComponent<HeroEffect>().Activate(definition, controller.LayerOrder, setPosition, eventAction);
         }
     }
 
