@@ -578,13 +578,13 @@ namespace Assets.Scripts.Cards
             m_cost_display.text = cost;
         }
 
-        private void updateButton(Button button, bool active, bool interacable)
+        private void updateButton(Button button, bool active, bool interactable)
         {
             if (button.gameObject.activeSelf != active)
             {
                 button.gameObject.SetActive(active);
             }
-            button.interactable = interacable;
+            button.interactable = interactable;
         }
 
         private void updateLevelDisplay(bool active, int level, int max_level)
@@ -636,10 +636,10 @@ namespace Assets.Scripts.Cards
         {
             // Line width and arrow height are read from the prefab sizes so that line pieces can
             // be placed to meet them.
-            RectTransform heuristic = m_line_sprite.transform as RectTransform;
-            m_line_width = heuristic.rect.width;
-            heuristic = m_arrow_sprite.transform as RectTransform;
-            m_arrow_height = heuristic.rect.height;
+            RectTransform sprite_rect = m_line_sprite.transform as RectTransform;
+            m_line_width = sprite_rect.rect.width;
+            sprite_rect = m_arrow_sprite.transform as RectTransform;
+            m_arrow_height = sprite_rect.rect.height;
             // A row holds five columns plus four gaps. Each column's gap is an eighth of its width,
             // for example a 550 wide area gives 100 wide columns and 12.5 gaps.
             m_column_width = m_scroll_area.rect.width / 5.5f;
@@ -825,7 +825,7 @@ namespace Assets.Scripts.Cards
         private CardView spawnNode(CardTree.TreeNode<Card> node)
         {
             Vector3 pos = positionByNode(node);
-            CardView card_view = (Instantiate(m_card, pos, Quaternion.identity) as GameObject).GetComponent<CardView>();
+            CardView card_view = Instantiate(m_card, pos, Quaternion.identity).GetComponent<CardView>();
             card_view.transform.SetParent(m_card_area, false);
             card_view.setNode(node);
             card_view.Button.onClick.AddListener(() => cardViewClicked(card_view));
@@ -902,7 +902,7 @@ namespace Assets.Scripts.Cards
 
         private GameObject spawnLine(GameObject prefab, Transform parent, Vector3 local_pos, Quaternion rotation, Vector3 local_scale)
         {
-            GameObject new_go = Instantiate(prefab, local_pos, rotation) as GameObject;
+            GameObject new_go = Instantiate(prefab, local_pos, rotation);
             new_go.transform.localScale = local_scale;
             // Passing false keeps the prefab-relative values, so local_pos and scale act as local
             // coordinates inside the line area.
