@@ -58,13 +58,13 @@ namespace Assets.Scripts.Tournaments
 
         [SerializeField] private Text timer;
         private DateTime endTime;
-        private Coroutine coundownCoroutine;
+        private Coroutine countdownCoroutine;
         private int numberOfPlayers;
 
         private string GetNumberSuffix(int number)
         {
-            var tenOrTwenty = number % 100;
-            switch (tenOrTwenty)
+            var lastTwoDigits = number % 100;
+            switch (lastTwoDigits)
             {
                 case 11:
                 case 12:
@@ -72,8 +72,8 @@ namespace Assets.Scripts.Tournaments
                     return "th";
             }
 
-            var oneTwoThree = number % 10;
-            switch (oneTwoThree)
+            var lastDigit = number % 10;
+            switch (lastDigit)
             {
                 case 1:
                     return "st";
@@ -212,11 +212,11 @@ namespace Assets.Scripts.Tournaments
         private int GetRewardsFromBrackets(Tournaments.Reward[] rewards)
         {
             Tournaments.Reward reward = null;
-            foreach (var reward2 in rewards)
+            foreach (var bracket in rewards)
             {
-                if (myRank <= reward2.maxRank)
+                if (myRank <= bracket.maxRank)
                 {
-                    reward = reward2;
+                    reward = bracket;
                     break;
                 }
             }
@@ -264,8 +264,8 @@ namespace Assets.Scripts.Tournaments
             leaderboardSlots = new List<LeaderboardSlot>();
             for (int i = 0; i < 50; i++)
             {
-                var obj = Instantiate(leaderboardSlotPrefab, leaderboardSlotParent, false);
-                leaderboardSlots.Add(obj.GetComponent<LeaderboardSlot>());
+                var slotObject = Instantiate(leaderboardSlotPrefab, leaderboardSlotParent, false);
+                leaderboardSlots.Add(slotObject.GetComponent<LeaderboardSlot>());
             }
 
             dotSerparator.SetAsLastSibling();

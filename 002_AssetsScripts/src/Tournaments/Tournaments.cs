@@ -142,12 +142,12 @@ namespace Assets.Scripts.Tournaments {
 		public string GetUserId() {
 			// The identifier is created once on first use and persisted, so every later request
 			// reuses the same value.
-			var username = Encryption.ReadEncrypted<string>(userKey);
-			if (username == null) {
-				username = Guid.NewGuid().ToString();
-				Encryption.WriteEncrypted(userKey, username);
+			var userId = Encryption.ReadEncrypted<string>(userKey);
+			if (userId == null) {
+				userId = Guid.NewGuid().ToString();
+				Encryption.WriteEncrypted(userKey, userId);
 			}
-			return username;
+			return userId;
 		}
 
 		/// <summary>
