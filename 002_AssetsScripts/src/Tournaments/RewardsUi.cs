@@ -35,8 +35,8 @@ namespace Assets.Scripts.Tournaments
             var text = Encryption.ReadEncrypted<string>(Tournaments.Instance.RewardsKey, null);
             if (!string.IsNullOrEmpty(text))
             {
-                var tournamentId = JsonUtility.FromJson<Tournaments.TournamentId>(text);
-                var rewards = tournamentId.rewards;
+                var tournament = JsonUtility.FromJson<Tournaments.TournamentId>(text);
+                var rewards = tournament.rewards;
                 var levelIndex = 1;
                 for (int i = 0; i < tiles.Length; i++)
                 {
