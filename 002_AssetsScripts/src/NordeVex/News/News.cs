@@ -35,8 +35,7 @@ namespace NordeVex.News
 			// Null or empty saved JSON means no previous story; Dismissed still loads from its own
 			// key.
 			if (string.IsNullOrEmpty(json)) return null;
-			Story story = JsonMapper.ToObject<Story>(json);
-			return story;
+			return JsonMapper.ToObject<Story>(json);
 		}
 
 		private void SaveStory(Story story)
