@@ -74,9 +74,9 @@ namespace Assets.Scripts.Sets {
         /// Creates each definition's instance once per loaded set and reuses it afterwards.
         /// </summary>
         private EnemyAnimation GetLoadedEnemy(int definitionID) {
-            EnemyAnimation dictionary;
-            if(loadedEnemies.TryGetValue(definitionID, out dictionary))
-                return dictionary;
+            EnemyAnimation loaded;
+            if(loadedEnemies.TryGetValue(definitionID, out loaded))
+                return loaded;
             var definition = set.Enemies[definitionID];
             var enemy = CreateEnemy(definition);
             loadedEnemies[definitionID] = enemy;
