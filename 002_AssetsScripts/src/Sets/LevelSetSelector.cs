@@ -184,23 +184,23 @@ namespace Assets.Scripts.Sets
 
             switch (enemy.EnemyType)
             {
-                case global::Dorlezo.Enemies.EnemyType.Boss:
+                case EnemyType.Boss:
                     StageStatus.Instance.showBanner(enemy.EnemyType);
                     jukebox.PlayTrack(bossMusic);
                     scale = m_boss_scale;
                     break;
 
-                case global::Dorlezo.Enemies.EnemyType.MiniBoss:
+                case EnemyType.MiniBoss:
                     StageStatus.Instance.showBanner(enemy.EnemyType);
                     jukebox.PlayTrack(set.Music.Load());
                     scale = m_miniboss_scale;
                     break;
 
-                case global::Dorlezo.Enemies.EnemyType.SuperLoot:
+                case EnemyType.SuperLoot:
                     jukebox.PlayTrack(set.Music.Load());
                     break;
 
-                case global::Dorlezo.Enemies.EnemyType.Normal:
+                case EnemyType.Normal:
                     jukebox.PlayTrack(set.Music.Load());
                     break;
 
