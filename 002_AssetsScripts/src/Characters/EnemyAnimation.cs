@@ -55,7 +55,7 @@ namespace Assets.Scripts.Characters
             spawnEnd = spawnScale[spawnScale.length - 1].time;
         }
 
-        private void OnEvent(Spine.AnimationState state, int trackIndex, global::Spine.Event evt)
+        private void OnEvent(Spine.AnimationState state, int trackIndex, Spine.Event evt)
         {
             // idle is true only after Die or a finished idle switch. The death event then freezes
             // the skeleton on its pose.
@@ -110,14 +110,14 @@ namespace Assets.Scripts.Characters
             StartCoroutine(DieSequence());
         }
 
-        public void Spawn(Vector2 scale, bool skipAimation)
+        public void Spawn(Vector2 scale, bool skipAnimation)
         {
             transform.localScale = scale;
             normalScale = scale;
             // Undoes the freeze from the death event.
             skeletonAnimation.state.TimeScale = 1f;
 
-            if (!skipAimation)
+            if (!skipAnimation)
             {
                 // Stops a running death or spawn sequence so it cannot overwrite the new scale.
                 StopAllCoroutines();
