@@ -74,8 +74,8 @@ namespace Assets.Scripts.Characters
 
             tapAnimation.SetBatch(normalAttacks);
 
-            AbilityManager Manager = ManagerPack.GetManager<AbilityManager>();
-            PlayerAbility playerAbility = Manager.GetAbility(ability);
+            AbilityManager manager = ManagerPack.GetManager<AbilityManager>();
+            PlayerAbility playerAbility = manager.GetAbility(ability);
 
             playerAbility.OnActivate.Event += RageTriggered;
             playerAbility.OnDeActivate.Event += RageEnded;
