@@ -27,10 +27,10 @@ namespace Assets.Scripts.Developer
 
         public void ChangeLevel(int delta)
         {
-            var num = manager.CurrentLevel.LevelNumber + delta;
+            var level = manager.CurrentLevel.LevelNumber + delta;
             // Clamped so stepping back from level 0 stays at 0.
-            num = Mathf.Max(num, 0);
-            manager.DebugChangeLevel(num);
+            level = Mathf.Max(level, 0);
+            manager.DebugChangeLevel(level);
         }
     }
 }
