@@ -182,24 +182,23 @@ namespace Assets.Scripts.Abilities
                 Dorlezo.PlayerAbilities.PlayerAbility instance = abilities[i];
                 AbilityDefinition def = (AbilityDefinition)instance.Definition;
                 if (!def.DisplayInHotbar) continue;
-                AbilityDefinition def2 = (AbilityDefinition)instance.Definition;
                 // Slots are picked by the ability's index, not by a count of hotbar abilities, so
                 // slots must be at least as long as abilities and in the same order. Slots at the
                 // indexes of non-hotbar abilities stay unused.
                 AbilitySlot slot = slots[i];
                 // Load adds the sound listeners first, so on a click the clip starts before
                 // abilityClicked runs.
-                slot.Load(instance, def2);
-                // def2 is declared inside the loop, so each listener captures its own definition
+                slot.Load(instance, def);
+                // def is declared inside the loop, so each listener captures its own definition
                 // rather than the last one.
                 slot.Button.onClick.AddListener(() =>
                {
-                   abilityClicked(def2);
+                   abilityClicked(def);
                });
                 // Only hotbar abilities get a key. Any ability listed in another's
                 // BlockWhileActive must also be shown in the hotbar, or the m_slots indexer
                 // throws.
-                m_slots[def2] = slot;
+                m_slots[def] = slot;
             }
         }
 
