@@ -204,8 +204,8 @@ namespace Assets.Scripts.Abilities
 
         private void onAbilityLevel(Dorlezo.PlayerAbilities.IAbilityDefinition ability)
         {
-            AbilityDefinition Aability = (AbilityDefinition)ability;
-            if (!Aability.DisplayInHotbar) return;
+            AbilityDefinition definition = (AbilityDefinition)ability;
+            if (!definition.DisplayInHotbar) return;
 
             // This needs onAbilitiesLoaded to have run first, since m_slots is created there.
             AbilitySlot slot = m_slots[ability];
@@ -244,10 +244,10 @@ namespace Assets.Scripts.Abilities
             {
                 m_slots[a].SetBlock(true);
             }
-            Dorlezo.PlayerAbilities.PlayerAbility A = m_ability_manager.GetAbility(definition);
+            Dorlezo.PlayerAbilities.PlayerAbility ability = m_ability_manager.GetAbility(definition);
             // CheckBlocking removes itself once the ability stops being active, so each activation
             // gets exactly one unblock.
-            A.OnStateChangeT.Event += CheckBlocking;
+            ability.OnStateChangeT.Event += CheckBlocking;
         }
 
         void CheckBlocking(Dorlezo.PlayerAbilities.PlayerAbility ability)
