@@ -112,11 +112,11 @@ namespace Assets.Scripts.Pickups
         public void Drop()
         {
             characterDisplay.state.SetAnimation(0, emptyAnimation, true);
-            Bone dropBone = characterDisplay.Skeleton.FindBone(this.dropBone);
+            Bone bone = characterDisplay.Skeleton.FindBone(dropBone);
 
             // The bone position is in the skeleton's local space, so it is turned into world space
             // to spawn the chest under the character's drop point.
-            Vector3 spawnPos = characterDisplay.transform.TransformPoint(new Vector3(dropBone.worldX, dropBone.WorldY));
+            Vector3 spawnPos = characterDisplay.transform.TransformPoint(new Vector3(bone.worldX, bone.WorldY));
             Debug.DrawLine(spawnPos, Vector3.zero, Color.red, 1.0f, false);
 
             Chest chest = pickupPrefab.CreateInstance<Chest>();
