@@ -182,31 +182,30 @@ namespace Assets.Scripts.Abilities
                 Dorlezo.PlayerAbilities.PlayerAbility instance = abilities[i];
                 AbilityDefinition def = (AbilityDefinition)instance.Definition;
                 if (!def.DisplayInHotbar) continue;
-                AbilityDefinition def2 = (AbilityDefinition)instance.Definition;
                 // Slots are picked by the ability's index, not by a count of hotbar abilities, so
                 // slots must be at least as long as abilities and in the same order. Slots at the
                 // indexes of non-hotbar abilities stay unused.
                 AbilitySlot slot = slots[i];
                 // Load adds the sound listeners first, so on a click the clip starts before
                 // abilityClicked runs.
-                slot.Load(instance, def2);
-                // def2 is declared inside the loop, so each listener captures its own definition
+                slot.Load(instance, def);
+                // def is declared inside the loop, so each listener captures its own definition
                 // rather than the last one.
                 slot.Button.onClick.AddListener(() =>
                {
-                   abilityClicked(def2);
+                   abilityClicked(def);
                });
                 // Only hotbar abilities get a key. Any ability listed in another's
                 // BlockWhileActive must also be shown in the hotbar, or the m_slots indexer
                 // throws.
-                m_slots[def2] = slot;
+                m_slots[def] = slot;
             }
         }
 
         private void onAbilityLevel(Dorlezo.PlayerAbilities.IAbilityDefinition ability)
         {
-            AbilityDefinition Aability = (AbilityDefinition)ability;
-            if (!Aability.DisplayInHotbar) return;
+            AbilityDefinition definition = (AbilityDefinition)ability;
+            if (!definition.DisplayInHotbar) return;
 
             // This needs onAbilitiesLoaded to have run first, since m_slots is created there.
             AbilitySlot slot = m_slots[ability];
@@ -245,10 +244,10 @@ namespace Assets.Scripts.Abilities
             {
                 m_slots[a].SetBlock(true);
             }
-            Dorlezo.PlayerAbilities.PlayerAbility A = m_ability_manager.GetAbility(definition);
+            Dorlezo.PlayerAbilities.PlayerAbility ability = m_ability_manager.GetAbility(definition);
             // CheckBlocking removes itself once the ability stops being active, so each activation
             // gets exactly one unblock.
-            A.OnStateChangeT.Event += CheckBlocking;
+            ability.OnStateChangeT.Event += CheckBlocking;
         }
 
         void CheckBlocking(Dorlezo.PlayerAbilities.PlayerAbility ability)
