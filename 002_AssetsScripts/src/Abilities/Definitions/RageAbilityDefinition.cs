@@ -25,8 +25,7 @@ namespace Assets.Scripts.Abilities.Definitions
                 var rageData = (RageData)data;
                 return new Rage(this, rageData);
             }
-            var rage = new Rage(this, new RageData(data));
-            return rage;
+            return new Rage(this, new RageData(data));
 	    }
 	}
 }
