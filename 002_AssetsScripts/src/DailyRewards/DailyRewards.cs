@@ -166,9 +166,9 @@ namespace Assets.Scripts.DailyRewards
         private void ShowToday(DailyReward reward)
         {
             var def = reward.Definition.Reward as RewardDefinition;
-            var state = RewardManager.GetReward(reward.State.RewardID);
-            todayName.text = state.ReadableName;
-            todayIcon.sprite = def.GetBigSprite(state);
+            var rewardForDay = RewardManager.GetReward(reward.State.RewardID);
+            todayName.text = rewardForDay.ReadableName;
+            todayIcon.sprite = def.GetBigSprite(rewardForDay);
         }
 
         private IEnumerator DisplayResetTimer()
