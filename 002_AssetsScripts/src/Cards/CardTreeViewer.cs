@@ -223,7 +223,7 @@ namespace Assets.Scripts.Cards
         {
             if (!Bank.Instance.canAffordPremium(m_card_manager.RerollCost))
             {
-                PopupShop.Popop();
+                PopupShop.Popup();
                 return;
             }
             ConfirmationDialog.ShowDialog(
@@ -271,7 +271,7 @@ namespace Assets.Scripts.Cards
 
             if (!Bank.Instance.canAffordPremium(m_card_manager.ShuffleCost))
             {
-                PopupShop.Popop();
+                PopupShop.Popup();
                 return;
             }
             ConfirmationDialog.ShowDialog(

@@ -212,7 +212,7 @@ namespace Assets.Scripts.Chests
             // stays locked.
             if (!slot.State.ChestDefinition.Free && !Bank.Instance.canAffordPremium(slot.CurrentCost))
             {
-                PopupShop.Popop();
+                PopupShop.Popup();
                 return;
             }
             

@@ -223,7 +223,7 @@ namespace Assets.Scripts.Abilities
             {
                 if (!Dorlezo.Managers.Bank.Instance.canAffordPremium(definition.ResetCost))
                 {
-                    Assets.Scripts.UI.Store.PopupShop.Popop();
+                    Assets.Scripts.UI.Store.PopupShop.Popup();
                     return;
                 }
                 onReset.Invoke();

@@ -81,7 +81,7 @@ namespace Assets.Scripts.Shop.ShopCosts
         public void FailPurchase()
         {
             // A shortfall of gems opens the gem shop instead of showing a toast.
-            Assets.Scripts.UI.Store.PopupShop.Popop();
+            Assets.Scripts.UI.Store.PopupShop.Popup();
         }
     }
 }

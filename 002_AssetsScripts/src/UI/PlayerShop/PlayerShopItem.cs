@@ -157,7 +157,7 @@ namespace Assets.Scripts.UI.PlayerShop
                     });
                 }, null);
             } else {
-                PopupShop.Popop();
+                PopupShop.Popup();
             }
         }
 

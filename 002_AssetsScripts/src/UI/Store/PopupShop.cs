@@ -18,7 +18,7 @@ namespace Assets.Scripts.UI.Store {
             instance = this;
         }
 
-        public static void Popop() {
+        public static void Popup() {
             instance.openStore();
         }
 
