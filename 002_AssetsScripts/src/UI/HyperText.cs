@@ -22,7 +22,7 @@ namespace Assets.Scripts.UI {
         private Texture2D texture;
         private Dictionary<Rect, HyperLinkTag> rects;
         /// <summary>
-        /// Formatted length is label length + 25. Line 100 subtracts 4 so that it points at the
+        /// Formatted length is label length + 25. updateRects subtracts 4 so that it points at the
         /// last character of the replaced markup.
         /// </summary>
         private static string link_format = "<color=#0000EEFF>{0}</color>";
