@@ -57,7 +57,7 @@ public class ObjectPool : MonoBehaviour
 
 	GameObject spawnObect()
 	{
-		GameObject ret = Instantiate(m_object) as GameObject;
+		GameObject ret = Instantiate(m_object);
 		m_pool.Add(ret);
 		if(m_object_parent != null)
 		{
